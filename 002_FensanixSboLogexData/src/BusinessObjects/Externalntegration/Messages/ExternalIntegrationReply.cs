@@ -1,0 +1,17 @@
+namespace Fensanix.Sbo.Logex.Data.BusinessObjects.Externalntegration.Messages
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// This class carries no [DataContract] attribute of its own.
+    /// </summary>
+    public class ExternalIntegrationReply : ExternalMessageBase
+    {
+        /// <summary>
+        /// Status gives the outcome of the request. ErrorMessage is meant to be filled only when
+        /// the request did not succeed.
+        /// </summary>
+        [DataMember] public ExternalReplyResultTypes Status;
+        [DataMember] public string ErrorMessage;
+    }
+}

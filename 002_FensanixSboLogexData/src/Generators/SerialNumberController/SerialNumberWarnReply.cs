@@ -1,0 +1,17 @@
+using Fensanix.Sbo.Logex.Data.BusinessObjects.Localization;
+using Fensanix.Foundation.ScreenController;
+
+namespace Fensanix.Sbo.Logex.Data.Generators.SerialNumberController
+{
+    /// <summary>
+    /// Holds a localization key and its format parameters for a serial number warning.
+    /// </summary>
+    public class SerialNumberWarnReply
+    {
+        public SerialNumberWarnReply() { }
+
+        public string MessageKey { get; set; }
+
+        public object[] MessageParams { get; set; }
+    }
+}
