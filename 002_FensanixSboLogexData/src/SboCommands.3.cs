@@ -10,7 +10,7 @@ using Fensanix.Foundation.Data.SqlClient;
 
 namespace Fensanix.Sbo.Logex.Data
 {
-    public static class SboCommands
+    public static partial class SboCommands
     {
         /// <summary>
         /// Builds the query for active production lines, optionally limited to the given SBO

@@ -13,7 +13,7 @@ namespace Fensanix.Sbo.Logex.Data
     /// Builds SQL text for the add-on. Values go through FormatAndEscapeColumnValue or
     /// AppendConstantValues, and only int values are appended directly.
     /// </summary>
-    public static class SboCommands
+    public static partial class SboCommands
     {
         /// <summary>
         /// Selects DefaultQSCodeCycleCounting from every TORDENIA_OSCO row. There is no WHERE clause.
