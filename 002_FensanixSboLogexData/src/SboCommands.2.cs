@@ -391,5 +391,13 @@ namespace Fensanix.Sbo.Logex.Data
 
             return SapHanaWorkaroundNoSubplanSharing(dbQueryBuilder, dbTool);
         }
+        /// <summary>
+        /// Hook for the HANA plan option against subplan sharing. The database standing in for
+        /// HANA here plans the query as written, so the builder is returned unchanged.
+        /// </summary>
+        private static DbQueryBuilder SapHanaWorkaroundNoSubplanSharing(DbQueryBuilder dbQueryBuilder, DbTool dbTool)
+        {
+            return dbQueryBuilder;
+        }
     }
 }

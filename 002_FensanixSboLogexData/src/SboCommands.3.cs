@@ -6,6 +6,8 @@ using System.Text;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.DataObjects;
 using Fensanix.Foundation.Data.SqlClient;
+using Fensanix.Foundation.Data.DbClient;
+using Fensanix.Sbo.Logex.Data.BusinessObjects;
 
 
 namespace Fensanix.Sbo.Logex.Data
@@ -486,5 +488,227 @@ namespace Fensanix.Sbo.Logex.Data
         }
 
         #endregion
+        /// <summary>
+        /// The open pick lists made from the proposal.
+        /// </summary>
+        public static string GetQueryGetTheOpenedPicklistInPicklistProposal(int pickListProposalDocEntry, CultureInfo dbCultureInfo)
+        {
+            var query = new StringBuilder();
+            query.AppendFormat("SELECT {0} FROM {1} WHERE {2} = {3} AND {4} = {5}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLHE", "DocEntry"), SqlCommandHelper.EscapeTableName("TORDENIA_PLHE"),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLHE", "PickListProposalEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(pickListProposalDocEntry, dbCultureInfo),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLHE", "DocStatus"), SqlCommandHelper.FormatAndEscapeColumnValue("O", dbCultureInfo));
+            return query.ToString();
+        }
+
+        /// <summary>
+        /// The proposals on the route, or on one line of it when a line is given.
+        /// </summary>
+        public static string GetQueryGetPickListProposalsOfRouteLine(int routeDocEntry, int? routeLineNum, CultureInfo dbCultureInfo)
+        {
+            var query = new StringBuilder();
+            query.AppendFormat("SELECT {0} FROM {1} WHERE {2} = {3}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLPH", "DocEntry"), SqlCommandHelper.EscapeTableName("TORDENIA_PLPH"),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLPH", "RouteLineDocEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(routeDocEntry, dbCultureInfo));
+            if (routeLineNum.HasValue)
+            {
+                query.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLPH", "RouteLineLineNum"), SqlCommandHelper.FormatAndEscapeColumnValue(routeLineNum.Value, dbCultureInfo));
+            }
+            return query.ToString();
+        }
+
+        public static string GetQueryGetOpenPickListProposalsOfRouteLine(int routeDocEntry, int? routeLineNum, CultureInfo dbCultureInfo)
+        {
+            return GetQueryGetPickListProposalsOfRouteLine(routeDocEntry, routeLineNum, dbCultureInfo) + string.Format(" AND {0} = {1}",
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLPH", "DocStatus"), SqlCommandHelper.FormatAndEscapeColumnValue("O", dbCultureInfo));
+        }
+
+        /// <summary>
+        /// The open proposals on the route for the customer and address.
+        /// </summary>
+        public static string GetQueryGetPickListProposalOfRouteForCustomerOnAddress(int routeDocEntry, string cardCode, string shipToCode, CultureInfo dbCultureInfo)
+        {
+            return GetQueryGetOpenPickListProposalsOfRouteLine(routeDocEntry, null, dbCultureInfo) + string.Format(" AND {0} = {1} AND {2} = {3}",
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLPH", "CardCode"), SqlCommandHelper.FormatAndEscapeColumnValue(cardCode, dbCultureInfo),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_PLPH", "ShipToAddress"), SqlCommandHelper.FormatAndEscapeColumnValue(shipToCode, dbCultureInfo));
+        }
+
+        /// <summary>
+        /// Appends "column IN ( line numbers )" for the given proposal lines.
+        /// </summary>
+        private static void AppendProposalLineNumbers(StringBuilder query, string column, IEnumerable<TordeniaPickListProposalLine> lines, CultureInfo dbCultureInfo)
+        {
+            query.AppendFormat("{0} IN ( ", column);
+            string separator = string.Empty;
+            foreach (var line in lines)
+            {
+                query.Append(separator).Append(SqlCommandHelper.FormatAndEscapeColumnValue(line.LineNum, dbCultureInfo));
+                separator = ", ";
+            }
+            query.Append(" )");
+        }
+
+        public static string GetQueryDeleteProposalLines(Collection<TordeniaPickListProposalLine> lines, CultureInfo dbCultureInfo)
+        {
+            var query = new StringBuilder();
+            query.AppendFormat("DELETE FROM {0} WHERE ", SqlCommandHelper.EscapeTableName("TORDENIA_PLPL"));
+            string separator = string.Empty;
+            foreach (var line in lines)
+            {
+                query.AppendFormat("{0}( {1} = {2} AND {3} = {4} )", separator, SqlCommandHelper.EscapeColumnName("DocEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(line.DocEntry, dbCultureInfo),
+                    SqlCommandHelper.EscapeColumnName("LineNum"), SqlCommandHelper.FormatAndEscapeColumnValue(line.LineNum, dbCultureInfo));
+                separator = " OR ";
+            }
+            return query.ToString();
+        }
+
+        public static string GetQueryDeleteLockingFromProposalLines(int pickListProposalDocEntry, Collection<TordeniaPickListProposalLine> lines, CultureInfo dbCultureInfo)
+        {
+            var query = new StringBuilder();
+            query.AppendFormat("DELETE FROM {0} WHERE {1} = {2} AND {3} = {4} AND ", SqlCommandHelper.EscapeTableName("TORDENIA_INLD"),
+                SqlCommandHelper.EscapeColumnName("BaseType"), SqlCommandHelper.FormatAndEscapeColumnValue("TORDENIA_PLPH", dbCultureInfo),
+                SqlCommandHelper.EscapeColumnName("BaseEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(pickListProposalDocEntry, dbCultureInfo));
+            AppendProposalLineNumbers(query, SqlCommandHelper.EscapeColumnName("BaseLine"), lines, dbCultureInfo);
+            return query.ToString();
+        }
+
+        public static string GetQueryDeleteTempLockingFromProposalLines(int pickListProposalDocEntry, Collection<TordeniaPickListProposalLine> lines, CultureInfo dbCultureInfo)
+        {
+            var query = new StringBuilder();
+            query.AppendFormat("DELETE FROM {0} WHERE {1} = {2} AND {3} = {4} AND ", SqlCommandHelper.EscapeTableName("TORDENIA_TINL"),
+                SqlCommandHelper.EscapeColumnName("LockedByType"), SqlCommandHelper.FormatAndEscapeColumnValue("TORDENIA_PLPH", dbCultureInfo),
+                SqlCommandHelper.EscapeColumnName("LockedByEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(pickListProposalDocEntry, dbCultureInfo));
+            AppendProposalLineNumbers(query, SqlCommandHelper.EscapeColumnName("LockedByLine"), lines, dbCultureInfo);
+            return query.ToString();
+        }
+
+        /// <summary>
+        /// Open quantity of the sales order lines the proposal lines are based on.
+        /// </summary>
+        public static string GetQueryGetOpenQuantityBySalesDocLines(Collection<TordeniaPickListProposalLine> lines, DbTool dbTool)
+        {
+            var qb = dbTool.GetQueryBuilder(false);
+            qb.Select.EscTableColumnName("RDR1", "ObjType").Comma.EscTableColumnName("RDR1", "DocEntry").Comma.EscTableColumnName("RDR1", "LineNum").Comma.EscTableColumnName("RDR1", "OpenQty")
+              .From.EscTableName("RDR1").Where.Append("1 = 0");
+            foreach (var line in lines)
+            {
+                if (line.BaseEntry.HasValue && line.BaseLine.HasValue)
+                {
+                    qb.Or.Append("( ").EscTableColumnName("RDR1", "DocEntry").Eq.AppendConstantValues(line.BaseEntry.Value).And.EscTableColumnName("RDR1", "LineNum").Eq.AppendConstantValues(line.BaseLine.Value).Append(" )");
+                }
+            }
+            return qb.ToString();
+        }
+
+        /// <summary>
+        /// Sets the route line and the destination location of the proposal.
+        /// </summary>
+        public static string GetQueryUpdateRouteLineOfPickListProposal(int docEntry, int? routeDocEntry, int? routeLineNum, string locationCode, CultureInfo dbCultureInfo)
+        {
+            var query = new StringBuilder();
+            query.AppendFormat("UPDATE {0} SET {1} = {2}, {3} = {4}, {5} = {6} WHERE {7} = {8}", SqlCommandHelper.EscapeTableName("TORDENIA_PLPH"),
+                SqlCommandHelper.EscapeColumnName("RouteLineDocEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(routeDocEntry, dbCultureInfo),
+                SqlCommandHelper.EscapeColumnName("RouteLineLineNum"), SqlCommandHelper.FormatAndEscapeColumnValue(routeLineNum, dbCultureInfo),
+                SqlCommandHelper.EscapeColumnName("DestStorLocCode"), SqlCommandHelper.FormatAndEscapeColumnValue(locationCode, dbCultureInfo),
+                SqlCommandHelper.EscapeColumnName("DocEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(docEntry, dbCultureInfo));
+            return query.ToString();
+        }
+
+        /// <summary>
+        /// Sets the route of the pick lists made from the proposal.
+        /// </summary>
+        public static string GetQueryUpdateRouteOfPickListsOnProposal(int docEntry, int? routeDocEntry, CultureInfo dbCultureInfo)
+        {
+            var query = new StringBuilder();
+            query.AppendFormat("UPDATE {0} SET {1} = {2} WHERE {3} = {4}", SqlCommandHelper.EscapeTableName("TORDENIA_PLHE"),
+                SqlCommandHelper.EscapeColumnName("RouteKey"), SqlCommandHelper.FormatAndEscapeColumnValue(routeDocEntry, dbCultureInfo),
+                SqlCommandHelper.EscapeColumnName("PickListProposalEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(docEntry, dbCultureInfo));
+            return query.ToString();
+        }
+
+        private static string GetQueryGetShelfLifeOverride(string lineTable, int docEntry, int lineNumber, DbTool dbTool)
+        {
+            var qb = dbTool.GetQueryBuilder(false);
+            qb.Select.EscTableColumnName(lineTable, "U_TORDENIA_SHLF").From.EscTableName(lineTable)
+              .Where.EscTableColumnName(lineTable, "DocEntry").Eq.AppendConstantValues(docEntry).And.EscTableColumnName(lineTable, "LineNum").Eq.AppendConstantValues(lineNumber);
+            return qb.ToString();
+        }
+
+        public static string GetShelfLifeOverrideForSalesOrderLine(int docEntry, int lineNumber, CultureInfo dbCultureInfo, DbTool dbTool)
+        {
+            return GetQueryGetShelfLifeOverride("RDR1", docEntry, lineNumber, dbTool);
+        }
+
+        public static string GetShelfLifeOverrideForARReserveInvoice(int docEntry, int lineNumber, CultureInfo dbCultureInfo, DbTool dbTool)
+        {
+            return GetQueryGetShelfLifeOverride("INV1", docEntry, lineNumber, dbTool);
+        }
+
+        /// <summary>
+        /// The base document of the proposal's lines, first line first.
+        /// </summary>
+        public static string GetQueryGetPickListProposalBaseDocument(int pickListProposalDocEntry, CultureInfo dbCultureInfo, DbTool dbTool)
+        {
+            var qb = dbTool.GetQueryBuilder(false);
+            qb.Select.EscTableColumnName("TORDENIA_PLPL", "BaseType").Comma.EscTableColumnName("TORDENIA_PLPL", "BaseEntry").Comma.EscTableColumnName("TORDENIA_PLPL", "BaseLine")
+              .From.EscTableName("TORDENIA_PLPL").Where.EscTableColumnName("TORDENIA_PLPL", "DocEntry").Eq.AppendConstantValues(pickListProposalDocEntry)
+              .Append(" ORDER BY ").EscTableColumnName("TORDENIA_PLPL", "LineNum");
+            return qb.ToString();
+        }
+
+        /// <summary>
+        /// Every row of the manager's view, in the controller's order when it gives one.
+        /// </summary>
+        public static string GetPicklistProposalManagerQuery(string orderBy, string viewName, PicklistProposalManagerParams queryParams, DbTool dbTool)
+        {
+            var qb = dbTool.GetQueryBuilder(false);
+            qb.Append("SELECT * FROM ").EscTableName(viewName);
+            if (!string.IsNullOrEmpty(orderBy))
+            {
+                qb.Append(" ORDER BY ").Append(orderBy);
+            }
+            return qb.ToString();
+        }
+        /// <summary>
+        /// The shelf life row (TORDENIA_SLIB) of exactly this item, business partner and country; a
+        /// partner or country not given must be empty on the row too.
+        /// </summary>
+        public static string GetQueryGetShelfLifeItemBusinessPartnerCountryCode(string itemCode, string cardCode, string countryCode, CultureInfo dbCultureInfo, DbTool dbTool)
+        {
+            var qb = dbTool.GetQueryBuilder(false);
+            qb.Select.EscColumnName("InternalKey").From.EscTableName("TORDENIA_SLIB").Where.EscColumnName("ItemCode").Eq.AppendConstantValues(itemCode);
+            qb.And.EscColumnName("CardCode").Append(string.IsNullOrEmpty(cardCode) ? " IS NULL" : " = " + SqlCommandHelper.FormatAndEscapeColumnValue(cardCode, dbCultureInfo));
+            qb.And.EscColumnName("CountryCode").Append(string.IsNullOrEmpty(countryCode) ? " IS NULL" : " = " + SqlCommandHelper.FormatAndEscapeColumnValue(countryCode, dbCultureInfo));
+            return qb.ToString();
+        }
+
+        /// <summary>
+        /// The shelf lives of the item that apply to the business partner and country, the most
+        /// specific first: rows for the partner before rows for any partner, then rows for the
+        /// country before rows for any country. Values are parameters.
+        /// </summary>
+        public static DbQueryBuilder GetQueryGetShelfLivesItemBusinessPartnerAndCountryCode(string itemCode, string cardCode, string countryCode, DbTool dbTool)
+        {
+            var qb = dbTool.GetQueryBuilder(false);
+            qb.Select.EscColumnName("ShelfLifeInDays").As.EscColumnName("ShelfLife").From.EscTableName("TORDENIA_SLIB")
+              .Where.EscColumnName("ItemCode").Eq.ParameterWithValue(itemCode)
+              .And.Append("( ").EscColumnName("CardCode").IsNull.Or.EscColumnName("CardCode").Eq.ParameterWithValue(cardCode).Append(" )")
+              .And.Append("( ").EscColumnName("CountryCode").IsNull.Or.EscColumnName("CountryCode").Eq.ParameterWithValue(countryCode).Append(" )")
+              .OrderBy.Append("CASE WHEN ").EscColumnName("CardCode").IsNull.Append("THEN 1 ELSE 0 END, CASE WHEN ").EscColumnName("CountryCode").IsNull.Append("THEN 1 ELSE 0 END");
+            return qb;
+        }
+
+        /// <summary>
+        /// The shelf life set on the business partner (OCRD), else the one set on the country
+        /// (OCRY), as U_ShelfLf; partner first.
+        /// </summary>
+        public static string GetQueryGetShelfLivesBusinessPartnerAndCountryCode(string cardCode, string countryCode, DbTool dbTool)
+        {
+            var qb = dbTool.GetQueryBuilder(false);
+            qb.Select.EscColumnName("U_ShelfLf").From.Append("( ")
+              .Select.Append("1").As.EscColumnName("Seq").Comma.EscColumnName("U_ShelfLf").From.EscTableName("OCRD").Where.EscColumnName("CardCode").Eq.AppendConstantValues(cardCode).And.EscColumnName("U_ShelfLf").Append(" IS NOT NULL")
+              .Append(" UNION ALL")
+              .Select.Append("2").Comma.EscColumnName("U_ShelfLf").From.EscTableName("OCRY").Where.EscColumnName("Code").Eq.AppendConstantValues(countryCode).And.EscColumnName("U_ShelfLf").Append(" IS NOT NULL")
+              .Append(" ) ").EscTableName("S").OrderBy.EscColumnName("Seq");
+            return qb.ToString();
+        }
     }
 }

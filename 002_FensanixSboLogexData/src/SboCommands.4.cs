@@ -1,10 +1,13 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Text;
 using Fensanix.Foundation.Data.DbClient;
 using Fensanix.Foundation.Data.SqlClient;
 using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Sbo.Logex.Shared.Enums;
+using Fensanix.Sbo.Logex.Data.BusinessObjects;
+using Fensanix.Sbo.Logex.Data.BusinessObjects.Convertors;
 
 namespace Fensanix.Sbo.Logex.Data
 {
@@ -429,6 +432,342 @@ namespace Fensanix.Sbo.Logex.Data
                 qry.Append(" ) ");
             }
             return qry.ToString();
+        }
+        /// <summary>
+        /// The zone types allowed for any of the items.
+        /// </summary>
+        public static string GetZoneTypesForItems(Collection<string> itemCodes, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.Distinct.EscTableColumnName("TORDENIA_ITZT", "ZoneTypeCode").From.EscTableName("TORDENIA_ITZT")
+               .Where.EscTableColumnName("TORDENIA_ITZT", "ItemCode").In.Append(" ( ").AppendConstantValues(itemCodes).Append(" ) ");
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The batch key (InternalKey) of the item's oldest batch in stock on a bulk location,
+        /// i.e. not a pick location, of the warehouse: earliest best-before date, then lowest key.
+        /// </summary>
+        public static string GetOldestBatchOnBulkLocationForLocationSuggestions(string tordeniaWhsCode, string itemCode, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Append("SELECT ");
+            if (dbTool.DbServerType != DbServerType.HANA)
+            {
+                qry.Append("TOP 1 ");
+            }
+            qry.EscTableColumnName("TORDENIA_ITRI", "InternalKey").From.EscTableName("TORDENIA_INVT")
+               .Append(" INNER JOIN ").EscTableName("TORDENIA_ITRI").On.EscTableColumnName("TORDENIA_ITRI", "InternalKey").Eq.EscTableColumnName("TORDENIA_INVT", "ItemTransactionalInfoKey")
+               .Append(" INNER JOIN ").EscTableName("TORDENIA_OSEL").On.EscTableColumnName("TORDENIA_OSEL", "Code").Eq.EscTableColumnName("TORDENIA_INVT", "StorLocCode")
+               .Append(" INNER JOIN ").EscTableName("TORDENIA_OSSL").On.EscTableColumnName("TORDENIA_OSSL", "Code").Eq.EscTableColumnName("TORDENIA_INVT", "StorLocCode")
+               .Where.EscTableColumnName("TORDENIA_OSEL", "TordeniaWhsCode").Eq.AppendConstantValues(tordeniaWhsCode)
+               .And.EscTableColumnName("TORDENIA_INVT", "ItemCode").Eq.AppendConstantValues(itemCode)
+               .And.Append("IFNULL(").EscTableColumnName("TORDENIA_OSSL", "IsPickLocation").Append(", 'N')").Eq.AppendConstantValues("N")
+               .OrderBy.EscTableColumnName("TORDENIA_ITRI", "BestBeforeDate").Comma.EscTableColumnName("TORDENIA_ITRI", "InternalKey");
+            if (dbTool.DbServerType == DbServerType.HANA)
+            {
+                qry.Append(" LIMIT 1");
+            }
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The fixed locations (TORDENIA_SLIT) of the warehouse for the items, and those without
+        /// an item, each with its fixed item (null when none).
+        /// </summary>
+        public static string GetFixedLocations(string tordeniaWhsCode, Collection<string> itemCodes, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.EscTableColumnName("TORDENIA_SLIT", "ParentCode").As.EscColumnName("Code").Comma.EscTableColumnName("TORDENIA_SLIT", "ItemCode").From.EscTableName("TORDENIA_SLIT")
+               .Append(" INNER JOIN ").EscTableName("TORDENIA_OSEL").On.EscTableColumnName("TORDENIA_OSEL", "Code").Eq.EscTableColumnName("TORDENIA_SLIT", "ParentCode")
+               .Where.EscTableColumnName("TORDENIA_OSEL", "TordeniaWhsCode").Eq.AppendConstantValues(tordeniaWhsCode)
+               .And.Append("( ").EscTableColumnName("TORDENIA_SLIT", "ItemCode").IsNull.Or.EscTableColumnName("TORDENIA_SLIT", "ItemCode").In.Append(" ( ").AppendConstantValues(itemCodes).Append(" ) )");
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The put-away zone of the given locations; no row when none of them lies in a zone.
+        /// </summary>
+        public static string GetFirstPutAwayZone(Collection<string> locationCodes, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.EscTableColumnName("TORDENIA_OSZO", "Code").From.EscTableName("TORDENIA_OSEL")
+               .Append(" INNER JOIN ").EscTableName("TORDENIA_OSZO").On.EscTableColumnName("TORDENIA_OSZO", "Code").Eq.EscTableColumnName("TORDENIA_OSEL", "ParentCode")
+               .Where.EscTableColumnName("TORDENIA_OSEL", "Code").In.Append(" ( ").AppendConstantValues(locationCodes).Append(" ) ");
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The active storage locations of the warehouse that can be suggested, with their free
+        /// room for logistic units and whether they are empty. The zone types, the storage
+        /// location types and the zones of the fixed locations narrow the list when given; the
+        /// preferred locations are always kept.
+        /// </summary>
+        public static string GetStorageLocationForSuggestedLocations(string tordeniaWhsCode, Collection<string> zoneTypeCodes, bool allowToSuggestPickLocations, string orderByClause, Collection<string> preferredLocationCodes, Collection<string> fixedLocationCodes, int numberOfLogisticUnits, Collection<string> storageLocationTypes, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.Append("* FROM ( ").Select.EscTableColumnName("TORDENIA_OSSL", "Code").As.EscColumnName("CODE").Comma
+               .EscTableColumnName("TORDENIA_OSSL", "Name").As.EscColumnName("DESCRIPTION").Comma
+               .EscTableColumnName("TORDENIA_OSWH", "Code").As.EscColumnName("WAREHOUSECODE").Comma
+               .EscTableColumnName("TORDENIA_OSWH", "Name").As.EscColumnName("WAREHOUSENAME").Comma
+               .EscTableColumnName("TORDENIA_OSWH", "SboWhsCode").Comma
+               .EscTableColumnName("TORDENIA_OSSL", "BlockMoveWhenNotEmpty").Comma
+               .EscTableColumnName("TORDENIA_OSSL", "MaxNumberOfLogUnits").Append(" - ( ").Select.Append("COUNT(DISTINCT ").EscTableColumnName("TORDENIA_INVT", "LogUnitIdentKey").Append(")")
+                 .From.EscTableName("TORDENIA_INVT").Where.EscTableColumnName("TORDENIA_INVT", "StorLocCode").Eq.EscTableColumnName("TORDENIA_OSSL", "Code").Append(" )").As.EscColumnName("FREE_SPACE_FOR_LOG_UNITS").Comma
+               .Append("CASE WHEN EXISTS ( ").Select.EscTableColumnName("TORDENIA_INVT", "InternalKey").From.EscTableName("TORDENIA_INVT").Where.EscTableColumnName("TORDENIA_INVT", "StorLocCode").Eq.EscTableColumnName("TORDENIA_OSSL", "Code")
+                 .Append(" ) THEN 0 ELSE 1 END").As.EscColumnName("IS_EMPTY")
+               .CRLF.From.EscTableName("TORDENIA_OSSL")
+               .Append(" INNER JOIN ").EscTableName("TORDENIA_OSEL").On.EscTableColumnName("TORDENIA_OSEL", "Code").Eq.EscTableColumnName("TORDENIA_OSSL", "Code")
+               .Append(" INNER JOIN ").EscTableName("TORDENIA_OSWH").On.EscTableColumnName("TORDENIA_OSWH", "Code").Eq.EscTableColumnName("TORDENIA_OSEL", "TordeniaWhsCode")
+               .LeftJoin.EscTableName("TORDENIA_OSZO").On.EscTableColumnName("TORDENIA_OSZO", "Code").Eq.EscTableColumnName("TORDENIA_OSEL", "ParentCode")
+               .CRLF.Where.EscTableColumnName("TORDENIA_OSEL", "TordeniaWhsCode").Eq.AppendConstantValues(tordeniaWhsCode)
+               .And.EscTableColumnName("TORDENIA_OSSL", "IsActive").Eq.AppendConstantValues("Y");
+            if (!allowToSuggestPickLocations)
+            {
+                qry.And.Append("IFNULL(").EscTableColumnName("TORDENIA_OSSL", "IsPickLocation").Append(", 'N')").Eq.AppendConstantValues("N");
+            }
+            qry.CRLF.And.Append("( ( 1 = 1");
+            if (zoneTypeCodes != null && zoneTypeCodes.Count > 0)
+            {
+                qry.And.EscTableColumnName("TORDENIA_OSZO", "ZoneTypeCode").In.Append(" ( ").AppendConstantValues(zoneTypeCodes).Append(" ) ");
+            }
+            if (storageLocationTypes != null && storageLocationTypes.Count > 0)
+            {
+                qry.And.EscTableColumnName("TORDENIA_OSSL", "StorageLocationType").In.Append(" ( ").AppendConstantValues(storageLocationTypes).Append(" ) ");
+            }
+            if (fixedLocationCodes != null && fixedLocationCodes.Count > 0)
+            {
+                qry.And.EscTableColumnName("TORDENIA_OSEL", "ParentCode").In.Append(" ( ").Select.EscTableColumnName("TORDENIA_OSEL", "ParentCode").From.EscTableName("TORDENIA_OSEL")
+                   .Where.EscTableColumnName("TORDENIA_OSEL", "Code").In.Append(" ( ").AppendConstantValues(fixedLocationCodes).Append(" ) ) ");
+            }
+            qry.Append(" )");
+            if (preferredLocationCodes != null && preferredLocationCodes.Count > 0)
+            {
+                qry.Or.EscTableColumnName("TORDENIA_OSSL", "Code").In.Append(" ( ").AppendConstantValues(preferredLocationCodes).Append(" ) ");
+            }
+            // A location without a maximum has room for any number of units.
+            qry.Append(" ) ) ").EscTableName("L").Where.EscColumnName("FREE_SPACE_FOR_LOG_UNITS").IsNull.Append().Or.EscColumnName("FREE_SPACE_FOR_LOG_UNITS").Append(" >= ").AppendConstantValues(numberOfLogisticUnits);
+            if (!string.IsNullOrEmpty(orderByClause))
+            {
+                qry.CRLF.Append(" ORDER BY ").Append(orderByClause);
+            }
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// Every fixed item row (TORDENIA_SLIT): the location and its item, null for a fixed
+        /// location without an item.
+        /// </summary>
+        public static string GetAllFixedItems(DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.EscTableColumnName("TORDENIA_SLIT", "ParentCode").As.EscColumnName("Code").Comma.EscTableColumnName("TORDENIA_SLIT", "ItemCode").From.EscTableName("TORDENIA_SLIT");
+            return qry.ToString();
+        }
+
+        public static string GetAllZones(DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.EscTableColumnName("TORDENIA_OSZO", "Code").From.EscTableName("TORDENIA_OSZO");
+            return qry.ToString();
+        }
+
+        public static string GetQueryGetZoneTypesForItem(string itemCode, CultureInfo cultureDatabase)
+        {
+            var qry = new StringBuilder();
+            qry.AppendFormat("SELECT {0} FROM {1} WHERE {2}", SqlCommandHelper.EscapeColumnName("ZoneTypeCode"), SqlCommandHelper.EscapeTableName("TORDENIA_ITZT"), GetWhereClauseGetZoneTypesOfItem(itemCode, cultureDatabase));
+            return qry.ToString();
+        }
+
+        public static string GetQueryGetItemsForZoneType(string zoneTypeCode, CultureInfo cultureDatabase)
+        {
+            var qry = new StringBuilder();
+            qry.AppendFormat("SELECT {0} FROM {1} WHERE {2} = {3}", SqlCommandHelper.EscapeColumnName("ItemCode"), SqlCommandHelper.EscapeTableName("TORDENIA_ITZT"),
+                SqlCommandHelper.EscapeColumnName("ZoneTypeCode"), SqlCommandHelper.FormatAndEscapeColumnValue(zoneTypeCode, cultureDatabase));
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// Condition only, without WHERE.
+        /// </summary>
+        public static string GetWhereClauseGetZoneTypesOfItem(string itemCode, CultureInfo cultureDatabase)
+        {
+            return string.Format("{0} = {1}", SqlCommandHelper.EscapeColumnName("ItemCode"), SqlCommandHelper.FormatAndEscapeColumnValue(itemCode, cultureDatabase));
+        }
+
+        public static string GetQueryGetItemZoneType(string itemCode, string zoneTypeCode, CultureInfo cultureDatabase)
+        {
+            var qry = new StringBuilder();
+            qry.AppendFormat("SELECT {0} FROM {1} WHERE {2} AND {3} = {4}", SqlCommandHelper.EscapeColumnName("InternalKey"), SqlCommandHelper.EscapeTableName("TORDENIA_ITZT"),
+                GetWhereClauseGetZoneTypesOfItem(itemCode, cultureDatabase), SqlCommandHelper.EscapeColumnName("ZoneTypeCode"), SqlCommandHelper.FormatAndEscapeColumnValue(zoneTypeCode, cultureDatabase));
+            return qry.ToString();
+        }
+        /// <summary>
+        /// The production order with its lines (component item and planned quantity), the
+        /// batch and best-before fields of the order and those of the sales order line it was
+        /// made for. One row per line; an order without lines still gives one row.
+        /// </summary>
+        public static string GetQueryGetProdOrderInfoForGenerators(int productionOrderDocEntry, CultureInfo cultureDatabase, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.EscTableColumnName("OWOR", "Type").Comma.EscTableColumnName("OWOR", "ItemCode").Comma
+               .EscTableColumnName("OWOR", "U_TORDENIA_BTCH").Comma.EscTableColumnName("OWOR", "U_TORDENIA_BTC2").Comma.EscTableColumnName("OWOR", "U_TORDENIA_BBDT").Comma
+               .EscTableColumnName("WOR1", "ItemCode").As.EscColumnName("WOR1_ItemCode").Comma.EscTableColumnName("WOR1", "PlannedQty").Comma
+               .EscTableColumnName("RDR1", "U_TORDENIA_BATC").As.EscColumnName("RDR1_U_TORDENIA_BATC").Comma
+               .EscTableColumnName("RDR1", "U_TORDENIA_BAT2").As.EscColumnName("RDR1_U_TORDENIA_BAT2")
+               .CRLF.From.EscTableName("OWOR")
+               .CRLF.LeftJoin.EscTableName("WOR1").On.EscTableColumnName("WOR1", "DocEntry").Eq.EscTableColumnName("OWOR", "DocEntry")
+               .CRLF.LeftJoin.EscTableName("RDR1").On.EscTableColumnName("RDR1", "DocEntry").Eq.EscTableColumnName("OWOR", "OriginAbs")
+                 .And.EscTableColumnName("RDR1", "ItemCode").Eq.EscTableColumnName("OWOR", "ItemCode")
+               .CRLF.Where.EscTableColumnName("OWOR", "DocEntry").Eq.AppendConstantValues(productionOrderDocEntry)
+               .OrderBy.EscTableColumnName("WOR1", "LineNum");
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The items a disassembly order produces: the items of its lines, each once.
+        /// </summary>
+        public static string GetQueryGetDisassemblyInfoForGenerators(int productionOrderDocEntry, CultureInfo cultureDatabase, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.Distinct.EscTableColumnName("WOR1", "ItemCode").From.EscTableName("WOR1")
+               .Where.EscTableColumnName("WOR1", "DocEntry").Eq.AppendConstantValues(productionOrderDocEntry);
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// Every variable GTIN configuration row of the user table.
+        /// </summary>
+        public static string GetVariableGTINConfiguration(DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.EscColumnName("U_Prefix").Comma.EscColumnName("U_StartIndex").Comma.EscColumnName("U_Length").Comma.EscColumnName("U_Decimals").Comma.EscColumnName("U_ValuePurpose")
+               .From.EscTableName("@TORDENIA_VGTN");
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The pick list types a pick list of this type is split into.
+        /// </summary>
+        public static string GetPickListTypeInfo(string pickListType, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.EscColumnName("U_TORDENIA_ItemPickPLTY").Comma.EscColumnName("U_TORDENIA_FullPalletPLTY").From.EscTableName("@TORDENIA_PLTY")
+               .Where.EscColumnName("Code").Eq.AppendConstantValues(pickListType);
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The number of tables of this name in the company database.
+        /// </summary>
+        public static string GetTableExistsQuery(string tableName, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.Append("COUNT(*)").From.Append("INFORMATION_SCHEMA.TABLES").Where.Append("TABLE_NAME").Eq.AppendConstantValues(tableName);
+            if (dbTool.DbServerType == DbServerType.HANA)
+            {
+                qry.And.Append("TABLE_SCHEMA = DATABASE()");
+            }
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The number of SSCC range rows other than the given one.
+        /// </summary>
+        public static string GetQueryGetNumberOfSSCCLines(int internalKey, CultureInfo cultureDatabase)
+        {
+            var qry = new StringBuilder();
+            qry.AppendFormat("SELECT COUNT(*) FROM {0} WHERE {1} <> {2}", SqlCommandHelper.EscapeTableName("TORDENIA_SSCC"), SqlCommandHelper.EscapeColumnName("InternalKey"),
+                SqlCommandHelper.FormatAndEscapeColumnValue(internalKey, cultureDatabase));
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// Locks every row of the table until the transaction ends, so concurrent writers wait.
+        /// </summary>
+        public static string ObtainTableLockForHana(string tableName, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Append("SELECT * FROM ").EscTableName(tableName).Append(" FOR UPDATE");
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// Takes the next SSCC of the range, with its check digit, in one call of the database
+        /// procedure that does the read, increment and update.
+        /// </summary>
+        public static string GetQueryGenerateNewSSCCForHana()
+        {
+            return "CALL " + SqlCommandHelper.EscapeTableName("TORDENIA_SP_GenerateNewSSCC") + "()";
+        }
+        /// <summary>
+        /// The batches of the item with this batch number that are in stock with the quality
+        /// status.
+        /// </summary>
+        public static string GetQueryGetReleasedBatch(string qualityStatusCode, string batchNumber, string itemCode, CultureInfo cultureDatabase)
+        {
+            var qry = new StringBuilder();
+            qry.AppendFormat("SELECT DISTINCT {0} FROM {1} INNER JOIN {2} ON {0} = {3}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_ITRI", "InternalKey"), SqlCommandHelper.EscapeTableName("TORDENIA_INVT"),
+                SqlCommandHelper.EscapeTableName("TORDENIA_ITRI"), SqlCommandHelper.EscapeTableColumnName("TORDENIA_INVT", "ItemTransactionalInfoKey"));
+            qry.AppendFormat(" WHERE {0} = {1} AND {2} = {3} AND {4} = {5}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_INVT", "ItemCode"), SqlCommandHelper.FormatAndEscapeColumnValue(itemCode, cultureDatabase),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_ITRI", "BatchNumber"), SqlCommandHelper.FormatAndEscapeColumnValue(batchNumber, cultureDatabase),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_INVT", "QualityStatusCode"), SqlCommandHelper.FormatAndEscapeColumnValue(qualityStatusCode, cultureDatabase));
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The inventory detail rows (TORDENIA_INVD) booked by one document of the transaction
+        /// type, with the item, its units, the logistic carrier of the LUID and the item's
+        /// U_TORDENIA_LOCA flag. Quantities are in the inventory unit. updateLock locks the rows.
+        /// </summary>
+        public static string GetQueryGetInventoryDetail(int docEntry, string transType, bool updateLock, CultureInfo cultureDatabase, DbTool dbTool)
+        {
+            var qry = dbTool.GetQueryBuilder(false);
+            qry.Select.EscTableColumnName("TORDENIA_INVD", "DocEntry").Comma.EscTableColumnName("TORDENIA_INVD", "DocLineNum").Comma
+               .EscTableColumnName("TORDENIA_INVD", "TransType").Comma.EscTableColumnName("TORDENIA_INVD", "StorLocCode").Comma.EscTableColumnName("TORDENIA_INVD", "LogUnitIdentKey").Comma
+               .EscTableColumnName("TORDENIA_INVD", "ItemCode").Comma.EscTableColumnName("TORDENIA_INVD", "ItemTransactionalInfoKey").Comma
+               .EscTableColumnName("TORDENIA_INVD", "Quantity").Comma.EscTableColumnName("TORDENIA_INVD", "QuantityUom2").Comma.Append("1").As.EscColumnName("QuantityPerUom").Comma
+               .EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "ItemName").Comma
+               .EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "InvntryUom").As.EscColumnName("Uom").Comma
+               .EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "U_TORDENIA_UOM2").As.EscColumnName("Uom2").Comma
+               .EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "U_TORDENIA_LOCA").Comma
+               .EscTableColumnName("TORDENIA_LUID", "LogisticCarrierCode")
+               .CRLF.From.EscTableName("TORDENIA_INVD");
+            if (updateLock)
+            {
+                qry.Append(qry.TableUpdateLock);
+            }
+            qry.CRLF.Append(" INNER JOIN ").EscTableName("TORDENIA_OITM_MANAGED_BY_TORDENIA").On.EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "ItemCode").Eq.EscTableColumnName("TORDENIA_INVD", "ItemCode")
+               .CRLF.LeftJoin.EscTableName("TORDENIA_LUID").On.EscTableColumnName("TORDENIA_LUID", "InternalKey").Eq.EscTableColumnName("TORDENIA_INVD", "LogUnitIdentKey")
+               .CRLF.Where.EscTableColumnName("TORDENIA_INVD", "DocEntry").Eq.AppendConstantValues(docEntry).And.EscTableColumnName("TORDENIA_INVD", "TransType").Eq.AppendConstantValues(transType)
+               .OrderBy.EscTableColumnName("TORDENIA_INVD", "StorLocCode");
+            return qry.ToString();
+        }
+
+        /// <summary>
+        /// The open move orders of the type and status with a line that moves the LUID.
+        /// </summary>
+        public static string GetMoveOrderDocEntryForLUID(int luid, TordeniaMoveOrderType moveOrderType, TordeniaMoveOrderStatus moveOrderStatus, CultureInfo cultureDatabase)
+        {
+            var qry = new StringBuilder();
+            qry.AppendFormat("SELECT DISTINCT {0} AS {1} FROM {2} INNER JOIN {3} ON {4} = {0}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_MOHE", "DocEntry"), SqlCommandHelper.EscapeColumnName("DocEntry"),
+                SqlCommandHelper.EscapeTableName("TORDENIA_MOHE"), SqlCommandHelper.EscapeTableName("TORDENIA_MOLI"), SqlCommandHelper.EscapeTableColumnName("TORDENIA_MOLI", "DocEntry"));
+            qry.AppendFormat(" WHERE {0} = {1} AND {2} = {3} AND {4} = {5} AND {6} = {7}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_MOLI", "SrcLogUnitIdentKey"), SqlCommandHelper.FormatAndEscapeColumnValue(luid, cultureDatabase),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_MOHE", "MoveOrderType"), SqlCommandHelper.FormatAndEscapeColumnValue(TordeniaMoveOrderTypeConvertor.Me.ConvertBOPropertyToColumn(moveOrderType), cultureDatabase),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_MOHE", "MoveOrderStatus"), SqlCommandHelper.FormatAndEscapeColumnValue(TordeniaMoveOrderStatusConvertor.Me.ConvertBOPropertyToColumn(moveOrderStatus), cultureDatabase),
+                SqlCommandHelper.EscapeTableColumnName("TORDENIA_MOHE", "DocStatus"), SqlCommandHelper.FormatAndEscapeColumnValue("O", cultureDatabase));
+            qry.AppendFormat(" ORDER BY {0}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_MOHE", "DocEntry"));
+            return qry.ToString();
+        }
+        /// <summary>
+        /// Appends the join keyword and the master LUID links (TORDENIA_LMLU: LUID, MasterLUID) under
+        /// the alias; the caller adds the ON clause.
+        /// </summary>
+        private static void GetLinkedMasterLUIDSubSelect(string joinKeyword, string alias, DbQueryBuilder qry)
+        {
+            qry.Append(joinKeyword);
+            qry.AppendFormat("( SELECT {0}, {1} FROM {2} ) {3}", SqlCommandHelper.EscapeColumnName("LUID"), SqlCommandHelper.EscapeColumnName("MasterLUID"),
+                SqlCommandHelper.EscapeTableName("TORDENIA_LMLU"), SqlCommandHelper.EscapeTableName(alias));
         }
     }
 }

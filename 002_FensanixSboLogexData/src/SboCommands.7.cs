@@ -1,6 +1,12 @@
+using System;
 using System.Globalization;
+using System.Text;
 using Fensanix.Foundation.Data.DbClient;
 using Fensanix.Foundation.Data.SqlClient;
+using Fensanix.Foundation.Data.Sbo.BusinessObjects;
+using Fensanix.Foundation.Data.Sbo.BusinessObjects.Convertors;
+using Fensanix.Sbo.Logex.Data.BusinessObjects;
+using Fensanix.Sbo.Logex.Data.BusinessObjects.Convertors;
 using Fensanix.Sbo.Logex.Shared;
 
 namespace Fensanix.Sbo.Logex.Data {
@@ -289,6 +295,222 @@ namespace Fensanix.Sbo.Logex.Data {
             queryBuilder.Append(",");
             SqlCommandHelper.AddTableColumnName(queryBuilder, "OINV", "NumAtCard");
             return GetQueryGetAllOpenSalesOrderNotDelivered(tordeniaWhsCode, queryBuilder.ToString(), dbTool);
+        }
+        /// <summary>
+        /// Appends "AND table.column = parameter" when the value is given.
+        /// </summary>
+        private static void AppendParameterFilter(DbQueryBuilder queryBuilder, string tableName, string columnName, object value)
+        {
+            if (value != null)
+            {
+                queryBuilder.CRLF.And.EscTableColumnName(tableName, columnName).Eq.ParameterWithValue(value);
+            }
+        }
+
+        /// <summary>
+        /// Appends the select list of the given columns of one table.
+        /// </summary>
+        private static void AppendSelectColumns(DbQueryBuilder queryBuilder, string tableName, params string[] columnNames)
+        {
+            queryBuilder.Append("SELECT ");
+            for (int i = 0; i < columnNames.Length; i++)
+            {
+                queryBuilder.Append(i == 0 ? string.Empty : ", ").EscTableColumnName(tableName, columnNames[i]);
+            }
+        }
+
+        /// <summary>
+        /// Pick list headers in document order, each filter only when given, with its values as
+        /// parameters.
+        /// </summary>
+        public static DbQueryBuilder GetPickListHeaderInfo(int? docEntry, TordeniaDocumentStatus? docStatus, string cardCode, int? priority, string destStorLocCode, TordeniaPickListStatus? pickListStatus, int? waveKey, string pickListType, DbTool dbTool)
+        {
+            DbQueryBuilder queryBuilder = dbTool.GetQueryBuilder(false);
+            AppendSelectColumns(queryBuilder, "TORDENIA_PLHE", "DocEntry", "Version", "WaveKey", "PickListType", "Priority", "DocStatus", "PickListStatus", "CardCode", "ShipToCode", "DestStorLocCode", "PickPackRemarks");
+            queryBuilder.CRLF.From.EscTableName("TORDENIA_PLHE").Where.Append("1 = 1");
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLHE", "DocEntry", docEntry);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLHE", "DocStatus", docStatus.HasValue ? TordeniaDocumentStatusConvertor.Me.ConvertBOPropertyToColumn(docStatus.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLHE", "CardCode", cardCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLHE", "Priority", priority);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLHE", "DestStorLocCode", destStorLocCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLHE", "PickListStatus", pickListStatus.HasValue ? TordeniaPickListStatusConvertor.Me.ConvertBOPropertyToColumn(pickListStatus.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLHE", "WaveKey", waveKey);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLHE", "PickListType", pickListType);
+            queryBuilder.CRLF.OrderBy.EscTableColumnName("TORDENIA_PLHE", "DocEntry");
+            return queryBuilder;
+        }
+
+        /// <summary>
+        /// The lines of one pick list with their SSCC, batch and best-before date, each other
+        /// filter only when given, with its values as parameters.
+        /// </summary>
+        public static DbQueryBuilder GetPickListLineInfo(int docEntry, int? lineNum, TordeniaDocumentLineStatus? lineStatus, string itemCode, string storLocCode, int? logUnitIdentKey, string sscc, string qualityStatusCode, TordeniaPickListStatus? pickListLineStatus, int? itemTransactionalInfoKey, string batchNumber, DbTool dbTool)
+        {
+            DbQueryBuilder queryBuilder = dbTool.GetQueryBuilder(false);
+            AppendSelectColumns(queryBuilder, "TORDENIA_PLLI", "DocEntry", "LineNum", "Version", "LineStatus", "PickListLineStatus", "ItemCode", "StorLocCode", "QualityStatusCode", "LogUnitIdentKey",
+                "ItemTransactionalInfoKey", "Quantity", "OpenQty", "QtyPicked", "QtyPacked", "Uom", "QuantityPerUom", "QuantityUom2", "OpenQtyUom2", "QtyPickedUom2", "QtyPackedUom2", "Uom2", "SentToWAS");
+            queryBuilder.Comma.EscTableColumnName("TORDENIA_LUID", "SSCC").Comma.EscTableColumnName("TORDENIA_ITRI", "BatchNumber").Comma.EscTableColumnName("TORDENIA_ITRI", "BestBeforeDate")
+                .CRLF.From.EscTableName("TORDENIA_PLLI")
+                .CRLF.LeftJoin.EscTableName("TORDENIA_LUID").On.EscTableColumnName("TORDENIA_LUID", "InternalKey").Eq.EscTableColumnName("TORDENIA_PLLI", "LogUnitIdentKey")
+                .CRLF.LeftJoin.EscTableName("TORDENIA_ITRI").On.EscTableColumnName("TORDENIA_ITRI", "InternalKey").Eq.EscTableColumnName("TORDENIA_PLLI", "ItemTransactionalInfoKey")
+                .CRLF.Where.EscTableColumnName("TORDENIA_PLLI", "DocEntry").Eq.ParameterWithValue(docEntry);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLLI", "LineNum", lineNum);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLLI", "LineStatus", lineStatus.HasValue ? TordeniaDocumentLineStatusConvertor.Me.ConvertBOPropertyToColumn(lineStatus.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLLI", "ItemCode", itemCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLLI", "StorLocCode", storLocCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLLI", "LogUnitIdentKey", logUnitIdentKey);
+            AppendParameterFilter(queryBuilder, "TORDENIA_LUID", "SSCC", sscc);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLLI", "QualityStatusCode", qualityStatusCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLLI", "PickListLineStatus", pickListLineStatus.HasValue ? TordeniaPickListStatusConvertor.Me.ConvertBOPropertyToColumn(pickListLineStatus.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_PLLI", "ItemTransactionalInfoKey", itemTransactionalInfoKey);
+            AppendParameterFilter(queryBuilder, "TORDENIA_ITRI", "BatchNumber", batchNumber);
+            queryBuilder.CRLF.OrderBy.EscTableColumnName("TORDENIA_PLLI", "LineNum");
+            return queryBuilder;
+        }
+
+        /// <summary>
+        /// Move order headers in document order, each filter only when given, with its values as
+        /// parameters.
+        /// </summary>
+        public static DbQueryBuilder GetMoveOrderHeaders(DbTool dbTool, int? docEntry, TordeniaMoveOrderStatus? moveOrderStatus, DateTime? dueDate, int? priority, TordeniaMoveOrderType? moveOrderType, TordeniaMoveInOneTime? moveLogUnitIn1Time, int? lockedBy, string fromTordeniaWhsCode, string toTordeniaWhsCode, string remarks, TordeniaDocumentStatus? docStatus, bool? canceled, int? userSign)
+        {
+            DbQueryBuilder queryBuilder = dbTool.GetQueryBuilder(false);
+            AppendSelectColumns(queryBuilder, "TORDENIA_MOHE", "DocEntry", "Version", "MoveOrderStatus", "DueDate", "Priority", "MoveOrderType", "MoveLogUnitIn1Time", "LockedBy", "FromTordeniaWhsCode", "ToTordeniaWhsCode", "Remarks", "DocStatus", "Canceled", "UserSign");
+            queryBuilder.CRLF.From.EscTableName("TORDENIA_MOHE").Where.Append("1 = 1");
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "DocEntry", docEntry);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "MoveOrderStatus", moveOrderStatus.HasValue ? TordeniaMoveOrderStatusConvertor.Me.ConvertBOPropertyToColumn(moveOrderStatus.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "DueDate", dueDate);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "Priority", priority);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "MoveOrderType", moveOrderType.HasValue ? TordeniaMoveOrderTypeConvertor.Me.ConvertBOPropertyToColumn(moveOrderType.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "MoveLogUnitIn1Time", moveLogUnitIn1Time.HasValue ? TordeniaMoveInOneTimeConvertor.Me.ConvertBOPropertyToColumn(moveLogUnitIn1Time.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "LockedBy", lockedBy);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "FromTordeniaWhsCode", fromTordeniaWhsCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "ToTordeniaWhsCode", toTordeniaWhsCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "Remarks", remarks);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "DocStatus", docStatus.HasValue ? TordeniaDocumentStatusConvertor.Me.ConvertBOPropertyToColumn(docStatus.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "Canceled", canceled.HasValue ? (canceled.Value ? "Y" : "N") : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOHE", "UserSign", userSign);
+            queryBuilder.CRLF.OrderBy.EscTableColumnName("TORDENIA_MOHE", "DocEntry");
+            return queryBuilder;
+        }
+
+        /// <summary>
+        /// Move order lines in document and line order, each filter only when given, with its
+        /// values as parameters.
+        /// </summary>
+        public static DbQueryBuilder GetMoveOrderLines(DbTool dbTool, int? docEntry, int? lineNum, int? baseEntry, int? baseLine, string baseType, int? destLogUnitIdentKey, string destStorLocCode, string itemCode, string itemDescription, int? itemTransactionalInfoKey, TordeniaDocumentLineStatus? lineStatus, TordeniaMoveOrderStatus? moveOrderLineStatus, double? openQty, double? openQtyUom2, string qualityStatusCode, double? quantity, double? quantityPerUom, double? quantityUom2, int? srcLogUnitIdentKey, int? srcMasterLogUnitIdentKey, string srcStorLocCode, TordeniaMoveOrderStockLevel? stockLevel, string uom, string uom2, string waBoxCode)
+        {
+            DbQueryBuilder queryBuilder = dbTool.GetQueryBuilder(false);
+            AppendSelectColumns(queryBuilder, "TORDENIA_MOLI", "DocEntry", "LineNum", "Version", "BaseEntry", "BaseLine", "BaseType", "DestLogUnitIdentKey", "DestStorLocCode", "ItemCode", "Dscription", "ItemTransactionalInfoKey",
+                "LineStatus", "MoveOrderLineStatus", "OpenQty", "OpenQtyUom2", "QualityStatusCode", "Quantity", "QuantityPerUom", "QuantityUom2", "SrcLogUnitIdentKey", "SrcMasterLogUnitIdentKey", "SrcStorLocCode", "StockLevel", "Uom", "Uom2", "WABoxCode");
+            queryBuilder.CRLF.From.EscTableName("TORDENIA_MOLI").Where.Append("1 = 1");
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "DocEntry", docEntry);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "LineNum", lineNum);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "BaseEntry", baseEntry);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "BaseLine", baseLine);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "BaseType", baseType);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "DestLogUnitIdentKey", destLogUnitIdentKey);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "DestStorLocCode", destStorLocCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "ItemCode", itemCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "Dscription", itemDescription);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "ItemTransactionalInfoKey", itemTransactionalInfoKey);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "LineStatus", lineStatus.HasValue ? TordeniaDocumentLineStatusConvertor.Me.ConvertBOPropertyToColumn(lineStatus.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "MoveOrderLineStatus", moveOrderLineStatus.HasValue ? TordeniaMoveOrderStatusConvertor.Me.ConvertBOPropertyToColumn(moveOrderLineStatus.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "OpenQty", openQty);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "OpenQtyUom2", openQtyUom2);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "QualityStatusCode", qualityStatusCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "Quantity", quantity);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "QuantityPerUom", quantityPerUom);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "QuantityUom2", quantityUom2);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "SrcLogUnitIdentKey", srcLogUnitIdentKey);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "SrcMasterLogUnitIdentKey", srcMasterLogUnitIdentKey);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "SrcStorLocCode", srcStorLocCode);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "StockLevel", stockLevel.HasValue ? TordeniaMoveOrderStockLevelConvertor.Me.ConvertBOPropertyToColumn(stockLevel.Value) : null);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "Uom", uom);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "Uom2", uom2);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "WABoxCode", waBoxCode);
+            queryBuilder.CRLF.OrderBy.EscTableColumnName("TORDENIA_MOLI", "DocEntry").Comma.EscTableColumnName("TORDENIA_MOLI", "LineNum");
+            return queryBuilder;
+        }
+
+        /// <summary>
+        /// The storage location the LUID's stock is on.
+        /// </summary>
+        public static string GetLocationOfLuid(int luid, CultureInfo cultureDatabase)
+        {
+            var sb = new StringBuilder();
+            sb.AppendFormat("SELECT DISTINCT {0} AS {1} FROM {2} WHERE {3} = {4}", SqlCommandHelper.EscapeTableColumnName("TORDENIA_INVT", "StorLocCode"), SqlCommandHelper.EscapeColumnName("StorLocCode"),
+                SqlCommandHelper.EscapeTableName("TORDENIA_INVT"), SqlCommandHelper.EscapeTableColumnName("TORDENIA_INVT", "LogUnitIdentKey"), SqlCommandHelper.FormatAndEscapeColumnValue(luid, cultureDatabase));
+            return sb.ToString();
+        }
+        /// <summary>
+        /// Appends, after the conjunction, the condition that the business partner (OCRD) is
+        /// active today: not inside its frozen period and, when it has a valid period, inside it.
+        /// An open end of a period counts as unlimited.
+        /// </summary>
+        public static void GetFrozenBusinessPartnerFilterSQLWherePart(DbQueryBuilder queryBuilder, string conjunction)
+        {
+            DateTime today = DateTime.Today;
+            queryBuilder.Append(" ", conjunction, " NOT ( ").If_Null.Append("(").EscTableColumnName("OCRD", "frozenFor").Append(", 'N')").Eq.AppendConstantValues("Y")
+                .And.If_Null.Append("(").EscTableColumnName("OCRD", "frozenFrom").Comma.AppendConstantValues(today).Append(")").Append(" <= ").AppendConstantValues(today)
+                .And.If_Null.Append("(").EscTableColumnName("OCRD", "frozenTo").Comma.AppendConstantValues(today).Append(")").Append(" >= ").AppendConstantValues(today).Append(" )")
+                .And.Not.Append("( ").If_Null.Append("(").EscTableColumnName("OCRD", "validFor").Append(", 'N')").Eq.AppendConstantValues("Y")
+                .And.Append("( ").If_Null.Append("(").EscTableColumnName("OCRD", "validFrom").Comma.AppendConstantValues(today).Append(")").Append(" > ").AppendConstantValues(today)
+                .Or.If_Null.Append("(").EscTableColumnName("OCRD", "validTo").Comma.AppendConstantValues(today).Append(")").Append(" < ").AppendConstantValues(today).Append(" ) )");
+        }
+
+        /// <summary>
+        /// The open, not yet delivered sales orders with the same per-document figures as the
+        /// reserve invoices, followed by the reserve invoice query that is passed in.
+        /// </summary>
+        public static string GetQueryGetAllOpenSalesOrderNotDelivered(string tordeniaWhsCode, string reserveInvoicesQuery, DbTool dbTool)
+        {
+            DbQueryBuilder queryBuilder = dbTool.GetQueryBuilder(false);
+            string[] headerColumns = { "ObjType", "DocEntry", "DocNum", "CardCode", "CardName", "ShipToCode", "Address2", "DocDueDate", "NumAtCard" };
+            queryBuilder.Append("SELECT ");
+            foreach (var column in headerColumns)
+            {
+                queryBuilder.EscTableColumnName("ORDR", column).As.EscColumnName(column == "Address2" ? "ShipToAddress" : column).Append(", ");
+            }
+            queryBuilder.EscTableColumnName("OSHP", "TrnspName").As.EscColumnName("ShippingType").Append(", ");
+            string volume = SqlCommandHelper.EscapeTableColumnName("TORDENIA_OITM_MEASUREMENTS", "SVolume") + " * " + SqlCommandHelper.EscapeTableColumnName("OLGT", "SizeInMM") + " * " + SqlCommandHelper.EscapeTableColumnName("OLGT", "SizeInMM") + " * " + SqlCommandHelper.EscapeTableColumnName("OLGT", "SizeInMM") + " * 1E-9 * ";
+            string weight = SqlCommandHelper.EscapeTableColumnName("TORDENIA_OITM_MEASUREMENTS", "SWeight1") + " * " + SqlCommandHelper.EscapeTableColumnName("OWGT", "WightInMG") + " * 1E-6 * ";
+            string openQty = SqlCommandHelper.EscapeTableColumnName("RDR1", "OpenQty");
+            string quantity = SqlCommandHelper.EscapeTableColumnName("RDR1", "Quantity");
+            string lineTotal = SqlCommandHelper.EscapeTableColumnName("RDR1", "LineTotal");
+            queryBuilder.AppendFormat("SUM({0}) AS \"OpenQuantity\", SUM({1}{0}) AS \"OpenVolume\", SUM({2}{0}) AS \"OpenWeight\", SUM({3} * {0} / {4}) AS \"OpenPrice\", ", openQty, volume, weight, lineTotal, quantity)
+                .AppendFormat("SUM({0}) AS \"TotalQuantity\", COUNT(DISTINCT {1}) AS \"UniqueItems\", SUM({2}{0}) AS \"TotalVolume\", SUM({3}{0}) AS \"TotalWeight\", SUM({4}) AS \"TotalPrice\"",
+                    quantity, SqlCommandHelper.EscapeTableColumnName("RDR1", "ItemCode"), volume, weight, lineTotal)
+                .CRLF.From.EscTableName("ORDR")
+                .CRLF.InnerJoin.EscTableName("RDR1").On.EscTableColumnName("RDR1", "DocEntry").Eq.EscTableColumnName("ORDR", "DocEntry")
+                .CRLF.InnerJoin.EscTableName("TORDENIA_OITM_MANAGED_BY_TORDENIA").WithNoLock.On.EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "ItemCode").Eq.EscTableColumnName("RDR1", "ItemCode")
+                .CRLF.InnerJoin.EscTableName("OCRD").On.EscTableColumnName("ORDR", "CardCode").Eq.EscTableColumnName("OCRD", "CardCode")
+                .CRLF.LeftJoin.EscTableName("OSHP").On.EscTableColumnName("ORDR", "TrnspCode").Eq.EscTableColumnName("OSHP", "TrnspCode")
+                .CRLF.LeftJoin.EscTableName("TORDENIA_DOLL").On.EscTableColumnName("TORDENIA_DOLL", "DocEntry").Eq.EscTableColumnName("RDR1", "DocEntry")
+                  .And.EscTableColumnName("TORDENIA_DOLL", "LineNum").Eq.EscTableColumnName("RDR1", "LineNum").And.EscTableColumnName("TORDENIA_DOLL", "ObjType").Eq.EscTableColumnName("ORDR", "ObjType")
+                .CRLF.LeftJoin.EscTableName("TORDENIA_OITM_MEASUREMENTS").On.EscTableColumnName("TORDENIA_OITM_MEASUREMENTS", "ItemCode").Eq.EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "ItemCode")
+                  .And.EscTableColumnName("RDR1", "UomEntry").Eq.EscTableColumnName("TORDENIA_OITM_MEASUREMENTS", "UomEntry")
+                .CRLF.LeftJoin.EscTableName("OLGT").On.EscTableColumnName("OLGT", "UnitCode").Eq.EscTableColumnName("TORDENIA_OITM_MEASUREMENTS", "SVolUnit")
+                .CRLF.LeftJoin.EscTableName("OWGT").On.EscTableColumnName("OWGT", "UnitCode").Eq.EscTableColumnName("TORDENIA_OITM_MEASUREMENTS", "SWght1Unit")
+                .CRLF.Where.EscTableColumnName("ORDR", "Confirmed").Eq.AppendConstantValues("Y")
+                .And.EscTableColumnName("ORDR", "DocStatus").Eq.AppendConstantValues("O")
+                .And.EscTableColumnName("RDR1", "LineStatus").Eq.AppendConstantValues("O")
+                .And.EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "InvntItem").Eq.AppendConstantValues("Y")
+                .And.Append("( ").Append(openQty, " - ", queryBuilder.IFNULL, "( ", SqlCommandHelper.EscapeTableColumnName("TORDENIA_DOLL", "LockedQuantity"), ", 0 ) > 0 )");
+            if (!string.IsNullOrEmpty(tordeniaWhsCode))
+            {
+                queryBuilder.And.EscTableColumnName("RDR1", "WhsCode").Eq.Append("( ").Select.EscTableColumnName("TORDENIA_OSWH", "SboWhsCode").From.EscTableName("TORDENIA_OSWH")
+                    .Where.EscTableColumnName("TORDENIA_OSWH", "Code").Eq.AppendConstantValues(tordeniaWhsCode).Append(" )");
+            }
+            GetFrozenBusinessPartnerFilterSQLWherePart(queryBuilder, "AND");
+            queryBuilder.Append(" GROUP BY ");
+            foreach (var column in headerColumns)
+            {
+                queryBuilder.EscTableColumnName("ORDR", column).Append(", ");
+            }
+            queryBuilder.EscTableColumnName("OSHP", "TrnspName")
+                .CRLF.Append(" UNION ALL ").CRLF.Append(reserveInvoicesQuery);
+            return queryBuilder.ToString();
         }
     }
 }

@@ -1,9 +1,11 @@
 using Fensanix.Foundation.Data.DbClient;
+using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Foundation.Data.SqlClient;
 using Fensanix.Sbo.Logex.Shared.Model;
 using Fensanix.Sbo.Logex.Shared.Model.DocumentUDO;
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 
@@ -528,6 +530,375 @@ namespace Fensanix.Sbo.Logex.Data
             /// order LUID
             return sb.Comma.EscTableColumnName("TORDENIA_INLD", "LogUnitIdentKey").Comma.EscTableColumnName("TORDENIA_INLD", "ItemTransactionalInfoKey").Comma
                   .EscTableColumnName("TORDENIA_ITRI", "BestBeforeDate").ToString();
+        }
+        /// <summary>
+        /// Work order, position and line id of one BEAS_FTSTL row.
+        /// </summary>
+        public static string GetBeasWorkOrderAndPositionAndLine(int beasNummer, DbTool dbTool)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            sb.Select.EscTableColumnName("BEAS_FTSTL", "BELNR_ID").Comma.EscTableColumnName("BEAS_FTSTL", "BELPOS_ID").Comma.EscTableColumnName("BEAS_FTSTL", "POS_ID")
+              .From.EscTableName("BEAS_FTSTL").Where.EscTableColumnName("BEAS_FTSTL", "NUMMER").Eq.AppendConstantValues(beasNummer);
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Appends the select list and FROM of the locks that carry a BEAS reservation line.
+        /// </summary>
+        private static void AppendSelectBeasReservations(DbQueryBuilder sb)
+        {
+            sb.Append("SELECT ");
+            foreach (var column in new[] { "InternalKey", "CreatedBy", "InvLockLevel", "ItemCode", "Quantity", "StorLocCode", "TordeniaWhsCode", "LogUnitIdentKey", "ItemTransactionalInfoKey" })
+            {
+                sb.EscTableColumnName("TORDENIA_INLD", column).Append(", ");
+            }
+            foreach (var column in new[] { "BaseType", "BaseEntry", "BASE_LINENUM", "BASE_LINENUM2", "WhsCode", "BatchNum", "DistNumber", "LINK_TYPE", "LINK_DOCENTRY" })
+            {
+                sb.EscTableColumnName("BEAS_RESERVATION_LINE", column).Append(", ");
+            }
+            sb.EscTableColumnName("BEAS_RESERVATION_LINE", "LINK_LINENUM")
+              .CRLF.From.EscTableName("TORDENIA_INLD")
+              .CRLF.Append(" INNER JOIN ").EscTableName("BEAS_RESERVATION_LINE").On.EscTableColumnName("BEAS_RESERVATION_LINE", "InternalKey").Eq.EscTableColumnName("TORDENIA_INLD", "ExternalKey");
+        }
+
+        /// <summary>
+        /// The BEAS reservations of the locks, each filter only when given. An empty LUID list
+        /// matches no LUID.
+        /// </summary>
+        public static string GetQueryGetInventoryLockingDetails(int? inldInternalKey, IList<int> luids, string storLocCode, string itemCode, string qualityStatusCode, int? itriKey, DbTool dbTool)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            AppendSelectBeasReservations(sb);
+            sb.CRLF.Where.Append("1 = 1");
+            if (inldInternalKey.HasValue)
+            {
+                sb.And.EscTableColumnName("TORDENIA_INLD", "InternalKey").Eq.AppendConstantValues(inldInternalKey.Value);
+            }
+            if (luids != null)
+            {
+                sb.And.EscTableColumnName("TORDENIA_INLD", "LogUnitIdentKey");
+                if (luids.Count > 0)
+                {
+                    sb.In.Append(" ( ").AppendConstantValues(luids).Append(" ) ");
+                }
+                else
+                {
+                    sb.Append(" IS NULL");
+                }
+            }
+            if (!string.IsNullOrEmpty(storLocCode))
+            {
+                sb.And.EscTableColumnName("TORDENIA_INLD", "StorLocCode").Eq.AppendConstantValues(storLocCode);
+            }
+            if (!string.IsNullOrEmpty(itemCode))
+            {
+                sb.And.EscTableColumnName("TORDENIA_INLD", "ItemCode").Eq.AppendConstantValues(itemCode);
+            }
+            if (!string.IsNullOrEmpty(qualityStatusCode))
+            {
+                sb.And.EscTableColumnName("TORDENIA_INLD", "QualityStatusCode").Eq.AppendConstantValues(qualityStatusCode);
+            }
+            if (itriKey.HasValue)
+            {
+                sb.And.EscTableColumnName("TORDENIA_INLD", "ItemTransactionalInfoKey").Eq.AppendConstantValues(itriKey.Value);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// The BEAS reservations without LUID on the item, batch, location and quality status of
+        /// the given inventory rows.
+        /// </summary>
+        public static string GetQueryGetInventoryLockingDetailsWithoutLuid(IList<int> inventoryKeys, DbTool dbTool)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            AppendSelectBeasReservations(sb);
+            sb.CRLF.Where.EscTableColumnName("TORDENIA_INLD", "LogUnitIdentKey").IsNull.Append()
+              .And.Append("EXISTS ( ").Select.EscTableColumnName("TORDENIA_INVT", "InternalKey").From.EscTableName("TORDENIA_INVT")
+              .Where.EscTableColumnName("TORDENIA_INVT", "InternalKey").In.Append(" ( ").AppendConstantValues(inventoryKeys).Append(" ) ")
+              .And.EscTableColumnName("TORDENIA_INVT", "ItemCode").Eq.EscTableColumnName("TORDENIA_INLD", "ItemCode")
+              .And.EscTableColumnName("TORDENIA_INVT", "StorLocCode").Eq.EscTableColumnName("TORDENIA_INLD", "StorLocCode")
+              .And.EscTableColumnName("TORDENIA_INVT", "QualityStatusCode").Eq.EscTableColumnName("TORDENIA_INLD", "QualityStatusCode")
+              .And.Append("IFNULL(").EscTableColumnName("TORDENIA_INVT", "ItemTransactionalInfoKey").Append(", 0) = IFNULL(").EscTableColumnName("TORDENIA_INLD", "ItemTransactionalInfoKey").Append(", 0) )");
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Every row of the reservation view for the location, each other filter only when
+        /// given, in the configured order.
+        /// </summary>
+        public static string GetQueryGetBeasReservation(string viewName, string orderByClause, string locationCode, int? luid, string itemCode, int? itriKey, string qualityStatusCode, DbTool dbTool)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            sb.Append("SELECT * FROM ").EscTableName(viewName).Where.EscColumnName("StorLocCode").Eq.AppendConstantValues(locationCode);
+            if (luid.HasValue)
+            {
+                sb.And.EscColumnName("LogUnitIdentKey").Eq.AppendConstantValues(luid.Value);
+            }
+            if (!string.IsNullOrEmpty(itemCode))
+            {
+                sb.And.EscColumnName("ItemCode").Eq.AppendConstantValues(itemCode);
+            }
+            if (itriKey.HasValue)
+            {
+                sb.And.EscColumnName("ItemTransactionalInfoKey").Eq.AppendConstantValues(itriKey.Value);
+            }
+            if (!string.IsNullOrEmpty(qualityStatusCode))
+            {
+                sb.And.EscColumnName("QualityStatusCode").Eq.AppendConstantValues(qualityStatusCode);
+            }
+            if (!string.IsNullOrEmpty(orderByClause))
+            {
+                sb.Append(" ORDER BY ").Append(orderByClause);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Appends the WHERE for locks of the item that are either free WMS locks of the customer
+        /// or locks of the BEAS order (line), optionally for one batch key.
+        /// </summary>
+        public static void GetWhereClauseGetInventoryLockingByCustomerOrBeasOrder(DbQueryBuilder sb, string cardCode, string itemCode, string baseType, int? baseEntry, int? baseLine, int? itriKey)
+        {
+            sb.CRLF.Where.EscTableColumnName("TORDENIA_INLD", "ItemCode").Eq.AppendConstantValues(itemCode)
+              .And.Append("( ( ").EscTableColumnName("TORDENIA_INLD", "BaseType").IsNull.Append()
+              .And.EscTableColumnName("TORDENIA_INLD", "CreatedBy").Eq.AppendConstantValues("WMS");
+            if (!string.IsNullOrEmpty(cardCode))
+            {
+                sb.And.EscTableColumnName("TORDENIA_INLD", "CardCode").Eq.AppendConstantValues(cardCode);
+            }
+            sb.Append(" )");
+            if (baseEntry.HasValue)
+            {
+                sb.Or.Append("( ").EscTableColumnName("TORDENIA_INLD", "BaseType").Eq.AppendConstantValues(baseType)
+                  .And.EscTableColumnName("TORDENIA_INLD", "BaseEntry").Eq.AppendConstantValues(baseEntry.Value);
+                if (baseLine.HasValue)
+                {
+                    sb.And.EscTableColumnName("TORDENIA_INLD", "BaseLine").Eq.AppendConstantValues(baseLine.Value);
+                }
+                sb.Append(" )");
+            }
+            sb.Append(" )");
+            if (itriKey.HasValue)
+            {
+                sb.And.EscTableColumnName("TORDENIA_INLD", "ItemTransactionalInfoKey").Eq.AppendConstantValues(itriKey.Value);
+            }
+        }
+
+        /// <summary>
+        /// The work order positions of a BEAS proposal picking document with their production
+        /// line and warehouse, grouped by work order.
+        /// </summary>
+        public static string GetQueryGetProdLineAndWhsForBeasWOs(int beasDocEntry, DbTool dbTool)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            sb.Select.EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "WoDocEntry").As.EscColumnName("DocEntry").Comma
+              .EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "WoLineNumber").As.EscColumnName("WO_POS").Comma
+              .EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "LineNum").Comma
+              .EscTableColumnName("BEAS_FTPOS", "ProductionLine").Comma
+              .EscTableColumnName("BEAS_FTPOS", "WhsCode").As.EscColumnName("SboWhsCode")
+              .CRLF.From.EscTableName("BEAS_WMS_PROPOSALPICKING")
+              .CRLF.Append(" INNER JOIN ").EscTableName("BEAS_FTPOS").On.EscTableColumnName("BEAS_FTPOS", "BELNR_ID").Eq.EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "WoDocEntry")
+                .And.EscTableColumnName("BEAS_FTPOS", "BELPOS_ID").Eq.EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "WoLineNumber")
+              .CRLF.Where.EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "DocEntry").Eq.AppendConstantValues(beasDocEntry)
+              .CRLF.OrderBy.EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "WoDocEntry").Comma.EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "WoLineNumber").Comma.EscTableColumnName("BEAS_WMS_PROPOSALPICKING", "LineNum");
+            return sb.ToString();
+        }
+        /// <summary>
+        /// The last cycle count operation on the location (highest key).
+        /// </summary>
+        public static string GetQueryGetLastCountedOperation(string locationCode, CultureInfo cultureDatabase)
+        {
+            var sb = new StringBuilder();
+            string location = SqlCommandHelper.FormatAndEscapeColumnValue(locationCode, cultureDatabase);
+            sb.AppendFormat("SELECT * FROM {0} WHERE {1} = {2} AND {3} = ( SELECT MAX({3}) FROM {0} WHERE {1} = {2} )", SqlCommandHelper.EscapeTableName("TORDENIA_CYCO"),
+                SqlCommandHelper.EscapeColumnName("StorLocCode"), location, SqlCommandHelper.EscapeColumnName("InternalKey"));
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// The stock records by SSCC, item, location, warehouse and LUID, each only when given,
+        /// with their batch, SSCC, units and the barcode of the packaging unit, ordered by item
+        /// name. onlyLogisticUnits keeps stock on a LUID only; isLogisticCarrier picks carriers or
+        /// other items.
+        /// </summary>
+        public static string GetProductsFromStockOrderByName(string sscc, string itemCode, string locationCode, string tordeniaWarehouseCode, bool onlyLogisticUnits, int? luid, bool? isLogisticCarrier, PackagingUnit packagingUnit, DbTool dbTool)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            sb.Select.EscTableColumnName("TORDENIA_INVT", "InternalKey").Comma
+              .EscTableColumnName("TORDENIA_INVT", "ItemCode").As.EscColumnName("ProductCode").Comma
+              .EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "ItemName").As.EscColumnName("ProductDescription").Comma
+              .EscTableColumnName("TORDENIA_ITRI", "BatchNumber").Comma
+              .EscTableColumnName("TORDENIA_ITRI", "InternalBatchNumber").As.EscColumnName("BatchNumber2").Comma
+              .EscTableColumnName("TORDENIA_ITRI", "BestBeforeDate").Comma
+              .EscTableColumnName("TORDENIA_LUID", "SSCC").Comma
+              .EscTableColumnName("TORDENIA_INVT", "QualityStatusCode").Comma
+              .EscTableColumnName("TORDENIA_INVT", "Quantity").Comma
+              .EscTableColumnName("TORDENIA_INVT", "QuantityUom2").Comma
+              .EscTableColumnName("TORDENIA_INVT", "LogUnitIdentKey").Comma
+              .EscTableColumnName("TORDENIA_INVT", "ItemTransactionalInfoKey").Comma
+              .EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "InvntryUom").As.EscColumnName("InventoryUom").Comma
+              .EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "U_TORDENIA_UOM2").As.EscColumnName("Uom2").Comma
+              .EscTableColumnName("TORDENIA_INVT", "StorLocCode").As.EscColumnName("DefaultLocationCode").Append(", ");
+            AddBarcodeUsingPackagingUnit(sb, packagingUnit, SqlCommandHelper.EscapeColumnName("Barcode"));
+            sb.CRLF.From.EscTableName("TORDENIA_INVT")
+              .CRLF.Append(" INNER JOIN ").EscTableName("TORDENIA_OITM_MANAGED_BY_TORDENIA").On.EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "ItemCode").Eq.EscTableColumnName("TORDENIA_INVT", "ItemCode")
+              .CRLF.Append(" INNER JOIN ").EscTableName("TORDENIA_OSEL").On.EscTableColumnName("TORDENIA_OSEL", "Code").Eq.EscTableColumnName("TORDENIA_INVT", "StorLocCode")
+              .CRLF.LeftJoin.EscTableName("TORDENIA_ITRI").On.EscTableColumnName("TORDENIA_ITRI", "InternalKey").Eq.EscTableColumnName("TORDENIA_INVT", "ItemTransactionalInfoKey")
+              .CRLF.LeftJoin.EscTableName("TORDENIA_LUID").On.EscTableColumnName("TORDENIA_LUID", "InternalKey").Eq.EscTableColumnName("TORDENIA_INVT", "LogUnitIdentKey")
+              .CRLF.Where.Append("1 = 1");
+            if (!string.IsNullOrEmpty(sscc))
+            {
+                sb.And.EscTableColumnName("TORDENIA_LUID", "SSCC").Eq.AppendConstantValues(sscc);
+            }
+            if (!string.IsNullOrEmpty(itemCode))
+            {
+                sb.And.EscTableColumnName("TORDENIA_INVT", "ItemCode").Eq.AppendConstantValues(itemCode);
+            }
+            if (!string.IsNullOrEmpty(locationCode))
+            {
+                sb.And.EscTableColumnName("TORDENIA_INVT", "StorLocCode").Eq.AppendConstantValues(locationCode);
+            }
+            if (!string.IsNullOrEmpty(tordeniaWarehouseCode))
+            {
+                sb.And.EscTableColumnName("TORDENIA_OSEL", "TordeniaWhsCode").Eq.AppendConstantValues(tordeniaWarehouseCode);
+            }
+            if (onlyLogisticUnits)
+            {
+                sb.And.EscTableColumnName("TORDENIA_INVT", "LogUnitIdentKey").Append(" IS NOT NULL");
+            }
+            if (luid.HasValue)
+            {
+                sb.And.EscTableColumnName("TORDENIA_INVT", "LogUnitIdentKey").Eq.AppendConstantValues(luid.Value);
+            }
+            if (isLogisticCarrier.HasValue)
+            {
+                sb.And.Append("IFNULL(").EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "U_TORDENIA_ISLC").Append(", 'N')").Eq.AppendConstantValues(isLogisticCarrier.Value ? "Y" : "N");
+            }
+            sb.CRLF.OrderBy.EscTableColumnName("TORDENIA_OITM_MANAGED_BY_TORDENIA", "ItemName");
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// The item's serials in stock in the warehouse on the LUID and batch key (no LUID or key
+        /// when null).
+        /// </summary>
+        public static string GetAllSerialNumbersInStock(string itemCode, int? luid, int? itriKey, string tordeniaWarehouseCode, TordeniaDbConnection connection)
+        {
+            DbQueryBuilder sb = connection.DbTool.GetQueryBuilder(false);
+            sb.Select.EscTableColumnName("TORDENIA_SENU", "SerialNumber").From.EscTableName("TORDENIA_SENU")
+              .Where.EscTableColumnName("TORDENIA_SENU", "ItemCode").Eq.AppendConstantValues(itemCode)
+              .And.EscTableColumnName("TORDENIA_SENU", "InStock").Eq.AppendConstantValues("Y")
+              .And.Append("IFNULL(").EscTableColumnName("TORDENIA_SENU", "LUID").Append(", 0)").Eq.AppendConstantValues(luid ?? 0)
+              .And.Append("IFNULL(").EscTableColumnName("TORDENIA_SENU", "ItriKey").Append(", 0)").Eq.AppendConstantValues(itriKey ?? 0);
+            if (!string.IsNullOrEmpty(tordeniaWarehouseCode))
+            {
+                sb.And.EscTableColumnName("TORDENIA_SENU", "TordeniaWhsCode").Eq.AppendConstantValues(tordeniaWarehouseCode);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Flags the given storage locations, or all when none are given, as to be counted.
+        /// </summary>
+        public static string SetLocationsNeedsToBeCounted(List<string> locationCodes, DbTool dbTool, int userSign)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            sb.Append("UPDATE ").EscTableName("TORDENIA_OSSL").Append(" SET ").EscColumnName("NeedsToBeCounted").Eq.AppendConstantValues("Y").Comma.EscColumnName("UserSign").Eq.AppendConstantValues(userSign);
+            if (locationCodes != null && locationCodes.Count > 0)
+            {
+                sb.Where.EscColumnName("Code").In.Append(" ( ").AppendConstantValues(locationCodes).Append(" ) ");
+            }
+            return sb.ToString();
+        }
+        /// <summary>
+        /// The batch of the item (TORDENIA_ITRI) with these two batch numbers and best-before date; a
+        /// value not given must be empty on the batch too.
+        /// </summary>
+        public static string GetQueryGetItemTransactionalInfoKey(string itemCode, string batchNumber, string batchNumber2, DateTime? bestBeforeDate, CultureInfo cultureDatabase)
+        {
+            var sb = new StringBuilder();
+            sb.AppendFormat("SELECT {0} FROM {1} WHERE {2} = {3}", SqlCommandHelper.EscapeColumnName("InternalKey"), SqlCommandHelper.EscapeTableName("TORDENIA_ITRI"),
+                SqlCommandHelper.EscapeColumnName("ItemCode"), SqlCommandHelper.FormatAndEscapeColumnValue(itemCode, cultureDatabase));
+            AppendEqualOrIsNull(sb, "BatchNumber", string.IsNullOrEmpty(batchNumber) ? null : batchNumber, cultureDatabase);
+            AppendEqualOrIsNull(sb, "InternalBatchNumber", string.IsNullOrEmpty(batchNumber2) ? null : batchNumber2, cultureDatabase);
+            AppendEqualOrIsNull(sb, "BestBeforeDate", bestBeforeDate, cultureDatabase);
+            return sb.ToString();
+        }
+
+        private static void AppendEqualOrIsNull(StringBuilder sb, string columnName, object value, CultureInfo cultureDatabase)
+        {
+            sb.AppendFormat(" AND {0} {1}", SqlCommandHelper.EscapeColumnName(columnName), value == null ? "IS NULL" : "= " + SqlCommandHelper.FormatAndEscapeColumnValue(value, cultureDatabase));
+        }
+
+        public static string GetItriOnBatchInternalBatchItemCode(string batchNumber, string batchNumber2, DateTime? bestBeforeDate, string itemCode)
+        {
+            return GetQueryGetItemTransactionalInfoKey(itemCode, batchNumber, batchNumber2, bestBeforeDate, CultureInfo.InvariantCulture);
+        }
+
+        public static string GetQueryGetItemCodeByItemTransactionalInfoKey(int itriKey, DbTool dbTool, CultureInfo cultureDatabase)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            sb.Select.EscColumnName("ItemCode").From.EscTableName("TORDENIA_ITRI").Where.EscColumnName("InternalKey").Eq.AppendConstantValues(itriKey);
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// The frozen and valid flags and periods of the business partner.
+        /// </summary>
+        public static string GetBusinessPartnerInfo(string cardCode, TordeniaDbConnection connection)
+        {
+            DbQueryBuilder sb = connection.DbTool.GetQueryBuilder(false);
+            sb.Select.EscColumnName("frozenFor").Comma.EscColumnName("frozenFrom").Comma.EscColumnName("frozenTo").Comma.EscColumnName("validFor").Comma.EscColumnName("validFrom").Comma.EscColumnName("validTo")
+              .From.EscTableName("OCRD").Where.EscColumnName("CardCode").Eq.AppendConstantValues(cardCode);
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// The warehouses managed by the add-on, for a user known by name or key.
+        /// </summary>
+        public static string GetUserWarehouses(string userName, int? userSign)
+        {
+            var sb = new StringBuilder();
+            sb.AppendFormat("SELECT {0}, {1} FROM {2} WHERE {3} = {4}", SqlCommandHelper.EscapeColumnName("WhsCode"), SqlCommandHelper.EscapeColumnName("WhsName"), SqlCommandHelper.EscapeTableName("OWHS"),
+                SqlCommandHelper.EscapeColumnName("U_TORDENIA_IMBP"), SqlCommandHelper.FormatAndEscapeColumnValue("Y", CultureInfo.InvariantCulture));
+            sb.AppendFormat(" AND EXISTS ( SELECT {0} FROM {1} WHERE {2} = {3} OR {0} = {4} )", SqlCommandHelper.EscapeColumnName("INTERNAL_K"), SqlCommandHelper.EscapeTableName("OUSR"),
+                SqlCommandHelper.EscapeColumnName("USER_CODE"), SqlCommandHelper.FormatAndEscapeColumnValue(userName, CultureInfo.InvariantCulture), SqlCommandHelper.FormatAndEscapeColumnValue(userSign, CultureInfo.InvariantCulture));
+            return sb.ToString();
+        }
+
+        public static string GetQueryDeleteCachedDisallowedLocationsForPicking(DbTool dbTool)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            sb.Append("DELETE FROM ").EscTableName("TORDENIA_DISALLOWED_LOCATIONS_FOR_PICKING");
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Fills the cache with the storage locations that are not active.
+        /// </summary>
+        public static string GetQueryInsertCachedDisallowedLocationsForPicking(DbTool dbTool)
+        {
+            DbQueryBuilder sb = dbTool.GetQueryBuilder(false);
+            sb.Append("INSERT INTO ").EscTableName("TORDENIA_DISALLOWED_LOCATIONS_FOR_PICKING").Append(" ( ").EscColumnName("Code").Append(" ) ")
+              .Select.EscTableColumnName("TORDENIA_OSSL", "Code").From.EscTableName("TORDENIA_OSSL")
+              .Where.If_Null.Append("(").EscTableColumnName("TORDENIA_OSSL", "IsActive").Append(", 'N')").Append(" <> ").AppendConstantValues("Y");
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Condition only, without WHERE, for the temporary locks of a document (line).
+        /// </summary>
+        public static string GetWhereClauseGetTempInventoryLockingByLockedBy(string lockedByType, int lockedByEntry, int? lockedByLine, CultureInfo cultureDatabase)
+        {
+            var sb = new StringBuilder();
+            sb.AppendFormat("{0} = {1} AND {2} = {3}", SqlCommandHelper.EscapeColumnName("LockedByType"), SqlCommandHelper.FormatAndEscapeColumnValue(lockedByType, cultureDatabase),
+                SqlCommandHelper.EscapeColumnName("LockedByEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(lockedByEntry, cultureDatabase));
+            if (lockedByLine.HasValue)
+            {
+                sb.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeColumnName("LockedByLine"), SqlCommandHelper.FormatAndEscapeColumnValue(lockedByLine.Value, cultureDatabase));
+            }
+            return sb.ToString();
         }
     }
 }

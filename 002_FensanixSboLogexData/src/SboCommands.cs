@@ -570,5 +570,31 @@ namespace Fensanix.Sbo.Logex.Data
 
             return sbQuery.ToString();
         }
+        /// <summary>
+        /// The lines of one move, or of all moves when no key is given, with the archived lines
+        /// stacked under the same name when archive reading is on.
+        /// </summary>
+        public static string GetQueryGetAllMoveLines(int? moveKey, DbTool dbTool, ArchivingInfo archivingInfo)
+        {
+            var qb = dbTool.GetQueryBuilder();
+            qb.Append("SELECT * FROM ");
+            if (archivingInfo != null && archivingInfo.Use.Has(ArchiveUse.ReadArchive))
+            {
+                qb.Append("( SELECT * FROM ", qb.AsIdentifier("TORDENIA_MVLI"), " UNION ALL SELECT * FROM ", archivingInfo.TablePrefix, qb.AsIdentifier("TORDENIA_AR_MVLI"), " ) ");
+            }
+            qb.Append(qb.AsIdentifier("TORDENIA_MVLI"));
+            if (moveKey.HasValue)
+            {
+                qb.Append("\r\n WHERE ", qb.AsIdentifier("TORDENIA_MVLI", "DocEntry"), " = ", moveKey.Value);
+            }
+            qb.Append("\r\n ORDER BY ", qb.AsIdentifier("TORDENIA_MVLI", "DocEntry"), ", ", qb.AsIdentifier("TORDENIA_MVLI", "LineNum"));
+            return qb.ToString();
+        }
+        /// <summary>
+        /// Holds no queries; the host's move provider names it through an alias.
+        /// </summary>
+        public static class Localization
+        {
+        }
     }
 }

@@ -12,8 +12,6 @@ using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.DataObjects;
 using Fensanix.Foundation.Data.Sbo.Utilities;
-using Fensanix.Foundation.Data.Common;
-using Fensanix.Foundation.Data.Common.Helpers;
 using Fensanix.Sbo.Logex.Data;
 using Fensanix.Sbo.Logex.Data.MfgDataObjects;
 using Mapper = Fensanix.Sbo.Logex.Data.DataObjects.Mapper;

@@ -1,8 +1,6 @@
 using System;
 
 using Fensanix.Foundation.Collections;
-using Fensanix.Foundation.Data.Common;
-using Fensanix.Foundation.Data.Common.Providers;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Generators.BarcodeController;

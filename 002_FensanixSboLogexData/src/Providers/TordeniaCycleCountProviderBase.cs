@@ -10,7 +10,6 @@ using System.Transactions;
 
 using Fensanix.Foundation.Collections;
 using Fensanix.Foundation.Data;
-using Fensanix.Foundation.Data.Common;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Providers;

@@ -8,17 +8,13 @@ using System.Reflection;
 using Fensanix.Foundation;
 using Fensanix.Foundation.Collections;
 using Fensanix.Foundation.Convertors;
-using Fensanix.Foundation.Data.Providers.Generics;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Providers;
 using Fensanix.Foundation.Data.Sbo.Providers.Generics;
 using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Foundation.Diagnostics;
-using Fensanix.Foundation.Expressions;
 using Fensanix.Foundation.GS1;
-using Fensanix.Foundation.GS1.Enums;
-using Fensanix.Foundation.Localization;
 using Fensanix.Foundation.Utilities;
 
 using Fensanix.Sbo.Logex.Data.BusinessObjects;

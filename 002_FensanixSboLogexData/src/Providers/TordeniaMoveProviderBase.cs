@@ -8,7 +8,6 @@ using System.Transactions;
 using Fensanix.Foundation;
 using Fensanix.Foundation.Collections;
 using Fensanix.Foundation.Data;
-using Fensanix.Foundation.Data.DbClient.Queries;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects.Definitions;
@@ -1343,7 +1342,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 			return bwProv.RunQuery<TordeniaGetAllMoveLinesView>(sqlQuery);
 		}
 
-		public static string GetQueryGetAllMoveLines(int? moveKey, DbClient.DbTool dbTool, ArchivingInfo archivingInfo)
+		public static string GetQueryGetAllMoveLines(int? moveKey, Foundation.Data.DbClient.DbTool dbTool, ArchivingInfo archivingInfo)
 		{
 			return SboCommands.GetQueryGetAllMoveLines(moveKey, dbTool, archivingInfo);
 		}

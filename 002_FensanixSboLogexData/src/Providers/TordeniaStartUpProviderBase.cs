@@ -4,7 +4,6 @@ using System.Transactions;
 
 using Fensanix.Foundation.Collections;
 using Fensanix.Foundation.Convertors;
-using Fensanix.Foundation.Data.Common;
 using Fensanix.Foundation.Data.DbClient;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
@@ -13,7 +12,6 @@ using Fensanix.Foundation.Data.Sbo.Providers;
 using Fensanix.Foundation.Data.Sbo.Providers.Generics;
 using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Foundation.Diagnostics;
-using Fensanix.Foundation.Security;
 using Fensanix.Sbo.Logex.Data.BusinessObjects;
 using Fensanix.Sbo.Logex.Data.DataObjects;
 using Fensanix.Sbo.Logex.Shared;

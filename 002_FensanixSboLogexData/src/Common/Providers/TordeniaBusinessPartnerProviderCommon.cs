@@ -10,7 +10,6 @@ using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects.Convertors;
 using Fensanix.Sbo.Logex.Data.BusinessObjects.Convertors;
 using Fensanix.Sbo.Logex.Data.BusinessObjects.Definitions;
-using Fensanix.Foundation.Caching;
 
 namespace Fensanix.Sbo.Logex.Data.Common.Providers
 {

@@ -6,7 +6,7 @@ using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Providers;
 using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Foundation.Diagnostics;
-using Fensanix.Foundation.SlimScreen.Interfaces.Definitions.KnownDataSets;
+using static Fensanix.Foundation.SlimScreen.Interfaces.Definitions.KnownDataSets;
 using Fensanix.Sbo.Logex.Data.DataObjects;
 using Fensanix.Sbo.Logex.Data.Providers;
 

@@ -5,7 +5,6 @@ using Fensanix.Foundation.Collections;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Sbo.Logex.Data.DataObjects;
-using Fensanix.Foundation.Common.Extensions;
 using Fensanix.Foundation.Diagnostics;
 using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Sbo.Logex.Data.Providers;

@@ -1,5 +1,4 @@
 using Fensanix.Sbo.Logex.Data.BusinessObjects.Localization;
-using Fensanix.Foundation.ScreenController;
 
 namespace Fensanix.Sbo.Logex.Data.Generators.SerialNumberController
 {

@@ -13,7 +13,6 @@ using Fensanix.Sbo.Logex.Data.Providers;
 using Fensanix.Foundation.Data.Sbo.Jobs;
 using Fensanix.Foundation.Data.Sbo.Providers;
 using System.Linq;
-using Fensanix.Foundation.Linq;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects.Convertors;
 using Fensanix.Sbo.Logex.Data.BusinessObjects.Convertors;
 

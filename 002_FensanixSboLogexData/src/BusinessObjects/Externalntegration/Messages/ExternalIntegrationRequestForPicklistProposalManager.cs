@@ -14,7 +14,7 @@ namespace Fensanix.Sbo.Logex.Data.BusinessObjects.Externalntegration.Messages
         /// <summary>
         /// DocumentType selects which manager option the filter applies to.
         /// </summary>
-        [DataMember] public PicklistProposalManagerController.PicklistProposalManagerOptions DocumentType;
+        [DataMember] public Generators.PicklistProposalManagerController.PicklistProposalManagerOptions DocumentType;
         /// <summary>
         /// The From and To fields give inclusive ranges. A null bound leaves that side of the range
         /// open.

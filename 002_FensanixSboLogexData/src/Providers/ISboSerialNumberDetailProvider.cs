@@ -1,0 +1,9 @@
+namespace Fensanix.Sbo.Logex.Data.Providers
+{
+    /// <summary>
+    /// Reads the ERP's details of serial numbers.
+    /// </summary>
+    public interface ISboSerialNumberDetailProvider
+    {
+    }
+}
