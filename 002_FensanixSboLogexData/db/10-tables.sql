@@ -3,10 +3,10 @@
 CREATE TABLE "@TORDENIA_EXDE" (
   "Code" VARCHAR(50) NOT NULL,
   "Name" VARCHAR(100),
-  "U_TORDENIA_DAYS" VARCHAR(100),
-  "U_TORDENIA_ENDM" VARCHAR(100),
-  "U_TORDENIA_MONT" VARCHAR(100),
-  "U_TORDENIA_YEAR" VARCHAR(100),
+  "U_TORDENIA_DAYS" INT,
+  "U_TORDENIA_ENDM" CHAR(1),
+  "U_TORDENIA_MONT" INT,
+  "U_TORDENIA_YEAR" INT,
   PRIMARY KEY ("Code")
 );
 
@@ -38,8 +38,16 @@ CREATE TABLE "BEAS_FTSTL" (
 
 CREATE TABLE "BEAS_RESERVATION_LINE" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
+  "BASE_LINENUM" INT,
+  "BASE_LINENUM2" INT,
+  "BaseEntry" INT,
+  "BaseType" VARCHAR(50),
+  "BatchNum" VARCHAR(100),
+  "DistNumber" VARCHAR(36),
+  "LINK_DOCENTRY" INT,
   "LINK_LINENUM" INT,
   "LINK_TYPE" VARCHAR(50),
+  "WhsCode" VARCHAR(20),
   PRIMARY KEY ("InternalKey")
 );
 
@@ -78,6 +86,13 @@ CREATE TABLE "TORDENIA_CONF" (
   PRIMARY KEY ("Code")
 );
 
+CREATE TABLE "TORDENIA_CONV" (
+  "Code" VARCHAR(50) NOT NULL,
+  "Name" VARCHAR(100),
+  "Type" VARCHAR(254),
+  PRIMARY KEY ("Code")
+);
+
 CREATE TABLE "TORDENIA_CUSI" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
   "Active" CHAR(1),
@@ -113,12 +128,6 @@ CREATE TABLE "TORDENIA_CYCO" (
 
 CREATE TABLE "TORDENIA_DISALLOWED_LOCATIONS_FOR_PICKING" (
   "Code" VARCHAR(50)
-);
-
-CREATE TABLE "TORDENIA_DISALLOWED_LOC_PICK" (
-  "InternalKey" INT NOT NULL AUTO_INCREMENT,
-  "StorLocCode" VARCHAR(50),
-  PRIMARY KEY ("InternalKey")
 );
 
 CREATE TABLE "TORDENIA_DLPL" (
@@ -193,7 +202,7 @@ CREATE TABLE "TORDENIA_INLD" (
   "Quantity" DECIMAL(19,6),
   "QuantityUom2" DECIMAL(19,6),
   "Uom2" VARCHAR(20),
-  "InventoryLockingLevel" VARCHAR(100),
+  "InvLockLevel" VARCHAR(100),
   "InventoryLockStatusCode" VARCHAR(100),
   "IsSystem" CHAR(1),
   "CreatedBy" VARCHAR(50),
@@ -212,7 +221,7 @@ CREATE TABLE "TORDENIA_INML" (
   "BaseLine" INT,
   "CreateDateTime" DATETIME,
   "ProcessType" VARCHAR(100),
-  "Message" VARCHAR(100),
+  "Message" VARCHAR(254),
   PRIMARY KEY ("DocEntry", "LineNum")
 );
 
@@ -242,6 +251,8 @@ CREATE TABLE "TORDENIA_INVD" (
   "ItemName" VARCHAR(200),
   "ItemTransactionalInfoKey" INT,
   "LogUnitIdentKey" INT,
+  "Quantity" DECIMAL(19,6),
+  "QuantityUom2" DECIMAL(19,6),
   "StorLocCode" VARCHAR(50),
   "TransType" VARCHAR(50),
   PRIMARY KEY ("InternalKey")
@@ -263,6 +274,7 @@ CREATE TABLE "TORDENIA_IPTY" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
   "ItemCode" VARCHAR(50),
   "PackagingTypeCode" VARCHAR(100),
+  "Quantity" DECIMAL(19,6),
   PRIMARY KEY ("InternalKey")
 );
 
@@ -314,7 +326,7 @@ CREATE TABLE "TORDENIA_LUID" (
   "SSCC" VARCHAR(18),
   "SupplierPalletNumber" INT,
   "FullPallet" VARCHAR(100),
-  "MasterLUID" INT,
+  "LogisticCarrierCode" VARCHAR(100),
   PRIMARY KEY ("InternalKey")
 );
 
@@ -409,7 +421,7 @@ CREATE TABLE "TORDENIA_NOQU" (
   "ObjType" VARCHAR(50),
   "ObjKey" INT,
   "Source" VARCHAR(100),
-  "Info" VARCHAR(100),
+  "Info" VARCHAR(254),
   "CreateDate" DATETIME,
   PRIMARY KEY ("InternalKey")
 );
@@ -423,9 +435,9 @@ CREATE TABLE "TORDENIA_OSCO" (
   "LogisticCarriersStoredOnOneStorageLocation" CHAR(1),
   "AllowPickListProposalExceedOrderedQuantity" CHAR(1),
   "SboLicenseServerAddress" VARCHAR(254),
+  "DefaultQSCodeCycleCounting" VARCHAR(100),
   "CoresuiteReportPath" VARCHAR(254),
   "CrystalReportConnectionName" VARCHAR(200),
-  "DefaultQSCodeCycleCounting" VARCHAR(100),
   "ReportPath" VARCHAR(254),
   PRIMARY KEY ("Code")
 );
@@ -478,7 +490,7 @@ CREATE TABLE "TORDENIA_OSSL" (
   "IsActive" CHAR(1),
   "BlockMoveWhenNotEmpty" CHAR(1),
   "IsPickLocation" CHAR(1),
-  "MaxNumberOfLogUnits" VARCHAR(100),
+  "MaxNumberOfLogUnits" INT,
   "QualityStatusCode" VARCHAR(8),
   "Sequence" INT,
   "StorageLocationType" VARCHAR(100),
@@ -510,6 +522,8 @@ CREATE TABLE "TORDENIA_OSZO" (
   "Code" VARCHAR(50) NOT NULL,
   "Name" VARCHAR(100),
   "UseForZonePicking" CHAR(1) NOT NULL DEFAULT 'N',
+  "Sequence" INT,
+  "SortPickSequenceDescending" CHAR(1),
   "ZoneTypeCode" VARCHAR(100),
   PRIMARY KEY ("Code")
 );
@@ -576,6 +590,7 @@ CREATE TABLE "TORDENIA_PLHE" (
   "WaveKey" INT,
   "LockedBy" INT,
   "ReasonCodeNotFullShipping" VARCHAR(100),
+  "CreateDate" DATETIME,
   PRIMARY KEY ("DocEntry")
 );
 
@@ -770,7 +785,10 @@ CREATE TABLE "TORDENIA_SLIB" (
 CREATE TABLE "TORDENIA_SLIT" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
   "ItemCode" VARCHAR(50),
-  "ParentCode" VARCHAR(100),
+  "MaxNumberOfItems" DECIMAL(19,6),
+  "MinNumberOfItems" DECIMAL(19,6),
+  "ParentCode" VARCHAR(50),
+  "ReplenishQty" DECIMAL(19,6),
   PRIMARY KEY ("InternalKey")
 );
 
@@ -812,7 +830,7 @@ CREATE TABLE "TORDENIA_TINL" (
   "Quantity" DECIMAL(19,6),
   "QuantityUom2" DECIMAL(19,6),
   "Uom2" VARCHAR(20),
-  "InventoryLockingLevel" VARCHAR(100),
+  "InvLockLevel" VARCHAR(100),
   "InventoryLockStatusCode" VARCHAR(100),
   "IsSystem" CHAR(1),
   PRIMARY KEY ("InternalKey")

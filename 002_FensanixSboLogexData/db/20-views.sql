@@ -28,3 +28,32 @@ WHERE "TORDENIA_PLHE"."DocStatus" <> 'C' AND "TORDENIA_PLLI"."LineStatus" = 'O'
 GROUP BY "TORDENIA_LUID"."InternalKey", "TORDENIA_LUID"."SSCC", "TORDENIA_MVLI"."DestStorLocCode", "TORDENIA_RTLI"."Sequence", "TORDENIA_PLHE"."CardCode", "TORDENIA_PLHE"."CardName",
   "TORDENIA_MVLI"."MasterLUID", "MASTER"."SSCC", "TORDENIA_RTLI"."DocEntry", "TORDENIA_PLHE"."WaveKey", "TORDENIA_PLHE"."DocEntry", "TORDENIA_LPLM"."InternalKey", "TORDENIA_LPLM"."Quantity"
 HAVING "TORDENIA_LPLM"."Quantity" - IFNULL(SUM("TORDENIA_DLPL"."Quantity"), 0) > 0;
+
+-- Fixed item locations (TORDENIA_SLIT) that need stock: below their minimum, or short of what
+-- the open pick lines take from them, counting the stock on the location and the open
+-- replenishment orders to it.
+CREATE VIEW "TORDENIA_LOCATIONS_TO_REPLENISH" AS
+SELECT "R"."StorLocCode", "R"."ItemCode", "R"."MinNumberOfItems", "R"."MaxNumberOfItems", "R"."ReplenishQty",
+  "R"."QtyOnStorLoc", "R"."QtyOnRepOrder", "R"."PickListQuantity",
+  "R"."MaxNumberOfItems" - "R"."QtyOnStorLoc" - "R"."QtyOnRepOrder" AS "QtyToReplenish",
+  "R"."PickListQuantity" - "R"."QtyOnStorLoc" - "R"."QtyOnRepOrder" AS "QtyToReplenishPickList"
+FROM (
+  SELECT "TORDENIA_SLIT"."ParentCode" AS "StorLocCode", "TORDENIA_SLIT"."ItemCode",
+    IFNULL("TORDENIA_SLIT"."MinNumberOfItems", 0) AS "MinNumberOfItems",
+    IFNULL("TORDENIA_SLIT"."MaxNumberOfItems", 0) AS "MaxNumberOfItems",
+    IFNULL("TORDENIA_SLIT"."ReplenishQty", 0) AS "ReplenishQty",
+    IFNULL((SELECT SUM("TORDENIA_INVT"."Quantity") FROM "TORDENIA_INVT"
+      WHERE "TORDENIA_INVT"."StorLocCode" = "TORDENIA_SLIT"."ParentCode" AND "TORDENIA_INVT"."ItemCode" = "TORDENIA_SLIT"."ItemCode"), 0) AS "QtyOnStorLoc",
+    IFNULL((SELECT SUM("TORDENIA_MOLI"."OpenQty") FROM "TORDENIA_MOLI"
+      INNER JOIN "TORDENIA_MOHE" ON "TORDENIA_MOHE"."DocEntry" = "TORDENIA_MOLI"."DocEntry"
+      WHERE "TORDENIA_MOHE"."MoveOrderType" = 'R' AND "TORDENIA_MOHE"."DocStatus" = 'O'
+        AND "TORDENIA_MOLI"."DestStorLocCode" = "TORDENIA_SLIT"."ParentCode" AND "TORDENIA_MOLI"."ItemCode" = "TORDENIA_SLIT"."ItemCode"), 0) AS "QtyOnRepOrder",
+    IFNULL((SELECT SUM("TORDENIA_PLLI"."OpenQty") FROM "TORDENIA_PLLI"
+      INNER JOIN "TORDENIA_PLHE" ON "TORDENIA_PLHE"."DocEntry" = "TORDENIA_PLLI"."DocEntry"
+      WHERE "TORDENIA_PLHE"."DocStatus" = 'O' AND "TORDENIA_PLLI"."LineStatus" = 'O'
+        AND "TORDENIA_PLLI"."StorLocCode" = "TORDENIA_SLIT"."ParentCode" AND "TORDENIA_PLLI"."ItemCode" = "TORDENIA_SLIT"."ItemCode"), 0) AS "PickListQuantity"
+  FROM "TORDENIA_SLIT"
+  WHERE "TORDENIA_SLIT"."ItemCode" IS NOT NULL
+) "R"
+WHERE "R"."QtyOnStorLoc" + "R"."QtyOnRepOrder" < "R"."MinNumberOfItems"
+   OR "R"."QtyOnStorLoc" + "R"."QtyOnRepOrder" < "R"."PickListQuantity";

@@ -7,28 +7,57 @@ CREATE TABLE "TORDENIA_ADDON" (
 );
 INSERT INTO "TORDENIA_ADDON" ("Code") VALUES ('WMS');
 
--- The default implementations shipped with the add-on, by extension code.
+-- The implementations shipped with the add-on. The code is the class's own extension code
+-- where it has one (its parameters are stored under it), else the class name.
 INSERT INTO "TORDENIA_EXTE" ("Code", "Name", "Type") VALUES
-('DSN_CON', 'Serial number controller', 'Fensanix.Sbo.Logex.Data.Generators.SerialNumberController.SerialNumberController'),
+('PickListController', 'Pick list controller', 'Fensanix.Sbo.Logex.Data.Generators.PickListController.PickListController'),
 ('LOCCONTR', 'Location controller', 'Fensanix.Sbo.Logex.Data.Generators.LocationController.LocationController'),
+('DSN_CON', 'Serial number controller', 'Fensanix.Sbo.Logex.Data.Generators.SerialNumberController.SerialNumberController'),
 ('DEREPGEN', 'Replenishment generator', 'Fensanix.Sbo.Logex.Data.Generators.ReplenishmentGenerators.DefaultReplenishmentGenerator'),
-('DPARFWG', 'Put away generator for receipts from a warehouse', 'Fensanix.Sbo.Logex.Data.Generators.PutAwayReceiveFromWhsGenerator.PutAwayReceiveFromWhsGenerator'),
+('TryMoveOfWholeLogisticUnitGenerator', 'Put away: whole logistic unit when possible', 'Fensanix.Sbo.Logex.Data.Generators.PutAwayOrderGenerators.TryMoveOfWholeLogisticUnitGenerator'),
+('AlwaysMoveOfWholeLogisticUnitGenerator', 'Put away: always the whole logistic unit', 'Fensanix.Sbo.Logex.Data.Generators.PutAwayOrderGenerators.AlwaysMoveOfWholeLogisticUnitGenerator'),
+('NoPutAwayGenerator', 'Put away: no put away orders', 'Fensanix.Sbo.Logex.Data.Generators.PutAwayOrderGenerators.NoPutAwayGenerator'),
+('PutAwayProductionGenerator', 'Put away for production', 'Fensanix.Sbo.Logex.Data.Generators.PutAwayProductionGenerators.PutAwayProductionGenerator'),
+('DPARFWG', 'Put away for receipts from a warehouse', 'Fensanix.Sbo.Logex.Data.Generators.PutAwayReceiveFromWhsGenerator.PutAwayReceiveFromWhsGenerator'),
+('QualityStatusReceptionController', 'Quality status at reception', 'Fensanix.Sbo.Logex.Data.Generators.QualityStatusReceptionController.QualityStatusReceptionController'),
+('QualityStatusReceptionBatchController', 'Quality status at reception, by released batch', 'Fensanix.Sbo.Logex.Data.Generators.QualityStatusReceptionController.QualityStatusReceptionBatchController'),
 ('DESASCTR', 'Stock allocation screen controller', 'Fensanix.Sbo.Logex.Data.Generators.StockAllocationScreenController.StockAllocationScreenController'),
 ('DEINCTRL', 'Inventory controller', 'Fensanix.Sbo.Logex.Data.Generators.InventoryController.InventoryController'),
-('CMCONTR', 'Container management controller', 'Fensanix.Sbo.Logex.Data.Generators.ContainerManagementController.ContainerManagementController');
+('CMCONTR', 'Container management controller', 'Fensanix.Sbo.Logex.Data.Generators.ContainerManagementController.ContainerManagementController'),
+('PLP_GEN', 'Pick list proposal generator', 'Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators.DefaultPickListProposalGenerator'),
+('IPPMCTRL', 'Pick list proposal manager controller', 'Fensanix.Sbo.Logex.Data.Generators.PicklistProposalManagerController.PicklistProposalManagerController'),
+('IMVCONTR', 'Move controller', 'Fensanix.Sbo.Logex.Data.Generators.MoveController.MoveController'),
+('IBC', 'Barcode controller for GS1 barcodes', 'Fensanix.Foundation.Data.Sbo.Generators.BarcodeController.GS1BarcodeController'),
+('BATCH_G', 'Batch number generator for production', 'Fensanix.Sbo.Logex.Data.Generators.BatchNumberGenerators.DefaultBatchNumberGeneratorProduction'),
+('BBD_G', 'Best before date generator for production', 'Fensanix.Sbo.Logex.Data.Generators.BestBeforeDateGenerators.DefaultBestBeforeDateGenerator'),
+('IBBDRPG', 'Best before date generator for reception', 'Fensanix.Sbo.Logex.Data.Generators.BestBeforeDateGenerators.DefaultBestBeforeDateGenerator'),
+('IODOCTRL', 'Open documents screen controller', 'Fensanix.Sbo.Logex.Data.Generators.OpenDocumentsScreenController.OpenDocumentsScreenController'),
+('IPMXMV', 'Move interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultMoveInterface'),
+('IPSTKQSC', 'Stock quality status change interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultStockQSChangeInterface'),
+('IPMXSN', 'Serial number interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultSerialNumberInterface');
 
--- The properties the add-on reads, each naming the extension that implements it (none where
--- the add-on ships no implementation).
+-- The properties, by extension type code, each naming the extension that implements it; NULL
+-- where the add-on ships no implementation.
 INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
+('PLCONTR', 'Pick list controller', 'PickListController'),
+('LCONTR', 'Location controller', 'LOCCONTR'),
 ('SNCONTR', 'Serial number controller', 'DSN_CON'),
-('IPMXSN', 'Serial number interface', NULL),
-('BATCHPC', 'Batch number generator for production', NULL),
-('BBDPRDGE', 'Best before date generator for production', NULL),
-('BBDRCPGE', 'Best before date generator for reception', NULL),
-('ODOCTRL', 'Open documents screen controller', NULL),
-('IPMXMV', 'Move interface', NULL),
-('IPSTKQSC', 'Stock quality status change interface', NULL),
-('MVCONTR', 'Move controller', NULL),
-('BCCTRL', 'Barcode controller', NULL),
-('PLPGEN', 'Pick list proposal generator', NULL),
-('PPMCTRL', 'Pick list proposal manager controller', NULL);
+('REPL_G', 'Replenishment generator', 'DEREPGEN'),
+('PA_ORD_G', 'Put away order generator', 'TryMoveOfWholeLogisticUnitGenerator'),
+('PA_PRO_G', 'Put away generator for production', 'PutAwayProductionGenerator'),
+('PA_RFW_G', 'Put away generator for receipts from a warehouse', 'DPARFWG'),
+('QSRCTRL', 'Quality status reception controller', 'QualityStatusReceptionController'),
+('ISASCTRL', 'Stock allocation screen controller', 'DESASCTR'),
+('IINVCTRL', 'Inventory controller', 'DEINCTRL'),
+('CMCONTR', 'Container management controller', 'CMCONTR'),
+('IPMXSN', 'Serial number interface', 'IPMXSN'),
+('BATCHPC', 'Batch number generator for production', 'BATCH_G'),
+('BBDPRDGE', 'Best before date generator for production', 'BBD_G'),
+('BBDRCPGE', 'Best before date generator for reception', 'IBBDRPG'),
+('ODOCTRL', 'Open documents screen controller', 'IODOCTRL'),
+('IPMXMV', 'Move interface', 'IPMXMV'),
+('IPSTKQSC', 'Stock quality status change interface', 'IPSTKQSC'),
+('MVCONTR', 'Move controller', 'IMVCONTR'),
+('BCCTRL', 'Barcode controller', 'IBC'),
+('PLPGEN', 'Pick list proposal generator', 'PLP_GEN'),
+('PPMCTRL', 'Pick list proposal manager controller', 'IPPMCTRL');

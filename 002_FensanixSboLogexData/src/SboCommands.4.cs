@@ -693,13 +693,26 @@ namespace Fensanix.Sbo.Logex.Data
         }
 
         /// <summary>
-        /// Takes the next SSCC of the range, with its check digit, in one call of the database
-        /// procedure that does the read, increment and update.
+        /// Takes the next SSCC of the range in one command: the first statement moves the current
+        /// SSCC on (after the end of the range it starts again at StartRange + 1), the second reads
+        /// it as 17 digits followed by the GS1 check digit (weights 3 and 1 from the right).
         /// </summary>
         public static string GetQueryGenerateNewSSCCForHana()
         {
-            return "CALL " + SqlCommandHelper.EscapeTableName("TORDENIA_SP_GenerateNewSSCC") + "()";
+            string current = SqlCommandHelper.EscapeColumnName("CurrentSSCC");
+            string digits = SqlCommandHelper.EscapeColumnName("Digits");
+            var query = new StringBuilder();
+            query.AppendFormat("UPDATE {0} SET {1} = CASE WHEN {1} + 1 > {2} THEN {3} + 1 ELSE {1} + 1 END;\r\n", SqlCommandHelper.EscapeTableName("TORDENIA_SSCC"), current,
+                SqlCommandHelper.EscapeColumnName("EndRange"), SqlCommandHelper.EscapeColumnName("StartRange"));
+            query.AppendFormat("SELECT {0} || MOD(10 - MOD(0", digits);
+            for (int position = 1; position <= 17; position++)
+            {
+                query.AppendFormat(" + SUBSTRING({0}, {1}, 1) * {2}", digits, position, position % 2 == 1 ? 3 : 1);
+            }
+            query.AppendFormat(", 10), 10) FROM ( SELECT LPAD(CAST({0} AS CHAR(17)), 17, '0') AS {1} FROM {2} ) {3}", current, digits, SqlCommandHelper.EscapeTableName("TORDENIA_SSCC"), SqlCommandHelper.EscapeTableName("S"));
+            return query.ToString();
         }
+
         /// <summary>
         /// The batches of the item with this batch number that are in stock with the quality
         /// status.

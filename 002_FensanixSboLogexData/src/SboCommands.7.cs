@@ -308,14 +308,20 @@ namespace Fensanix.Sbo.Logex.Data {
         }
 
         /// <summary>
-        /// Appends the select list of the given columns of one table.
+        /// Appends the select list of the given columns of one table; "Column:Alias" renames a
+        /// column.
         /// </summary>
         private static void AppendSelectColumns(DbQueryBuilder queryBuilder, string tableName, params string[] columnNames)
         {
             queryBuilder.Append("SELECT ");
             for (int i = 0; i < columnNames.Length; i++)
             {
-                queryBuilder.Append(i == 0 ? string.Empty : ", ").EscTableColumnName(tableName, columnNames[i]);
+                string[] columnAndAlias = columnNames[i].Split(':');
+                queryBuilder.Append(i == 0 ? string.Empty : ", ").EscTableColumnName(tableName, columnAndAlias[0]);
+                if (columnAndAlias.Length > 1)
+                {
+                    queryBuilder.As.EscColumnName(columnAndAlias[1]);
+                }
             }
         }
 
@@ -348,7 +354,7 @@ namespace Fensanix.Sbo.Logex.Data {
         {
             DbQueryBuilder queryBuilder = dbTool.GetQueryBuilder(false);
             AppendSelectColumns(queryBuilder, "TORDENIA_PLLI", "DocEntry", "LineNum", "Version", "LineStatus", "PickListLineStatus", "ItemCode", "StorLocCode", "QualityStatusCode", "LogUnitIdentKey",
-                "ItemTransactionalInfoKey", "Quantity", "OpenQty", "QtyPicked", "QtyPacked", "Uom", "QuantityPerUom", "QuantityUom2", "OpenQtyUom2", "QtyPickedUom2", "QtyPackedUom2", "Uom2", "SentToWAS");
+                "ItemTransactionalInfoKey", "Quantity", "OpenQty", "QuantityPicked:QtyPicked", "QuantityPacked:QtyPacked", "Uom", "QuantityPerUom", "QuantityUom2", "OpenQtyUom2", "QuantityPickedUom2:QtyPickedUom2", "QuantityPackedUom2:QtyPackedUom2", "Uom2", "SentToWAS");
             queryBuilder.Comma.EscTableColumnName("TORDENIA_LUID", "SSCC").Comma.EscTableColumnName("TORDENIA_ITRI", "BatchNumber").Comma.EscTableColumnName("TORDENIA_ITRI", "BestBeforeDate")
                 .CRLF.From.EscTableName("TORDENIA_PLLI")
                 .CRLF.LeftJoin.EscTableName("TORDENIA_LUID").On.EscTableColumnName("TORDENIA_LUID", "InternalKey").Eq.EscTableColumnName("TORDENIA_PLLI", "LogUnitIdentKey")
@@ -401,7 +407,7 @@ namespace Fensanix.Sbo.Logex.Data {
         public static DbQueryBuilder GetMoveOrderLines(DbTool dbTool, int? docEntry, int? lineNum, int? baseEntry, int? baseLine, string baseType, int? destLogUnitIdentKey, string destStorLocCode, string itemCode, string itemDescription, int? itemTransactionalInfoKey, TordeniaDocumentLineStatus? lineStatus, TordeniaMoveOrderStatus? moveOrderLineStatus, double? openQty, double? openQtyUom2, string qualityStatusCode, double? quantity, double? quantityPerUom, double? quantityUom2, int? srcLogUnitIdentKey, int? srcMasterLogUnitIdentKey, string srcStorLocCode, TordeniaMoveOrderStockLevel? stockLevel, string uom, string uom2, string waBoxCode)
         {
             DbQueryBuilder queryBuilder = dbTool.GetQueryBuilder(false);
-            AppendSelectColumns(queryBuilder, "TORDENIA_MOLI", "DocEntry", "LineNum", "Version", "BaseEntry", "BaseLine", "BaseType", "DestLogUnitIdentKey", "DestStorLocCode", "ItemCode", "Dscription", "ItemTransactionalInfoKey",
+            AppendSelectColumns(queryBuilder, "TORDENIA_MOLI", "DocEntry", "LineNum", "Version", "BaseEntry", "BaseLine", "BaseType", "DestLogUnitIdentKey", "DestStorLocCode", "ItemCode", "ItemDescription:Dscription", "ItemTransactionalInfoKey",
                 "LineStatus", "MoveOrderLineStatus", "OpenQty", "OpenQtyUom2", "QualityStatusCode", "Quantity", "QuantityPerUom", "QuantityUom2", "SrcLogUnitIdentKey", "SrcMasterLogUnitIdentKey", "SrcStorLocCode", "StockLevel", "Uom", "Uom2", "WABoxCode");
             queryBuilder.CRLF.From.EscTableName("TORDENIA_MOLI").Where.Append("1 = 1");
             AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "DocEntry", docEntry);
@@ -412,7 +418,7 @@ namespace Fensanix.Sbo.Logex.Data {
             AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "DestLogUnitIdentKey", destLogUnitIdentKey);
             AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "DestStorLocCode", destStorLocCode);
             AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "ItemCode", itemCode);
-            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "Dscription", itemDescription);
+            AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "ItemDescription", itemDescription);
             AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "ItemTransactionalInfoKey", itemTransactionalInfoKey);
             AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "LineStatus", lineStatus.HasValue ? TordeniaDocumentLineStatusConvertor.Me.ConvertBOPropertyToColumn(lineStatus.Value) : null);
             AppendParameterFilter(queryBuilder, "TORDENIA_MOLI", "MoveOrderLineStatus", moveOrderLineStatus.HasValue ? TordeniaMoveOrderStatusConvertor.Me.ConvertBOPropertyToColumn(moveOrderLineStatus.Value) : null);
@@ -448,7 +454,7 @@ namespace Fensanix.Sbo.Logex.Data {
         /// active today: not inside its frozen period and, when it has a valid period, inside it.
         /// An open end of a period counts as unlimited.
         /// </summary>
-        public static void GetFrozenBusinessPartnerFilterSQLWherePart(DbQueryBuilder queryBuilder, string conjunction)
+        private static void GetFrozenBusinessPartnerFilterSQLWherePart(DbQueryBuilder queryBuilder, string conjunction)
         {
             DateTime today = DateTime.Today;
             queryBuilder.Append(" ", conjunction, " NOT ( ").If_Null.Append("(").EscTableColumnName("OCRD", "frozenFor").Append(", 'N')").Eq.AppendConstantValues("Y")
@@ -463,7 +469,7 @@ namespace Fensanix.Sbo.Logex.Data {
         /// The open, not yet delivered sales orders with the same per-document figures as the
         /// reserve invoices, followed by the reserve invoice query that is passed in.
         /// </summary>
-        public static string GetQueryGetAllOpenSalesOrderNotDelivered(string tordeniaWhsCode, string reserveInvoicesQuery, DbTool dbTool)
+        private static string GetQueryGetAllOpenSalesOrderNotDelivered(string tordeniaWhsCode, string reserveInvoicesQuery, DbTool dbTool)
         {
             DbQueryBuilder queryBuilder = dbTool.GetQueryBuilder(false);
             string[] headerColumns = { "ObjType", "DocEntry", "DocNum", "CardCode", "CardName", "ShipToCode", "Address2", "DocDueDate", "NumAtCard" };

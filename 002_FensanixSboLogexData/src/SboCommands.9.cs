@@ -779,10 +779,10 @@ namespace Fensanix.Sbo.Logex.Data
         }
 
         /// <summary>
-        /// Appends the ERP serials of the item in stock (OSRQ) in the from-warehouse of one
-        /// transfer request line, when that warehouse is not managed by the add-on. With a
+        /// Appends FROM and the joins for the ERP serials in stock (OSRQ) in the from-warehouse of
+        /// one transfer request line, when that warehouse is not managed by the add-on. With a
         /// warehouse code, the from-warehouse must also be the ERP warehouse of that add-on
-        /// warehouse. The caller adds the WHERE.
+        /// warehouse. The caller adds the WHERE on the item.
         /// </summary>
         private static void AppendSAPSerialNumbersInStockForWhsTransferRequestLine(DbQueryBuilder qb, string tordeniaWarehouseCode, int docEntry, int lineNumber)
         {

@@ -578,7 +578,7 @@ namespace Fensanix.Sbo.Logex.Data
         {
             var qb = dbTool.GetQueryBuilder();
             qb.Append("SELECT * FROM ");
-            if (archivingInfo != null && archivingInfo.Use.Has(ArchiveUse.ReadArchive))
+            if (archivingInfo.Use.Has(ArchiveUse.ReadArchive))
             {
                 qb.Append("( SELECT * FROM ", qb.AsIdentifier("TORDENIA_MVLI"), " UNION ALL SELECT * FROM ", archivingInfo.TablePrefix, qb.AsIdentifier("TORDENIA_AR_MVLI"), " ) ");
             }

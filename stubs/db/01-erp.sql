@@ -10,8 +10,21 @@ CREATE TABLE "DLN1" (
 CREATE TABLE "IGN1" (
   "DocEntry" INT NOT NULL,
   "LineNum" INT NOT NULL,
-  "BaseEntry" INT,
+  "LineStatus" CHAR(1),
+  "Quantity" DECIMAL(19,6),
+  "OpenQty" DECIMAL(19,6),
   "BaseType" VARCHAR(50),
+  "BaseEntry" INT,
+  "BaseLine" INT,
+  "ItemCode" VARCHAR(50),
+  "U_TORDENIA_QTY2" DECIMAL(19,6),
+  "WhsCode" VARCHAR(20),
+  "U_TORDENIA_LOCO" VARCHAR(100),
+  "U_TORDENIA_LUID" INT,
+  "U_TORDENIA_ITRI" INT,
+  "U_TORDENIA_QSC" VARCHAR(100),
+  "U_TORDENIA_RSNC" VARCHAR(100),
+  "U_TORDENIA_UFTX" VARCHAR(100),
   PRIMARY KEY ("DocEntry", "LineNum")
 );
 
@@ -46,12 +59,27 @@ CREATE TABLE "OBCD" (
 CREATE TABLE "OCRD" (
   "CardCode" VARCHAR(15) NOT NULL,
   "U_TORDENIA_GSDL" VARCHAR(100),
+  "frozenFor" CHAR(1),
+  "frozenFrom" DATETIME,
+  "frozenTo" DATETIME,
+  "validFor" CHAR(1),
+  "validFrom" DATETIME,
+  "validTo" DATETIME,
   PRIMARY KEY ("CardCode")
 );
 
 CREATE TABLE "ODLN" (
   "DocEntry" INT NOT NULL,
   "TrnspCode" INT,
+  PRIMARY KEY ("DocEntry")
+);
+
+CREATE TABLE "OIGN" (
+  "DocEntry" INT NOT NULL,
+  "DocStatus" CHAR(1),
+  "Canceled" CHAR(1),
+  "Remarks" VARCHAR(254),
+  "UserSign" INT,
   PRIMARY KEY ("DocEntry")
 );
 
@@ -95,6 +123,7 @@ CREATE TABLE "OITM" (
   "U_TORDENIA_CWIT" VARCHAR(100),
   "U_TORDENIA_CWTP" VARCHAR(100),
   "U_TORDENIA_EXDP" VARCHAR(100),
+  "U_TORDENIA_ISLC" VARCHAR(100),
   "U_TORDENIA_PBCO" VARCHAR(254),
   "U_TORDENIA_SBCO" VARCHAR(254),
   "U_TORDENIA_SENU" VARCHAR(100),
@@ -106,6 +135,17 @@ CREATE TABLE "OLGT" (
   "UnitCode" INT NOT NULL,
   "SizeInMM" DECIMAL(19,6),
   PRIMARY KEY ("UnitCode")
+);
+
+CREATE TABLE "OPDN" (
+  "DocEntry" INT NOT NULL,
+  "DocStatus" CHAR(1),
+  "Canceled" CHAR(1),
+  "Remarks" VARCHAR(254),
+  "UserSign" INT,
+  "CardCode" VARCHAR(15),
+  "NumAtCard" VARCHAR(100),
+  PRIMARY KEY ("DocEntry")
 );
 
 CREATE TABLE "OPOR" (
@@ -126,6 +166,8 @@ CREATE TABLE "ORDR" (
   "UserSign" INT,
   "CardCode" VARCHAR(15),
   "DocDueDate" DATETIME,
+  "Confirmed" CHAR(1),
+  "ObjType" VARCHAR(50),
   "TrnspCode" INT,
   PRIMARY KEY ("DocEntry")
 );
@@ -184,8 +226,8 @@ CREATE TABLE "OWOR" (
   "Remarks" VARCHAR(254),
   "UserSign" INT,
   "ItemCode" VARCHAR(50),
-  "OriginAbs" VARCHAR(100),
-  "Type" VARCHAR(100),
+  "OriginAbs" INT,
+  "Type" CHAR(1),
   "U_TORDENIA_BBDT" DATETIME,
   "U_TORDENIA_BTC2" VARCHAR(100),
   "U_TORDENIA_BTCH" VARCHAR(100),
@@ -216,6 +258,27 @@ CREATE TABLE "OWTR" (
   "ToWhsCode" VARCHAR(20),
   "UserSign" INT,
   PRIMARY KEY ("DocEntry")
+);
+
+CREATE TABLE "PDN1" (
+  "DocEntry" INT NOT NULL,
+  "LineNum" INT NOT NULL,
+  "LineStatus" CHAR(1),
+  "Quantity" DECIMAL(19,6),
+  "OpenQty" DECIMAL(19,6),
+  "BaseType" VARCHAR(50),
+  "BaseEntry" INT,
+  "BaseLine" INT,
+  "ItemCode" VARCHAR(50),
+  "U_TORDENIA_QTY2" DECIMAL(19,6),
+  "WhsCode" VARCHAR(20),
+  "U_TORDENIA_LOCO" VARCHAR(100),
+  "U_TORDENIA_LUID" INT,
+  "U_TORDENIA_ITRI" INT,
+  "U_TORDENIA_QSC" VARCHAR(100),
+  "U_TORDENIA_RSNC" VARCHAR(100),
+  "U_TORDENIA_UFTX" VARCHAR(100),
+  PRIMARY KEY ("DocEntry", "LineNum")
 );
 
 CREATE TABLE "POR1" (
@@ -254,10 +317,12 @@ CREATE TABLE "RDR1" (
   "BaseLine" INT,
   "ItemCode" VARCHAR(50),
   "WhsCode" VARCHAR(20),
+  "LineTotal" DECIMAL(19,6),
   "ObjType" VARCHAR(50),
   "TrnsCode" INT,
   "U_TORDENIA_BAT2" VARCHAR(100),
   "U_TORDENIA_BATC" VARCHAR(100),
+  "UomEntry" INT,
   PRIMARY KEY ("DocEntry", "LineNum")
 );
 

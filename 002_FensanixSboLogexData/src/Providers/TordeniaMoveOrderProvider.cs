@@ -85,11 +85,12 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         }
 
         /// <summary>
-        /// Sets the quantity of a line; what was already moved of it stays moved.
+        /// Sets the quantity of a line; what was already moved of a stored line stays moved, and a
+        /// line not stored yet is open for all of it.
         /// </summary>
         public void ChangeQuantity(double quantity, TordeniaMoveOrderLine line)
         {
-            double moved = line.Quantity - line.OpenQuantity;
+            double moved = line.LineNum.HasValue ? line.Quantity - line.OpenQuantity : 0;
             line.Quantity = quantity;
             line.OpenQuantity = Math.Max(quantity - moved, 0);
         }

@@ -12,6 +12,7 @@ using Fensanix.Sbo.Logex.Data.BusinessObjects;
 using Fensanix.Sbo.Logex.Data.DataObjects;
 using Fensanix.Sbo.Logex.Data.Extensions.Interfacing;
 using Fensanix.Sbo.Logex.Data.Generators.SerialNumberController;
+using SerialNumberController = Fensanix.Sbo.Logex.Data.Generators.SerialNumberController;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

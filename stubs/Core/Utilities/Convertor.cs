@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Fensanix.Foundation): conversion of database values, null for null or DBNull.
+// Stand-in for the maker's framework (Fensanix.Foundation): conversion of database values; the nullable forms give null for null or DBNull.
 using System;
 using System.Globalization;
 
@@ -6,6 +6,11 @@ namespace Fensanix.Foundation.Utilities
 {
     public static class Convertor
     {
+        public static int ConvertToInt32(object value)
+        {
+            return Convert.ToInt32(value, CultureInfo.InvariantCulture);
+        }
+
         public static int? ConvertToInt32Nullable(object value)
         {
             return IsNull(value) ? (int?)null : Convert.ToInt32(value, CultureInfo.InvariantCulture);
