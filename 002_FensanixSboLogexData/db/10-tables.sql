@@ -10,6 +10,34 @@ CREATE TABLE "@TORDENIA_EXDE" (
   PRIMARY KEY ("Code")
 );
 
+CREATE TABLE "@TORDENIA_PLTY" (
+  "Code" VARCHAR(50) NOT NULL,
+  "Name" VARCHAR(100),
+  "U_TORDENIA_FullPalletPLTY" VARCHAR(100),
+  "U_TORDENIA_ItemPickPLTY" VARCHAR(100),
+  PRIMARY KEY ("Code")
+);
+
+CREATE TABLE "@TORDENIA_VGTN" (
+  "Code" VARCHAR(50) NOT NULL,
+  "Name" VARCHAR(100),
+  "U_Decimals" INT,
+  "U_Length" INT,
+  "U_Prefix" VARCHAR(100),
+  "U_StartIndex" INT,
+  "U_ValuePurpose" VARCHAR(100),
+  PRIMARY KEY ("Code")
+);
+
+CREATE TABLE "@TORDENIA_WSMV" (
+  "Code" VARCHAR(50) NOT NULL,
+  "Name" VARCHAR(100),
+  "U_TORDENIA_ASER" CHAR(1),
+  "U_TORDENIA_FWHS" VARCHAR(20),
+  "U_TORDENIA_TWHS" VARCHAR(20),
+  PRIMARY KEY ("Code")
+);
+
 CREATE TABLE "BEAS_COMMON_INPUT" (
   "COUNTID" INT NOT NULL AUTO_INCREMENT,
   "COMMONTYP" VARCHAR(20) NOT NULL,
@@ -272,6 +300,7 @@ CREATE TABLE "TORDENIA_INVT" (
 
 CREATE TABLE "TORDENIA_IPTY" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
+  "Barcode" VARCHAR(100),
   "ItemCode" VARCHAR(50),
   "PackagingTypeCode" VARCHAR(100),
   "Quantity" DECIMAL(19,6),
@@ -343,6 +372,8 @@ CREATE TABLE "TORDENIA_MOHE" (
   "DueDate" DATETIME,
   "FromTordeniaWhsCode" VARCHAR(100),
   "ToTordeniaWhsCode" VARCHAR(100),
+  "LockedBy" INT,
+  "Version" VARCHAR(20),
   PRIMARY KEY ("DocEntry")
 );
 
@@ -370,6 +401,9 @@ CREATE TABLE "TORDENIA_MOLI" (
   "Uom2" VARCHAR(20),
   "StockLevel" VARCHAR(100),
   "QuantityUom2" DECIMAL(19,6),
+  "SrcMasterLogUnitIdentKey" INT,
+  "Version" VARCHAR(20),
+  "WABoxCode" VARCHAR(100),
   PRIMARY KEY ("DocEntry", "LineNum")
 );
 
@@ -491,9 +525,11 @@ CREATE TABLE "TORDENIA_OSSL" (
   "BlockMoveWhenNotEmpty" CHAR(1),
   "IsPickLocation" CHAR(1),
   "MaxNumberOfLogUnits" INT,
+  "NeedsToBeCounted" CHAR(1),
   "QualityStatusCode" VARCHAR(8),
   "Sequence" INT,
   "StorageLocationType" VARCHAR(100),
+  "UserSign" INT,
   PRIMARY KEY ("Code")
 );
 
@@ -591,6 +627,11 @@ CREATE TABLE "TORDENIA_PLHE" (
   "LockedBy" INT,
   "ReasonCodeNotFullShipping" VARCHAR(100),
   "CreateDate" DATETIME,
+  "PickListType" VARCHAR(100),
+  "PickPackRemarks" VARCHAR(254),
+  "Priority" INT,
+  "ShipToCode" VARCHAR(100),
+  "Version" VARCHAR(20),
   PRIMARY KEY ("DocEntry")
 );
 
@@ -624,6 +665,8 @@ CREATE TABLE "TORDENIA_PLLI" (
   "ReasonCodeNotFullPicking" VARCHAR(100),
   "ReasonFreeTextNotFullPicking" VARCHAR(100),
   "OriginalQuantity" DECIMAL(19,6),
+  "SentToWAS" CHAR(1),
+  "Version" VARCHAR(20),
   PRIMARY KEY ("DocEntry", "LineNum")
 );
 
@@ -771,6 +814,7 @@ CREATE TABLE "TORDENIA_SENU" (
   "PackedOnLuid" INT,
   "ReservationBaseEntry" INT,
   "ReservationBaseType" VARCHAR(100),
+  "UserSign" INT,
   PRIMARY KEY ("InternalKey")
 );
 
@@ -779,6 +823,7 @@ CREATE TABLE "TORDENIA_SLIB" (
   "ItemCode" VARCHAR(50),
   "CardCode" VARCHAR(15),
   "ShelfLifeInDays" INT,
+  "CountryCode" VARCHAR(3),
   PRIMARY KEY ("InternalKey")
 );
 
@@ -799,6 +844,7 @@ CREATE TABLE "TORDENIA_SNLD" (
   "BaseEntry" INT,
   "BaseLine" INT,
   "LinkStatus" VARCHAR(100),
+  "UserSign" INT,
   PRIMARY KEY ("InternalKey")
 );
 
@@ -891,6 +937,8 @@ CREATE TABLE "TORDENIA_WOLI" (
 );
 
 CREATE TABLE "TORDENIA_AR_INVD" LIKE "TORDENIA_INVD";
+
+CREATE TABLE "TORDENIA_AR_MVLI" LIKE "TORDENIA_MVLI";
 
 CREATE TABLE "TORDENIA_AR_PLDD" LIKE "TORDENIA_PLDD";
 

@@ -29,16 +29,13 @@ GROUP BY "TORDENIA_LUID"."InternalKey", "TORDENIA_LUID"."SSCC", "TORDENIA_MVLI".
   "TORDENIA_MVLI"."MasterLUID", "MASTER"."SSCC", "TORDENIA_RTLI"."DocEntry", "TORDENIA_PLHE"."WaveKey", "TORDENIA_PLHE"."DocEntry", "TORDENIA_LPLM"."InternalKey", "TORDENIA_LPLM"."Quantity"
 HAVING "TORDENIA_LPLM"."Quantity" - IFNULL(SUM("TORDENIA_DLPL"."Quantity"), 0) > 0;
 
--- Fixed item locations (TORDENIA_SLIT) that need stock: below their minimum, or short of what
--- the open pick lines take from them, counting the stock on the location and the open
--- replenishment orders to it.
-CREATE VIEW "TORDENIA_LOCATIONS_TO_REPLENISH" AS
-SELECT "R"."StorLocCode", "R"."ItemCode", "R"."MinNumberOfItems", "R"."MaxNumberOfItems", "R"."ReplenishQty",
-  "R"."QtyOnStorLoc", "R"."QtyOnRepOrder", "R"."PickListQuantity",
-  "R"."MaxNumberOfItems" - "R"."QtyOnStorLoc" - "R"."QtyOnRepOrder" AS "QtyToReplenish",
-  "R"."PickListQuantity" - "R"."QtyOnStorLoc" - "R"."QtyOnRepOrder" AS "QtyToReplenishPickList"
+-- Every fixed item location (TORDENIA_SLIT) with its warehouse, pick sequence, limits, the stock
+-- on it, the open replenishment orders to it and the room left up to its maximum.
+CREATE VIEW "TORDENIA_REPLENISH_ITEMS_BY_LOCATION" AS
+SELECT "R".*, "R"."MaxNumberOfItems" - "R"."QtyOnStorLoc" - "R"."QtyOnRepOrder" AS "OpenQuantity"
 FROM (
-  SELECT "TORDENIA_SLIT"."ParentCode" AS "StorLocCode", "TORDENIA_SLIT"."ItemCode",
+  SELECT "TORDENIA_SLIT"."ParentCode" AS "StorLocCode", "TORDENIA_SLIT"."ItemCode", "TORDENIA_OSEL"."TordeniaWhsCode",
+    "TORDENIA_OSSL"."Sequence" AS "PickSequence",
     IFNULL("TORDENIA_SLIT"."MinNumberOfItems", 0) AS "MinNumberOfItems",
     IFNULL("TORDENIA_SLIT"."MaxNumberOfItems", 0) AS "MaxNumberOfItems",
     IFNULL("TORDENIA_SLIT"."ReplenishQty", 0) AS "ReplenishQty",
@@ -47,13 +44,28 @@ FROM (
     IFNULL((SELECT SUM("TORDENIA_MOLI"."OpenQty") FROM "TORDENIA_MOLI"
       INNER JOIN "TORDENIA_MOHE" ON "TORDENIA_MOHE"."DocEntry" = "TORDENIA_MOLI"."DocEntry"
       WHERE "TORDENIA_MOHE"."MoveOrderType" = 'R' AND "TORDENIA_MOHE"."DocStatus" = 'O'
-        AND "TORDENIA_MOLI"."DestStorLocCode" = "TORDENIA_SLIT"."ParentCode" AND "TORDENIA_MOLI"."ItemCode" = "TORDENIA_SLIT"."ItemCode"), 0) AS "QtyOnRepOrder",
+        AND "TORDENIA_MOLI"."DestStorLocCode" = "TORDENIA_SLIT"."ParentCode" AND "TORDENIA_MOLI"."ItemCode" = "TORDENIA_SLIT"."ItemCode"), 0) AS "QtyOnRepOrder"
+  FROM "TORDENIA_SLIT"
+  LEFT JOIN "TORDENIA_OSEL" ON "TORDENIA_OSEL"."Code" = "TORDENIA_SLIT"."ParentCode"
+  LEFT JOIN "TORDENIA_OSSL" ON "TORDENIA_OSSL"."Code" = "TORDENIA_SLIT"."ParentCode"
+  WHERE "TORDENIA_SLIT"."ItemCode" IS NOT NULL
+) "R";
+
+-- The fixed item locations that need stock: below their minimum, or short of what the open
+-- pick lines take from them.
+CREATE VIEW "TORDENIA_LOCATIONS_TO_REPLENISH" AS
+SELECT "R"."StorLocCode", "R"."ItemCode", "R"."MinNumberOfItems", "R"."MaxNumberOfItems", "R"."ReplenishQty",
+  "R"."QtyOnStorLoc", "R"."QtyOnRepOrder", "R"."PickListQuantity",
+  "R"."OpenQuantity" AS "QtyToReplenish",
+  "R"."PickListQuantity" - "R"."QtyOnStorLoc" - "R"."QtyOnRepOrder" AS "QtyToReplenishPickList"
+FROM (
+  SELECT "TORDENIA_REPLENISH_ITEMS_BY_LOCATION".*,
     IFNULL((SELECT SUM("TORDENIA_PLLI"."OpenQty") FROM "TORDENIA_PLLI"
       INNER JOIN "TORDENIA_PLHE" ON "TORDENIA_PLHE"."DocEntry" = "TORDENIA_PLLI"."DocEntry"
       WHERE "TORDENIA_PLHE"."DocStatus" = 'O' AND "TORDENIA_PLLI"."LineStatus" = 'O'
-        AND "TORDENIA_PLLI"."StorLocCode" = "TORDENIA_SLIT"."ParentCode" AND "TORDENIA_PLLI"."ItemCode" = "TORDENIA_SLIT"."ItemCode"), 0) AS "PickListQuantity"
-  FROM "TORDENIA_SLIT"
-  WHERE "TORDENIA_SLIT"."ItemCode" IS NOT NULL
+        AND "TORDENIA_PLLI"."StorLocCode" = "TORDENIA_REPLENISH_ITEMS_BY_LOCATION"."StorLocCode"
+        AND "TORDENIA_PLLI"."ItemCode" = "TORDENIA_REPLENISH_ITEMS_BY_LOCATION"."ItemCode"), 0) AS "PickListQuantity"
+  FROM "TORDENIA_REPLENISH_ITEMS_BY_LOCATION"
 ) "R"
 WHERE "R"."QtyOnStorLoc" + "R"."QtyOnRepOrder" < "R"."MinNumberOfItems"
    OR "R"."QtyOnStorLoc" + "R"."QtyOnRepOrder" < "R"."PickListQuantity";

@@ -57,11 +57,6 @@ namespace Fensanix.Foundation.Data.Sbo
             return sb.ToString();
         }
 
-        public override string ToString()
-        {
-            return ToString(false, false);
-        }
-
         public bool Equals(SboConnectionString other)
         {
             return other != null && Server == other.Server && CompanyDB == other.CompanyDB && DbUserName == other.DbUserName

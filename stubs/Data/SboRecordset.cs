@@ -23,11 +23,16 @@ namespace Fensanix.Foundation.Data.Sbo.BusinessObjects
         void MovePrevious();
         void MoveLast();
 
-        /// <summary>The raw value of the column in the current row; DBNull when null.</summary>
-        object this[string columnName] { get; }
+        /// <summary>The value of the column in the current row: null when null, a decimal as double.</summary>
+        dynamic this[string columnName] { get; }
+
+        /// <summary>The value of the column at this position in the current row, as by name.</summary>
+        dynamic this[int columnIndex] { get; }
 
         /// <summary>The value of the column in the current row as T; null gives default(T).</summary>
         T GetTypedValue<T>(string columnName);
+
+        T GetTypedValue<T>(int columnIndex);
     }
 
     /// <summary>A recordset read completely when the query runs, so the connection is free again at once.</summary>
@@ -69,7 +74,7 @@ namespace Fensanix.Foundation.Data.Sbo.BusinessObjects
         public void MovePrevious() => m_position = Math.Max(m_position - 1, -1);
         public void MoveLast() => m_position = m_rows.Count - 1;
 
-        public object this[string columnName]
+        public dynamic this[string columnName]
         {
             get
             {
@@ -77,18 +82,25 @@ namespace Fensanix.Foundation.Data.Sbo.BusinessObjects
                 {
                     throw new ArgumentException(string.Format("The recordset has no column '{0}'.", columnName), nameof(columnName));
                 }
-                if (m_position < 0 || m_position >= m_rows.Count)
-                {
-                    throw new InvalidOperationException(string.Format("The recordset has no current row to read '{0}' from.", columnName));
-                }
-                return m_rows[m_position][column];
+                return Value(column);
             }
         }
 
+        public dynamic this[int columnIndex] => Value(columnIndex);
+
         public T GetTypedValue<T>(string columnName)
         {
-            object value = this[columnName];
-            if (value is DBNull)
+            return ToType<T>(this[columnName]);
+        }
+
+        public T GetTypedValue<T>(int columnIndex)
+        {
+            return ToType<T>(Value(columnIndex));
+        }
+
+        private static T ToType<T>(object value)
+        {
+            if (value == null)
             {
                 return default(T);
             }
@@ -98,6 +110,16 @@ namespace Fensanix.Foundation.Data.Sbo.BusinessObjects
             }
             Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
             return (T)Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
+        }
+
+        private object Value(int column)
+        {
+            if (m_position < 0 || m_position >= m_rows.Count)
+            {
+                throw new InvalidOperationException(string.Format("The recordset has no current row to read column {0} from.", m_names[column]));
+            }
+            object value = m_rows[m_position][column];
+            return value is DBNull ? null : value is decimal number ? (double)number : value;
         }
 
         /// <summary>All rows as a table; a repeated column name gets a number appended.</summary>

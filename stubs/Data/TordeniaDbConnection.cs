@@ -1,6 +1,7 @@
 // Stand-in for the maker's framework (Fensanix.Foundation): a connection to the company database (MariaDB through MySqlConnector).
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.Common;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -16,14 +17,15 @@ namespace Fensanix.Foundation.Data.Sbo
     /// uses a physical connection of its own. The database speaks the HANA forms of the code, so the connection
     /// reports the HANA server type.
     /// </summary>
-    public class TordeniaDbConnection : IDisposable
+    public class TordeniaDbConnection : DbConnection
     {
         private const int MaxRetries = 3;
         private static readonly Dictionary<string, MySqlConnection> s_byTransaction = new Dictionary<string, MySqlConnection>();
         private static readonly Regex s_top = new Regex(@"\bSELECT\s+(DISTINCT\s+)?TOP\s+(\d+)\s", RegexOptions.IgnoreCase);
 
-        private readonly string m_connectionString;
+        private string m_connectionString;
         private MySqlConnection m_own;
+        private bool m_open;
         private int? m_internalKeySboUser;
 
         internal TordeniaDbConnection(SboConnectionString connectionString)
@@ -90,7 +92,7 @@ namespace Fensanix.Foundation.Data.Sbo
         public static TransactionScope GetNewTransactionScope()
         {
             return new TransactionScope(TransactionScopeOption.Required,
-                new TransactionOptions { IsolationLevel = IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout });
+                new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout });
         }
 
         /// <summary>A command on the physical connection of the ambient transaction; HANA forms MariaDB lacks are rewritten.</summary>
@@ -100,7 +102,7 @@ namespace Fensanix.Foundation.Data.Sbo
         }
 
         /// <summary>Joins the transaction: the physical connection of that transaction is opened now if it is not yet.</summary>
-        public void EnlistTransaction(Transaction transaction)
+        public override void EnlistTransaction(Transaction transaction)
         {
             GetPhysicalConnection(transaction);
         }
@@ -130,16 +132,58 @@ namespace Fensanix.Foundation.Data.Sbo
             }
         }
 
-        public void Dispose()
+        /// <summary>The MySqlConnector connection string of the company database.</summary>
+        public override string ConnectionString
+        {
+            get { return m_connectionString; }
+            set { m_connectionString = value; }
+        }
+
+        public override string Database => ConnectionStringObject.CompanyDB;
+
+        public override string DataSource => ConnectionStringObject.Server;
+
+        public override string ServerVersion => GetPhysicalConnection(Transaction.Current).ServerVersion;
+
+        public override ConnectionState State => m_open ? ConnectionState.Open : ConnectionState.Closed;
+
+        /// <summary>Opens the physical connection this connection uses now, so a bad setting fails at once.</summary>
+        public override void Open()
+        {
+            GetPhysicalConnection(Transaction.Current);
+            m_open = true;
+        }
+
+        /// <summary>Closes the connection's own physical connection; one shared in a transaction closes when that ends.</summary>
+        public override void Close()
         {
             m_own?.Dispose();
             m_own = null;
+            m_open = false;
         }
 
-        /// <summary>Opens the physical connection this connection uses now, so a bad setting fails at once.</summary>
-        internal void Open()
+        public override void ChangeDatabase(string databaseName)
         {
-            GetPhysicalConnection(Transaction.Current);
+            throw new NotSupportedException("A connection stays on the company database of its settings.");
+        }
+
+        protected override DbTransaction BeginDbTransaction(System.Data.IsolationLevel isolationLevel)
+        {
+            throw new NotSupportedException("Transactions are made with GetNewTransactionScope.");
+        }
+
+        protected override DbCommand CreateDbCommand()
+        {
+            return CreateCommand(string.Empty);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Close();
+            }
+            base.Dispose(disposing);
         }
 
         private MySqlConnection GetPhysicalConnection(Transaction transaction)

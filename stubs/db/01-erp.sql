@@ -39,6 +39,7 @@ CREATE TABLE "INV1" (
   "OpenQty" DECIMAL(19,6),
   "Quantity" DECIMAL(19,6),
   "TrnsCode" INT,
+  "U_TORDENIA_SHLF" INT,
   "UomEntry" INT,
   "WhsCode" VARCHAR(20),
   PRIMARY KEY ("DocEntry", "LineNum")
@@ -58,6 +59,7 @@ CREATE TABLE "OBCD" (
 
 CREATE TABLE "OCRD" (
   "CardCode" VARCHAR(15) NOT NULL,
+  "U_ShelfLf" INT,
   "U_TORDENIA_GSDL" VARCHAR(100),
   "frozenFor" CHAR(1),
   "frozenFrom" DATETIME,
@@ -66,6 +68,12 @@ CREATE TABLE "OCRD" (
   "validFrom" DATETIME,
   "validTo" DATETIME,
   PRIMARY KEY ("CardCode")
+);
+
+CREATE TABLE "OCRY" (
+  "Code" VARCHAR(3) NOT NULL,
+  "U_ShelfLf" INT,
+  PRIMARY KEY ("Code")
 );
 
 CREATE TABLE "ODLN" (
@@ -185,6 +193,14 @@ CREATE TABLE "OSRN" (
   "SysNumber" INT NOT NULL,
   "DistNumber" VARCHAR(36),
   PRIMARY KEY ("ItemCode", "SysNumber")
+);
+
+CREATE TABLE "OSRQ" (
+  "ItemCode" VARCHAR(50) NOT NULL,
+  "SysNumber" INT NOT NULL,
+  "WhsCode" VARCHAR(20) NOT NULL,
+  "Quantity" DECIMAL(19,6),
+  PRIMARY KEY ("ItemCode", "SysNumber", "WhsCode")
 );
 
 CREATE TABLE "OUOM" (
@@ -322,6 +338,7 @@ CREATE TABLE "RDR1" (
   "TrnsCode" INT,
   "U_TORDENIA_BAT2" VARCHAR(100),
   "U_TORDENIA_BATC" VARCHAR(100),
+  "U_TORDENIA_SHLF" INT,
   "UomEntry" INT,
   PRIMARY KEY ("DocEntry", "LineNum")
 );

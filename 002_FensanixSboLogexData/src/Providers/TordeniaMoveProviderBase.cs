@@ -1923,7 +1923,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 							{
 								if (moveLine.SourceLogisticUnitIdentKey != null)
 								{
-									TordeniaDictionary<string /*SerialNumber*/ , SerialNumberDetails> dic = serProv.GetSerialNumberKeyList(moveLine.ItemCode, null, adHocMove.ItemTransactionalInfoKey, true, null, adHocMove.SourceLogisticUnitIdentKey);
+									TordeniaDictionary<string /*SerialNumber*/ , SerialNumberDetails> dic = serProv.GetSerialNumberKeyList(moveLine.ItemCode, (Collection<SerialNumberInfo>)null, adHocMove.ItemTransactionalInfoKey, true, null, adHocMove.SourceLogisticUnitIdentKey);
 									if (dic != null)
 									{
 										listOfSerialNumbers = new Collection<string>();
@@ -2125,7 +2125,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 					{
 						if (productInfo.TrackLocationSerialNumber)
 						{
-							var result = serProv.GetSerialNumberKeyList(line.ItemCode, null, stLine.ItemTransactionalInfoKey, true, true, stLine.SourceLogisticUnitIdentKey);
+							var result = serProv.GetSerialNumberKeyList(line.ItemCode, (Collection<SerialNumberInfo>)null, stLine.ItemTransactionalInfoKey, true, true, stLine.SourceLogisticUnitIdentKey);
 							if (result != null)
 							{
 								listOfSerialNumbers = new Collection<string>();

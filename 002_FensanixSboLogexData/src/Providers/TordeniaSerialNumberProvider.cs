@@ -430,7 +430,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             var provider = new TordeniaSerialNumberLinkToDocumentProvider(Connection);
             // All document links for these serials are fetched, not only those of the base
             // document.
-            var linkedSerial = provider.GetLinkedDocumentSerialNumber(serialKey: serialKey, serialNumbers: serialNumbers, itriKey: itriKey, baseType: null, baseEntry: null, baseLine: null, inStock: inStock, excludeFullyProcessedRecords: null,
+            var linkedSerial = provider.GetLinkedDocumentSerialNumber(serialKey: serialKey, serialNumbers: serialNumbers, itriKey: itriKey, baseType: null, baseEntry: null, baseLine: null, inStock: inStock, tordeniaWarehouseCode: null,
                 itemCode: itemCode);
 
             foreach (var item in linkedSerial.Keys)
@@ -448,7 +448,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         /// Short form for callers that need no warnings. The serials being checked double as the
         /// full list.
         /// </summary>
-        public Collection<FensanixError> IsSerialNumberAllowed(String objectType, Int32? docEntry, Int32? serialKey, Collection<String> serialNumbers, Int32? itriKey, Boolean? inStock, String sourceTordeniaWarehouseCode, String destinationTordeniaWarehouseCode, String sourceStorageLocationCode, String destinationStorageLocationCode, Int32? baseEntry, String baseType, String itemCode, Int32? srcLuid, Int32? dstLuid, Collection<Int32> listOfLineNumbers)
+        public Collection<FensanixError> IsSerialNumberAllowed(String objectType, Int32? docEntry, Int32? serialKey, Collection<String> serialNumbers, Int32? itriKey, Boolean? inStock, String sourceTordeniaWarehouseCode, String destinationTordeniaWarehouseCode, String sourceStorageLocationCode, String destinationStorageLocationCode, Int32? baseEntry, String baseType, String itemCode, Int32? srcLuid, Int32? dstLuid, Collection<Int32> listOfLineNumbers = null)
         {
             TordeniaDictionary<String, SerialNumberController.SerialNumberWarnReply> warnings = null;
             return this.IsSerialNumberAllowed(objectType, docEntry, serialKey, serialNumbers, itriKey, inStock, sourceTordeniaWarehouseCode, destinationTordeniaWarehouseCode, sourceStorageLocationCode, destinationStorageLocationCode, baseEntry, baseType, itemCode, srcLuid, dstLuid, listOfLineNumbers, serialNumbers, ref warnings);
@@ -785,7 +785,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             if (!String.IsNullOrEmpty(baseType) && baseEntry.HasValue)
             {
                 //cehck if serial is in the base document
-                var linkedSerial = provider.GetLinkedDocumentSerialNumber(serialKey: null, serialNumbers: null, itriKey: null, baseType: baseType, baseEntry: baseEntry, baseLine: null, inStock: null, excludeFullyProcessedRecords: null, itemCode: itemCode);
+                var linkedSerial = provider.GetLinkedDocumentSerialNumber(serialKey: null, serialNumbers: null, itriKey: null, baseType: baseType, baseEntry: baseEntry, baseLine: null, inStock: null, tordeniaWarehouseCode: null, itemCode: itemCode);
                 // Flattened internal keys, used to check serialKey when only a key is given and no
                 // serial text.
                 var serialKeys = linkedSerial.SelectMany(x => x.Value).ToList();

@@ -22,7 +22,9 @@ namespace Fensanix.Sbo.Logex.Data.ViewObjects
 
         public bool BoF => Recordset.BoF;
 
-        public object this[string columnName] => Recordset[columnName];
+        public dynamic this[string columnName] => Recordset[columnName];
+
+        public dynamic this[int columnIndex] => Recordset[columnIndex];
 
         public void MoveFirst() => Recordset.MoveFirst();
 
@@ -33,6 +35,8 @@ namespace Fensanix.Sbo.Logex.Data.ViewObjects
         public void MoveLast() => Recordset.MoveLast();
 
         public T GetTypedValue<T>(string columnName) => Recordset.GetTypedValue<T>(columnName);
+
+        public T GetTypedValue<T>(int columnIndex) => Recordset.GetTypedValue<T>(columnIndex);
 
         public void Dispose() => Recordset.Dispose();
     }

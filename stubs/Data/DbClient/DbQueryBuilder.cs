@@ -29,10 +29,10 @@ namespace Fensanix.Foundation.Data.DbClient
 
         private bool IsHana => m_dbTool.DbServerType == DbServerType.Hana;
 
-        public CultureInfo CultureInfo => m_dbTool.CultureInfo;
+        private CultureInfo CultureInfo => m_dbTool.CultureInfo;
 
         /// <summary>The parameters added by ParameterWithValue, by name.</summary>
-        public IList<KeyValuePair<string, object>> Parameters => m_parameters;
+        internal IList<KeyValuePair<string, object>> Parameters => m_parameters;
 
         public string IFNULL => IsHana ? "IFNULL" : "ISNULL";
 
@@ -127,6 +127,11 @@ namespace Fensanix.Foundation.Data.DbClient
             return SqlCommandHelper.FormatAndEscapeColumnValue(value, CultureInfo);
         }
 
+        public string AsString(char value)
+        {
+            return AsString(value.ToString());
+        }
+
         /// <summary>The value as an SQL literal of its own type.</summary>
         public string AsOwnType(object value)
         {
@@ -151,6 +156,11 @@ namespace Fensanix.Foundation.Data.DbClient
         public DbQueryBuilder AddTableColumnName(string tableName, string columnName)
         {
             return EscTableColumnName(tableName, columnName);
+        }
+
+        public DbQueryBuilder AddTableColumnNameWithAs(string tableName, string columnName, string alias)
+        {
+            return AppendText(SqlCommandHelper.EscapeTableColumnNameWithAlias(tableName, columnName, alias));
         }
 
         /// <summary>A null text column of this name.</summary>

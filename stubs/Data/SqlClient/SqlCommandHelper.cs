@@ -30,11 +30,6 @@ namespace Fensanix.Foundation.Data.SqlClient
             return EscapeTableColumnName(tableName, columnName) + " AS " + EscapeColumnName(alias);
         }
 
-        public static void AddTableName(StringBuilder sb, string tableName)
-        {
-            sb.Append(EscapeTableName(tableName));
-        }
-
         public static void AddTableName(DbQueryBuilder qb, string tableName)
         {
             qb.Append(EscapeTableName(tableName));

@@ -21,12 +21,18 @@ namespace Fensanix.Foundation.Data.Sbo.Utilities
         /// <summary>Runs the query; parameters, when given, are bound by name (e.g. "@code").</summary>
         public static ISboRecordset RunQuery(ILog log, string query, TordeniaDbConnection conn, IDictionary<string, object> parameters = null)
         {
-            return Run(log, query, parameters, null, null, conn);
+            return Run(log, query, parameters, conn);
+        }
+
+        /// <summary>Runs the query and wraps its rows in T, made with T's constructor that takes the recordset.</summary>
+        public static T RunQuery<T>(ILog log, string query, TordeniaDbConnection conn, IDictionary<string, object> parameters = null)
+        {
+            return (T)Activator.CreateInstance(typeof(T), RunQuery(log, query, conn, parameters));
         }
 
         public static ISboRecordset RunQuery(ILog log, DbQueryBuilder query, TordeniaDbConnection conn)
         {
-            return Run(log, query.ToString(), query.Parameters, null, null, conn);
+            return Run(log, query.ToString(), query.Parameters, conn);
         }
 
         public static void RunQueryNoReturn(ILog log, string query, TordeniaDbConnection conn)
@@ -60,13 +66,8 @@ namespace Fensanix.Foundation.Data.Sbo.Utilities
             return dataSet;
         }
 
-        /// <summary>Runs the query; with offset or limit set, only that page of its rows.</summary>
-        protected static ISboRecordset Run(ILog log, string query, IEnumerable<KeyValuePair<string, object>> parameters, int? offset, int? limit, TordeniaDbConnection conn)
+        protected static ISboRecordset Run(ILog log, string query, IEnumerable<KeyValuePair<string, object>> parameters, TordeniaDbConnection conn)
         {
-            if (offset != null || limit != null)
-            {
-                query += string.Format(CultureInfo.InvariantCulture, "\r\n LIMIT {0} OFFSET {1}", limit ?? int.MaxValue, offset ?? 0);
-            }
             return Execute(log, query, parameters, conn, cmd =>
             {
                 using (DbDataReader reader = cmd.ExecuteReader())
@@ -108,14 +109,9 @@ namespace Fensanix.Foundation.Data.Sbo.Utilities
         }
 
         /// <summary>Runs the query and returns the page of its rows that starts after offset rows and holds at most limit rows.</summary>
-        public static ISboRecordset RunQuery(ILog log, DbQueryBuilder query, int? offset, int? limit, TordeniaDbConnection conn)
+        public static ISboRecordset RunQuery(ILog log, DbQueryBuilder query, int offset, int limit, TordeniaDbConnection conn)
         {
-            return Run(log, query.ToString(), query.Parameters, offset, limit, conn);
-        }
-
-        public static ISboRecordset RunQuery(ILog log, string query, int? offset, int? limit, TordeniaDbConnection conn)
-        {
-            return Run(log, query, null, offset, limit, conn);
+            return Run(log, query.ToString() + string.Format(CultureInfo.InvariantCulture, "\r\n LIMIT {0} OFFSET {1}", limit, offset), query.Parameters, conn);
         }
     }
 }
