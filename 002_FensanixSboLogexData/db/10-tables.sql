@@ -354,8 +354,8 @@ CREATE TABLE "TORDENIA_LUID" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
   "SSCC" VARCHAR(18),
   "SupplierPalletNumber" INT,
-  "FullPallet" VARCHAR(100),
   "LogisticCarrierCode" VARCHAR(100),
+  "FullPallet" VARCHAR(100),
   PRIMARY KEY ("InternalKey")
 );
 
@@ -626,12 +626,12 @@ CREATE TABLE "TORDENIA_PLHE" (
   "WaveKey" INT,
   "LockedBy" INT,
   "ReasonCodeNotFullShipping" VARCHAR(100),
+  "PickPackRemarks" VARCHAR(254),
+  "Version" VARCHAR(20),
   "CreateDate" DATETIME,
   "PickListType" VARCHAR(100),
-  "PickPackRemarks" VARCHAR(254),
   "Priority" INT,
   "ShipToCode" VARCHAR(100),
-  "Version" VARCHAR(20),
   PRIMARY KEY ("DocEntry")
 );
 

@@ -7,8 +7,8 @@ CREATE TABLE "TORDENIA_ADDON" (
 );
 INSERT INTO "TORDENIA_ADDON" ("Code") VALUES ('WMS');
 
--- The implementations shipped with the add-on. The code is the class's own extension code
--- where it has one (its parameters are stored under it), else the class name.
+-- The implementations shipped with the add-on. The code is the class's own extension code where
+-- it has one (its parameters are stored under it), else its class name or extension type code.
 INSERT INTO "TORDENIA_EXTE" ("Code", "Name", "Type") VALUES
 ('PickListController', 'Pick list controller', 'Fensanix.Sbo.Logex.Data.Generators.PickListController.PickListController'),
 ('LOCCONTR', 'Location controller', 'Fensanix.Sbo.Logex.Data.Generators.LocationController.LocationController'),
@@ -36,8 +36,7 @@ INSERT INTO "TORDENIA_EXTE" ("Code", "Name", "Type") VALUES
 ('IPSTKQSC', 'Stock quality status change interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultStockQSChangeInterface'),
 ('IPMXSN', 'Serial number interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultSerialNumberInterface');
 
--- The properties, by extension type code, each naming the extension that implements it; NULL
--- where the add-on ships no implementation.
+-- The properties, by extension type code, each naming the extension that implements it.
 INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
 ('PLCONTR', 'Pick list controller', 'PickListController'),
 ('LCONTR', 'Location controller', 'LOCCONTR'),

@@ -3,6 +3,7 @@ using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Providers;
 using Fensanix.Foundation.Feedback.Control;
 using Fensanix.Foundation.Feedback.Model;
+using Fensanix.Sbo.Logex.Data.BusinessObjects;
 using Fensanix.Sbo.Logex.Data.Providers;
 using Fensanix.Sbo.Logex.Shared.DataObjects;
 using Fensanix.Sbo.Logex.Shared.Implementation.Helpers;

@@ -18,7 +18,6 @@ using Fensanix.Sbo.Logex.Shared.Implementation.Helpers;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects.Convertors;
 using Fensanix.Foundation.Data.Sbo.Utilities;
-using Fensanix.Sbo.Logex.Data.BusinessObjects.Generated_Code;
 using Fensanix.Sbo.Logex.Shared.DataObjects;
 using Fensanix.Foundation.Diagnostics;
 using Fensanix.Foundation.Data.Sbo.Providers;

@@ -13,7 +13,6 @@ using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.DataObjects;
 using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Sbo.Logex.Data;
-using Fensanix.Sbo.Logex.Data.MfgDataObjects;
 using Mapper = Fensanix.Sbo.Logex.Data.DataObjects.Mapper;
 using ReasonInfo = Fensanix.Sbo.Logex.Data.DataObjects.ReasonInfo;
 using ItemTransactionalInfoType = Fensanix.Sbo.Logex.Data.DataObjects.ItemTransactionalInfoType;

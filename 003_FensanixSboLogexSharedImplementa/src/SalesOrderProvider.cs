@@ -1,5 +1,4 @@
 using Fensanix.Sbo.Logex.Data.BusinessObjects;
-using Fensanix.Sbo.Logex.Data.DataObjects.Interfacing;
 using Fensanix.Sbo.Logex.Data.Providers;
 using Fensanix.Sbo.Logex.Shared.DataObjects;
 using Fensanix.Sbo.Logex.Shared.Implementation.Helpers;

@@ -15,5 +15,8 @@ namespace Fensanix.Sbo.Logex.Data.BusinessObjects
 
         [SboColumnDefinition(nameof(SupplierPalletNumber))]
         public string SupplierPalletNumber { get; set; }
+
+        [SboColumnDefinition(nameof(LogisticCarrierCode))]
+        public string LogisticCarrierCode { get; set; }
     }
 }

@@ -36,5 +36,11 @@ namespace Fensanix.Sbo.Logex.Data.BusinessObjects
 
         [SboColumnDefinition(nameof(ReasonCodeNotFullShipping))]
         public string ReasonCodeNotFullShipping { get; set; }
+
+        [SboColumnDefinition(nameof(PickPackRemarks))]
+        public string PickPackRemarks { get; set; }
+
+        [SboColumnDefinition(nameof(Version))]
+        public string Version { get; set; }
     }
 }

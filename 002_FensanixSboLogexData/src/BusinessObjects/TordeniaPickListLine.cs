@@ -71,5 +71,11 @@ namespace Fensanix.Sbo.Logex.Data.BusinessObjects
 
         [SboColumnDefinition(nameof(OriginalQuantity))]
         public double OriginalQuantity { get; set; }
+
+        [SboColumnDefinition(nameof(SentToWAS))]
+        public bool SentToWAS { get; set; }
+
+        [SboColumnDefinition(nameof(Version))]
+        public string Version { get; set; }
     }
 }

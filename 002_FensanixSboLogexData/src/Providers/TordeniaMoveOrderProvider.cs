@@ -130,14 +130,15 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         }
 
         /// <summary>
-        /// Closes the move order when none of its lines is open any more.
+        /// Closes the move order when nothing but logistic carriers is left open on it.
         /// </summary>
         public void CloseMoveOrderIfPossible(int docEntry)
         {
+            TordeniaItemAllConnectionsProvider itemProvider = new TordeniaItemAllConnectionsProvider(Connection);
             using (TordeniaMoveOrder moveOrder = GetBO(docEntry))
             {
                 if (moveOrder != null && moveOrder.DocStatus == TordeniaDocumentStatus.Open
-                    && moveOrder.Lines.All(l => l.LineStatus != TordeniaDocumentLineStatus.Open))
+                    && moveOrder.Lines.All(l => l.LineStatus != TordeniaDocumentLineStatus.Open || itemProvider.GetCachedItemInfo(l.ItemCode).IsLogisticCarrier))
                 {
                     CloseDocument(moveOrder);
                 }

@@ -178,12 +178,152 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                         if (moveLine.QuantityUom2 != null)
                             line.QuantityPickedUom2 = line.QuantityPickedUom2.GetValueOrDefault() + moveLine.QuantityUom2;
                         line.PickListLineStatus = TordeniaPickListStatus.Picked;
+                        line.Version = GetNextVersion(line.Version);
                         UpdateLine(line);
                         UpdatePickListStatus(line.DocEntry.Value);
                     }
                 }
                 scope.Complete();
             }
+        }
+
+        /// <summary>
+        /// Picks <paramref name="qtyPicked"/> of the one open line that was asked for by moving it, based on the line, from
+        /// the line's location and logistic unit to where it was put: the target logistic unit (or a new one of the
+        /// logistic carrier) on the target moveable location, the target unit's location or the pick list's destination.
+        /// </summary>
+        public void PickByPickListLine(TordeniaPickList pickList, TordeniaPickListLine pickListLine, int docEntry, string version, int numberOfMatchingLines,
+            double qtyPicked, double? qtyPickedUom2, Collection<string> listOfPickedSerialNumbers, int? targetLUID, string targetMoveableLocation, string logisticCarrierCode)
+        {
+            CheckLineToChange(pickList, pickListLine, docEntry, version, numberOfMatchingLines);
+            if (pickListLine.PickListLineStatus != TordeniaPickListStatus.Ready)
+                throw new FensanixException(FensanixErrors.PickingPickListLineAlreadyPicked(s_log, docEntry, pickListLine.LineNum, pickListLine.ItemCode, pickListLine.PickListLineStatus.ToString()));
+
+            using (var scope = TordeniaDbConnection.GetNewTransactionScope())
+            {
+                if (targetLUID == null && !string.IsNullOrEmpty(logisticCarrierCode))
+                {
+                    var logisticUnitProvider = new TordeniaLogisticUnitIDProvider(Connection);
+                    targetLUID = logisticUnitProvider.GenerateNewLogisticUnit();
+                    using (var logisticUnit = logisticUnitProvider.GetBO(targetLUID.Value))
+                    {
+                        logisticUnit.LogisticCarrierCode = logisticCarrierCode;
+                        logisticUnitProvider.UpdateBO(logisticUnit);
+                    }
+                }
+
+                string destinationLocationCode = targetMoveableLocation;
+                if (string.IsNullOrEmpty(destinationLocationCode))
+                    destinationLocationCode = targetLUID == null ? null : new TordeniaInventoryProvider(Connection).GetLocationOfLUID(targetLUID.Value);
+                if (string.IsNullOrEmpty(destinationLocationCode))
+                    destinationLocationCode = pickList.DestinationStorageLocationCode;
+
+                var moveItemInfo = new MoveItemInfo
+                {
+                    ItemCode = pickListLine.ItemCode,
+                    ItemDescription = pickListLine.ItemDescription,
+                    ItemTransactionalInfoKey = pickListLine.ItemTransactionalInfoKey,
+                    Quantity = qtyPicked,
+                    QuantityUom2 = qtyPickedUom2,
+                    Uom = pickListLine.Uom,
+                    QuantityPerUom = pickListLine.QuantityPerUom,
+                    Uom2 = pickListLine.Uom2,
+                    SourceLocationCode = pickListLine.StorageLocationCode,
+                    SourceLogisticUnitIdentKey = pickListLine.LogisticUnitIdentKey,
+                    SourceQualityStatusCode = pickListLine.QualityStatusCode,
+                    DestinationLocationCode = destinationLocationCode,
+                    DestinationLogisticUnitIdentKey = targetLUID,
+                    DestinationQualityStatusCode = pickListLine.QualityStatusCode,
+                    BaseType = pickList.ObjType,
+                    BaseEntry = docEntry,
+                    BaseLine = pickListLine.LineNum,
+                    ListOfSerialNumbers = listOfPickedSerialNumbers,
+                    PickListDocEntry = docEntry,
+                    PickListSequence = pickListLine.Sequence,
+                    LogisticUnitIdentKey = pickListLine.LogisticUnitIdentKey,
+                    OnlyForLogisticUnitIdentKey = pickListLine.OnlyForLogisticUnitIdentKey,
+                };
+                new TordeniaMoveProviderBase(Connection).MakeAdHocMove(new List<MoveItemInfo> { moveItemInfo }, null, destinationLocationCode);
+                scope.Complete();
+            }
+        }
+
+        /// <summary>
+        /// The open line that was asked for is not picked: it is closed with the reason and its proposal line is reduced.
+        /// </summary>
+        public void SkipPickingByPickListLine(TordeniaPickList pickList, TordeniaPickListLine pickListLine, int docEntry, string version, string reasonCode, string reasonFreeText)
+        {
+            CheckLineToChange(pickList, pickListLine, docEntry, version, 1);
+            using (var scope = TordeniaDbConnection.GetNewTransactionScope())
+            {
+                pickListLine.ReasonCodeNotFullPicking = reasonCode;
+                pickListLine.ReasonFreeTextNotFullPicking = reasonFreeText;
+                pickListLine.Version = GetNextVersion(pickListLine.Version);
+                CloseLine(pickListLine);
+                ReduceQuantityOnProposal(pickListLine);
+                UpdatePickListStatus(pickList, true);
+                scope.Complete();
+            }
+        }
+
+        /// <summary>
+        /// Sets the destination location and the pick and pack remarks that are given (empty ones stay as they are).
+        /// </summary>
+        public void SetPickListHeaderInfo(TordeniaPickList pickList, int docEntry, string version, string destinationStorageLocationCode, string pickPackRemarks)
+        {
+            if (pickList == null)
+                throw new FensanixException(FensanixErrors.PickListNotFound(s_log, docEntry));
+            CheckVersion(pickList.Version, version, docEntry, null);
+
+            if (!string.IsNullOrEmpty(destinationStorageLocationCode))
+                pickList.DestinationStorageLocationCode = destinationStorageLocationCode;
+            if (!string.IsNullOrEmpty(pickPackRemarks))
+                pickList.PickPackRemarks = pickPackRemarks;
+            pickList.Version = GetNextVersion(pickList.Version);
+            UpdateBO(pickList, true, false);
+        }
+
+        /// <summary>
+        /// Sets whether the open line <paramref name="lineNum"/> was sent to the warehouse automation system.
+        /// </summary>
+        public void SetPickListLineInfo(TordeniaPickList pickList, TordeniaPickListLine pickListLine, int docEntry, int lineNum, string version, bool sentToWAS)
+        {
+            if (pickList != null && pickListLine == null)
+                throw new FensanixException($"Pick list {docEntry} has no open line {lineNum}.");
+            CheckLineToChange(pickList, pickListLine, docEntry, version, 1);
+
+            pickListLine.SentToWAS = sentToWAS;
+            pickListLine.Version = GetNextVersion(pickListLine.Version);
+            UpdateLine(pickListLine);
+        }
+
+        /// <summary>
+        /// The pick list must exist and exactly one open line must have been found; a version given must be the line's.
+        /// </summary>
+        private static void CheckLineToChange(TordeniaPickList pickList, TordeniaPickListLine pickListLine, int docEntry, string version, int numberOfMatchingLines)
+        {
+            if (pickList == null)
+                throw new FensanixException(FensanixErrors.PickListNotFound(s_log, docEntry));
+            if (numberOfMatchingLines > 1)
+                throw new FensanixException($"Pick list {docEntry} has {numberOfMatchingLines} open lines that match, so the line to change is not known.");
+            if (pickListLine == null)
+                throw new FensanixException($"Pick list {docEntry} has no open line that matches.");
+            CheckVersion(pickListLine.Version, version, docEntry, pickListLine.LineNum);
+        }
+
+        /// <summary>
+        /// A version given (null: none) must be the stored one; without a stored version that is the empty one. Each change
+        /// made here or by a pick gives the next version.
+        /// </summary>
+        private static void CheckVersion(string storedVersion, string version, int docEntry, int? lineNum)
+        {
+            if (version != null && version != (storedVersion ?? ""))
+                throw new FensanixException($"Pick list {docEntry}{(lineNum == null ? "" : ", line " + lineNum)} was changed since version '{version}': it is at version '{storedVersion}'.");
+        }
+
+        private static string GetNextVersion(string version)
+        {
+            return ((int.TryParse(version, out int number) ? number : 0) + 1).ToString();
         }
 
         /// <summary>

@@ -14,6 +14,10 @@ namespace Fensanix.Sbo.Logex.Data.ViewObjects
 
         public string ItemCode => Recordset.GetTypedValue<string>("ItemCode");
 
+        public string StorLocCode => Recordset.GetTypedValue<string>("StorLocCode");
+
+        public double ReplenishQty => Recordset.GetTypedValue<double>("ReplenishQty");
+
         public double MaxNumberOfItems => Recordset.GetTypedValue<double>("MaxNumberOfItems");
 
         public double QtyOnStorLoc => Recordset.GetTypedValue<double>("QtyOnStorLoc");

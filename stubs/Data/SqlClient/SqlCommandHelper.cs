@@ -35,7 +35,7 @@ namespace Fensanix.Foundation.Data.SqlClient
             qb.Append(EscapeTableName(tableName));
         }
 
-        public static void AddTableColumnName(StringBuilder sb, string tableName, string columnName)
+        public static void AddTableColumnName(this StringBuilder sb, string tableName, string columnName)
         {
             sb.Append(EscapeTableColumnName(tableName, columnName));
         }
@@ -45,7 +45,7 @@ namespace Fensanix.Foundation.Data.SqlClient
             qb.Append(EscapeTableColumnName(tableName, columnName));
         }
 
-        public static void AddTableColumnNameWithAs(StringBuilder sb, string tableName, string columnName, string alias)
+        public static void AddTableColumnNameWithAs(this StringBuilder sb, string tableName, string columnName, string alias)
         {
             sb.Append(EscapeTableColumnNameWithAlias(tableName, columnName, alias));
         }

@@ -65,6 +65,11 @@ namespace Fensanix.Foundation.Data.Sbo.BusinessObjects
 
         [SboColumnDefinition("LineNum")]
         public int? LineNum { get; set; }
+
+        public void SetLineNum(int lineNum)
+        {
+            LineNum = lineNum;
+        }
     }
 
     /// <summary>A line of a document: its status, quantities and the line it was based on.</summary>

@@ -171,6 +171,12 @@ namespace Fensanix.Foundation.Data.Sbo.Providers.Generics
             }
         }
 
+        /// <summary>Runs queries (e.g. on views) on the provider's connection.</summary>
+        protected TordeniaCommandProviderBase GetViewProvider()
+        {
+            return new TordeniaCommandProviderBase(Connection);
+        }
+
         /// <summary>Hands the change to the ERP's transaction notification when the database has one.</summary>
         protected virtual void RunTransactionNotification(T bo, SboTransactionType transactionType)
         {

@@ -240,6 +240,23 @@ namespace Fensanix.Foundation.Data.Sbo.Providers.Generics
             }
         }
 
+        /// <summary>Closes every open document of the type, each as CloseDocument does.</summary>
+        public void CloseAllDocuments()
+        {
+            var values = new List<object> { "O" };
+            var open = new List<THeader>();
+            SboBusinessObjectPersister.Load(Connection, typeof(THeader), SboBusinessObjectPersister.Quote("DocStatus") + " = @p0", null, -1, false, open, true, values);
+            using (TransactionScope scope = TordeniaDbConnection.GetNewTransactionScope())
+            {
+                foreach (THeader document in open)
+                {
+                    CloseDocument(document);
+                    document.Dispose();
+                }
+                scope.Complete();
+            }
+        }
+
         /// <summary>
         /// The consumer line takes its Quantity from the open quantity of the source line, which does
         /// not go below zero; the source line closes when nothing stays open. A closed line throws.

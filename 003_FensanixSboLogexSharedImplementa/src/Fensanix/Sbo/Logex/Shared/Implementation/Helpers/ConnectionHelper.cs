@@ -176,8 +176,10 @@ namespace Fensanix.Sbo.Logex.Shared.Implementation.Helpers
             }
         }
 
-        internal static T InvokeMethodWithDirectConnection<T>(Fensanix.Sbo.Logex.Shared.DataObjects.ConnectionParams connectionParams, DelegateWithTordeniaDbConnection<T> methodDelegate, bool useSecondarySboConnection = false)
+        internal static T InvokeMethodWithDirectConnection<T>(Fensanix.Sbo.Logex.Shared.DataObjects.ConnectionParams connectionParams, DelegateWithTordeniaDbConnection<T> methodDelegate, bool useSecondarySboConnection = false, bool commitAtTheEnd = true)
         {
+            if (!commitAtTheEnd)
+                return InvokeMethodWithDirectConnectionWithoutTransaction(connectionParams, methodDelegate, useSecondarySboConnection);
             try
             {
                 // The direct-connection counterpart of the SBO-level transactional wrapper, with
@@ -200,8 +202,13 @@ namespace Fensanix.Sbo.Logex.Shared.Implementation.Helpers
             }
         }
 
-        internal static void InvokeMethodWithDirectConnection(Fensanix.Sbo.Logex.Shared.DataObjects.ConnectionParams connectionParams, DelegateWithTordeniaDbConnection methodDelegate, bool useSecondarySboConnection = false)
+        internal static void InvokeMethodWithDirectConnection(Fensanix.Sbo.Logex.Shared.DataObjects.ConnectionParams connectionParams, DelegateWithTordeniaDbConnection methodDelegate, bool useSecondarySboConnection = false, bool commitAtTheEnd = true)
         {
+            if (!commitAtTheEnd)
+            {
+                InvokeMethodWithDirectConnectionWithoutTransaction(connectionParams, methodDelegate, useSecondarySboConnection);
+                return;
+            }
             try
             {
                 using (var trans = TordeniaDbConnection.GetNewTransactionScope())
