@@ -1,6 +1,10 @@
 using System;
 using System.Data.Common;
 using Fensanix.Foundation.Data.Sbo;
+using Xunit;
+
+// One company database for all tests: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Fensanix.Sbo.Logex.Tests
 {

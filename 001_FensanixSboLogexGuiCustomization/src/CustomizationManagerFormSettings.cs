@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Fensanix.Sbo.Logex.Data.CustomizationManager;
 using Fensanix.Sbo.Logex.Data;
 
 namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
