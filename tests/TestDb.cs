@@ -1,5 +1,8 @@
 using System;
 using System.Data.Common;
+using System.Transactions;
+using Fensanix.Sbo.Logex.Shared.DataObjects;
+using Fensanix.Sbo.Logex.Shared.Enums;
 using Fensanix.Foundation.Data.Sbo;
 using Xunit;
 
@@ -25,21 +28,45 @@ namespace Fensanix.Sbo.Logex.Tests
             });
         }
 
+        /// <summary>The settings an API provider is called with, as the web host passes them.</summary>
+        public static ConnectionParams ConnectionParams => new ConnectionParams
+        {
+            Server = "localhost", CompanyDB = CompanyDb, DbUserName = "sbo", DbPassword = "sbo",
+            UserName = "manager", Password = "", Pooling = true, MaxPoolSize = 20, ServerType = DataServerTypes.HANADB
+        };
+
+        /// <summary>A scope the test never completes: everything done inside it is rolled back.</summary>
+        public static TransactionScope Scope() => TordeniaDbConnection.GetNewTransactionScope();
+
         public static TordeniaDbConnection Open() => TordeniaDbConnectionMgr.GI.GetOpenDirectConnection();
 
         public static int Exec(TordeniaDbConnection conn, string sql, params object[] values)
         {
-            using (DbCommand command = conn.CreateCommand(sql))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    DbParameter parameter = command.CreateParameter();
-                    parameter.ParameterName = "@p" + i;
-                    parameter.Value = values[i] ?? DBNull.Value;
-                    command.Parameters.Add(parameter);
-                }
+            using (DbCommand command = Command(conn, sql, values))
                 return command.ExecuteNonQuery();
+        }
+
+        /// <summary>The first column of the first row of a query, with values as parameters @p0, @p1, ...</summary>
+        public static T Scalar<T>(TordeniaDbConnection conn, string sql, params object[] values)
+        {
+            using (DbCommand command = Command(conn, sql, values))
+            {
+                object value = command.ExecuteScalar();
+                return value == null || value is DBNull ? default(T) : (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
             }
+        }
+
+        private static DbCommand Command(TordeniaDbConnection conn, string sql, object[] values)
+        {
+            DbCommand command = conn.CreateCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+            {
+                DbParameter parameter = command.CreateParameter();
+                parameter.ParameterName = "@p" + i;
+                parameter.Value = values[i] ?? DBNull.Value;
+                command.Parameters.Add(parameter);
+            }
+            return command;
         }
     }
 }

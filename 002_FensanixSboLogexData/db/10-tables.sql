@@ -137,9 +137,9 @@ CREATE TABLE "TORDENIA_CUSI" (
 
 CREATE TABLE "TORDENIA_CUST" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
-  "ControlId" INT,
-  "ScreenId" INT,
-  "WorkflowId" INT,
+  "ControlId" VARCHAR(100),
+  "ScreenId" VARCHAR(100),
+  "WorkflowId" VARCHAR(254),
   "WorkflowName" VARCHAR(200),
   PRIMARY KEY ("InternalKey")
 );
