@@ -38,6 +38,11 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager.Start
                 Pooling = (bool?)json["Pooling"] ?? true,
                 ServerType = serverType.StartsWith("MSSQL") ? (SboServerType)Enum.Parse(typeof(SboServerType), "Ds" + serverType.Substring(5)) : SboServerType.Hana
             });
+            // Windows always sets APPDATA, where the dialog keeps its settings file; Mono does not.
+            if (Environment.GetEnvironmentVariable("APPDATA") == null)
+            {
+                Environment.SetEnvironmentVariable("APPDATA", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
+            }
             Application.EnableVisualStyles();
             StartCustomizationManager.ShowDialogForm(Arg(args, first), Arg(args, first + 1), Arg(args, first + 2));
         }

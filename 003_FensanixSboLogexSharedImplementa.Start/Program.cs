@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Fensanix.Foundation.Data.Sbo.Providers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
@@ -29,6 +30,8 @@ namespace Fensanix.Sbo.Logex.ApiHost
                 Console.Error.WriteLine("usage: ApiHost [--settings file] ProviderClass Method [json ...]");
                 return 2;
             }
+            // The host hands the data layer its ERP stock-transfer poster, as the web host does.
+            Fensanix.Sbo.Logex.Data.Providers.TordeniaMoveProviderBase.s_stockTransferProvider = new SboStockTransferProvider();
             try
             {
                 Console.WriteLine(Invoke(File.ReadAllText(settings), args[0], args[1], args.Skip(2).ToArray()));

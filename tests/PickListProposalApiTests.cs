@@ -1,5 +1,7 @@
 using System.Collections.ObjectModel;
+using Fensanix.Foundation;
 using Fensanix.Foundation.Data.Sbo;
+using Fensanix.Sbo.Logex.Data.BusinessObjects;
 using Fensanix.Sbo.Logex.Shared.DataObjects;
 using Fensanix.Sbo.Logex.Shared.Implementation.Providers;
 using Xunit;
@@ -15,24 +17,24 @@ namespace Fensanix.Sbo.Logex.Tests
         internal static void EnterSalesOrder(TordeniaDbConnection conn, double stock, double ordered, string frozen = "N")
         {
             TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
+            TestDb.Exec(conn, "UPDATE \"TORDENIA_OSCO\" SET \"DefaultReleasedQualityStatusCodeReception\" = 'RELEASED'");
             TestDb.Exec(conn, "INSERT INTO \"OCRD\" (\"CardCode\", \"frozenFor\", \"validFor\") VALUES ('C1', @p0, 'N')", frozen);
-            TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES ('IT1', 'Item one', 'Y', 'PCS', 'N', 'N')");
+            TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES ('PL1', 'Item one', 'Y', 'PCS', 'N', 'N')");
             TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('01')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W1', 'Warehouse', '01', 'N')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\", \"IsPickLocation\") VALUES ('LOC1', 'Pick', 'W1', 'Y', 'Y'), ('DOCK', 'Dock', 'W1', 'Y', 'N')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('LOC1', 'Pick', 'W1'), ('DOCK', 'Dock', 'W1')");
-            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"QualityStatusCode\", \"Quantity\", \"StorLocCode\") VALUES ('IT1', 'RELEASED', @p0, 'LOC1')", stock);
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"QualityStatusCode\", \"Quantity\", \"StorLocCode\") VALUES ('PL1', 'RELEASED', @p0, 'LOC1')", stock);
             TestDb.Exec(conn, "INSERT INTO \"ORDR\" (\"DocEntry\", \"DocStatus\", \"Canceled\", \"CardCode\", \"DocDueDate\", \"ObjType\") VALUES (900, 'O', 'N', 'C1', CURRENT_DATE, '17')");
-            TestDb.Exec(conn, "INSERT INTO \"RDR1\" (\"DocEntry\", \"LineNum\", \"LineStatus\", \"Quantity\", \"OpenQty\", \"ItemCode\", \"WhsCode\", \"ObjType\") VALUES (900, 0, 'O', @p0, @p0, 'IT1', '01', '17')", ordered);
+            TestDb.Exec(conn, "INSERT INTO \"RDR1\" (\"DocEntry\", \"LineNum\", \"LineStatus\", \"Quantity\", \"OpenQty\", \"ItemCode\", \"WhsCode\", \"ObjType\") VALUES (900, 0, 'O', @p0, @p0, 'PL1', '01', '17')", ordered);
         }
 
-        internal static Collection<int> Generate(params int[] salesOrders)
+        internal static Collection<int> Generate(int salesOrder, int expectedInError = 0)
         {
-            var parameters = new GeneratePickListProposalsForSalesOrdersParams { SalesOrderDocEntries = new Collection<DocumentRefObject>(), Warehouse = "W1", LoadingDock = "DOCK" };
-            foreach (int docEntry in salesOrders)
-                parameters.SalesOrderDocEntries.Add(new DocumentRefObject { DocType = "17", DocEntry = docEntry });
+            var parameters = new GeneratePickListProposalsForSalesOrdersParams { Warehouse = "W1", LoadingDock = "DOCK",
+                SalesOrderDocEntries = new Collection<DocumentRefObject> { new DocumentRefObject { DocType = "17", DocEntry = salesOrder } } };
             GeneratePickListProposalsForSalesOrdersResult result = new PickListProposalProvider().GeneratePickListProposalsForSalesOrders(TestDb.ConnectionParams, parameters);
-            Assert.Empty(parameters.SalesDocumentsInError);
+            Assert.Equal(expectedInError, parameters.SalesDocumentsInError.Count);
             return result.DocEntries;
         }
 
@@ -44,7 +46,7 @@ namespace Fensanix.Sbo.Logex.Tests
             {
                 EnterSalesOrder(conn, 10, 4);
                 int docEntry = Assert.Single(Generate(900));
-                Assert.Equal("All", TestDb.Scalar<string>(conn, "SELECT \"FullStockStatus\" FROM \"TORDENIA_PLPL\" WHERE \"DocEntry\" = @p0 AND \"Quantity\" = 4", docEntry));
+                Assert.Equal((int)TordeniaPickListProposalStockStatus.All, TestDb.Scalar<int>(conn, "SELECT \"FullStockStatus\" FROM \"TORDENIA_PLPL\" WHERE \"DocEntry\" = @p0 AND \"Quantity\" = 4", docEntry));
                 Assert.Equal(4.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"LockedQuantity\") FROM \"TORDENIA_DOLL\" WHERE \"DocEntry\" = 900"));
                 Assert.Equal(4.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"Quantity\") FROM \"TORDENIA_INLD\" WHERE \"BaseEntry\" = @p0", docEntry));
                 Assert.Empty(Generate(900));
@@ -52,6 +54,58 @@ namespace Fensanix.Sbo.Logex.Tests
                 new PickListProposalProvider().ClosePickListProposal(TestDb.ConnectionParams, new ClosePickListProposalParams { DocEntry = docEntry });
                 Assert.Equal("C", TestDb.Scalar<string>(conn, "SELECT \"DocStatus\" FROM \"TORDENIA_PLPH\" WHERE \"DocEntry\" = @p0", docEntry));
                 Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_INLD\" WHERE \"BaseEntry\" = @p0", docEntry));
+            }
+        }
+
+        [Fact]
+        public void ProposalForMoreThanTheStockIsPartlyCovered()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterSalesOrder(conn, 3, 4);
+                int docEntry = Assert.Single(Generate(900));
+                Assert.Equal((int)TordeniaPickListProposalStockStatus.Partially, TestDb.Scalar<int>(conn, "SELECT \"FullStockStatus\" FROM \"TORDENIA_PLPL\" WHERE \"DocEntry\" = @p0", docEntry));
+            }
+        }
+
+        [Fact]
+        public void SalesOrderOfAFrozenCustomerIsReportedInError()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterSalesOrder(conn, 10, 4, frozen: "Y");
+                Assert.Empty(Generate(900, expectedInError: 1));
+                Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_DOLL\""));
+            }
+        }
+
+        [Fact]
+        public void ProposalWithAnOpenPickListStaysOpen()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterSalesOrder(conn, 10, 4);
+                int docEntry = Assert.Single(Generate(900));
+                new PickListProvider().GeneratePickList(TestDb.ConnectionParams, new GeneratePickListParams { PickListProposalEntry = docEntry });
+                Assert.Throws<FensanixException>(() => new PickListProposalProvider().ClosePickListProposal(TestDb.ConnectionParams, new ClosePickListProposalParams { DocEntry = docEntry }));
+                Assert.Equal("O", TestDb.Scalar<string>(conn, "SELECT \"DocStatus\" FROM \"TORDENIA_PLPH\" WHERE \"DocEntry\" = @p0", docEntry));
+            }
+        }
+
+        [Fact]
+        public void AllProposalsAreClosed()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterSalesOrder(conn, 10, 4);
+                Assert.Single(Generate(900));
+                new PickListProposalProvider().CloseAllPickListProposals(TestDb.ConnectionParams);
+                Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_PLPH\" WHERE \"DocStatus\" = 'O'"));
+                Assert.Equal(0.0, TestDb.Scalar<double>(conn, "SELECT IFNULL(SUM(\"LockedQuantity\"), 0) FROM \"TORDENIA_DOLL\""));
             }
         }
     }

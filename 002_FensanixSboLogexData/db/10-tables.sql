@@ -353,7 +353,7 @@ CREATE TABLE "TORDENIA_LPLM" (
 CREATE TABLE "TORDENIA_LUID" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
   "SSCC" VARCHAR(18),
-  "SupplierPalletNumber" INT,
+  "SupplierPalletNumber" VARCHAR(100),
   "LogisticCarrierCode" VARCHAR(100),
   "FullPallet" VARCHAR(100),
   PRIMARY KEY ("InternalKey")
@@ -453,7 +453,7 @@ CREATE TABLE "TORDENIA_NOQU" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
   "Action" VARCHAR(100),
   "ObjType" VARCHAR(50),
-  "ObjKey" INT,
+  "ObjKey" VARCHAR(100),
   "Source" VARCHAR(100),
   "Info" VARCHAR(254),
   "CreateDate" DATETIME,
@@ -750,6 +750,7 @@ CREATE TABLE "TORDENIA_QSTT" (
   "InternalKey" INT NOT NULL AUTO_INCREMENT,
   "AskForReason" CHAR(1),
   "GoToQualityStatusCode" VARCHAR(100),
+  "ParentCode" VARCHAR(8),
   "UserGroup" VARCHAR(100),
   PRIMARY KEY ("InternalKey")
 );
@@ -758,6 +759,8 @@ CREATE TABLE "TORDENIA_QYST" (
   "Code" VARCHAR(50) NOT NULL,
   "Name" VARCHAR(100),
   "AllowedForReplenish" CHAR(1),
+  "CanBePutOnPickLocation" CHAR(1),
+  "CanBeUsedForProduction" CHAR(1),
   PRIMARY KEY ("Code")
 );
 

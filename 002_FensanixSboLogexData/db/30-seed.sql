@@ -60,3 +60,10 @@ INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
 ('BCCTRL', 'Barcode controller', 'IBC'),
 ('PLPGEN', 'Pick list proposal generator', 'PLP_GEN'),
 ('PPMCTRL', 'Pick list proposal manager controller', 'IPPMCTRL');
+
+-- The company settings of the add-on (its first record), with the licence server on this machine.
+INSERT INTO "TORDENIA_OSCO" ("Code", "Name", "LogisticCarriersStoredOnOneStorageLocation", "AllowPickListProposalExceedOrderedQuantity", "SboLicenseServerAddress")
+VALUES ('1', 'Company', 'N', 'N', 'localhost');
+
+-- The feedback configuration (its first record): the usability improvement program is off until switched on.
+INSERT INTO "TORDENIA_FBCO" ("UsabilityImprovementProgram") VALUES ('N');

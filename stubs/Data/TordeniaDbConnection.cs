@@ -98,7 +98,7 @@ namespace Fensanix.Foundation.Data.Sbo
         /// <summary>A command on the physical connection of the ambient transaction; HANA forms MariaDB lacks are rewritten.</summary>
         public DbCommand CreateCommand(string query)
         {
-            return new MySqlCommand(RewriteForServer(query), GetPhysicalConnection(Transaction.Current));
+            return new BufferedDbCommand(new MySqlCommand(RewriteForServer(query), GetPhysicalConnection(Transaction.Current)));
         }
 
         /// <summary>Joins the transaction: the physical connection of that transaction is opened now if it is not yet.</summary>

@@ -7,6 +7,27 @@ CREATE TABLE "DLN1" (
   PRIMARY KEY ("DocEntry", "LineNum")
 );
 
+CREATE TABLE "IGE1" (
+  "DocEntry" INT NOT NULL,
+  "LineNum" INT NOT NULL,
+  "LineStatus" CHAR(1),
+  "Quantity" DECIMAL(19,6),
+  "OpenQty" DECIMAL(19,6),
+  "BaseType" VARCHAR(50),
+  "BaseEntry" INT,
+  "BaseLine" INT,
+  "ItemCode" VARCHAR(50),
+  "U_TORDENIA_QTY2" DECIMAL(19,6),
+  "WhsCode" VARCHAR(20),
+  "U_TORDENIA_LOCO" VARCHAR(100),
+  "U_TORDENIA_LUID" INT,
+  "U_TORDENIA_ITRI" INT,
+  "U_TORDENIA_QSC" VARCHAR(100),
+  "U_TORDENIA_RSNC" VARCHAR(100),
+  "U_TORDENIA_UFTX" VARCHAR(100),
+  PRIMARY KEY ("DocEntry", "LineNum")
+);
+
 CREATE TABLE "IGN1" (
   "DocEntry" INT NOT NULL,
   "LineNum" INT NOT NULL,
@@ -82,6 +103,15 @@ CREATE TABLE "ODLN" (
   PRIMARY KEY ("DocEntry")
 );
 
+CREATE TABLE "OIGE" (
+  "DocEntry" INT NOT NULL,
+  "DocStatus" CHAR(1),
+  "Canceled" CHAR(1),
+  "Remarks" VARCHAR(254),
+  "UserSign" INT,
+  PRIMARY KEY ("DocEntry")
+);
+
 CREATE TABLE "OIGN" (
   "DocEntry" INT NOT NULL,
   "DocStatus" CHAR(1),
@@ -132,6 +162,7 @@ CREATE TABLE "OITM" (
   "U_TORDENIA_CWTP" VARCHAR(100),
   "U_TORDENIA_EXDP" VARCHAR(100),
   "U_TORDENIA_ISLC" VARCHAR(100),
+  "U_TORDENIA_LOCA" VARCHAR(50),
   "U_TORDENIA_PBCO" VARCHAR(254),
   "U_TORDENIA_SBCO" VARCHAR(254),
   "U_TORDENIA_SENU" VARCHAR(100),
@@ -174,9 +205,16 @@ CREATE TABLE "ORDR" (
   "UserSign" INT,
   "CardCode" VARCHAR(15),
   "DocDueDate" DATETIME,
+  "Address2" VARCHAR(100),
+  "CardName" VARCHAR(200),
   "Confirmed" CHAR(1),
+  "DocNum" INT,
+  "InvntSttus" CHAR(1),
+  "NumAtCard" VARCHAR(100),
   "ObjType" VARCHAR(50),
+  "ShipToCode" VARCHAR(100),
   "TrnspCode" INT,
+  "isIns" CHAR(1),
   PRIMARY KEY ("DocEntry")
 );
 
@@ -232,6 +270,7 @@ CREATE TABLE "OWGT" (
 CREATE TABLE "OWHS" (
   "WhsCode" VARCHAR(20) NOT NULL,
   "U_TORDENIA_IMBP" VARCHAR(100),
+  "WhsName" VARCHAR(100),
   PRIMARY KEY ("WhsCode")
 );
 

@@ -5,5 +5,7 @@ namespace Fensanix.Sbo.Logex.Data.BusinessObjects
     /// </summary>
     public enum TordeniaMoveOrderStockLevel
     {
+        // The level of a line that no creator sets: the enum's default value is stored.
+        None
     }
 }

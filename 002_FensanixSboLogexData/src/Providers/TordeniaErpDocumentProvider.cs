@@ -1,10 +1,13 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Transactions;
 
+using Fensanix.Foundation;
 using Fensanix.Foundation.Collections;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Providers.Generics;
+using Fensanix.Foundation.Diagnostics;
 using Fensanix.Sbo.Logex.Data.BusinessObjects;
 
 namespace Fensanix.Sbo.Logex.Data.Providers
@@ -18,13 +21,23 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         where THeader : TordeniaDocument<TLine>, new()
         where TLine : TordeniaDocumentLine, new()
     {
+        private static readonly ILog s_log = LogProviderCommon.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
         protected TordeniaErpDocumentProvider(TordeniaDbConnection conn)
         {
             Connection = conn;
         }
 
+        /// <summary>An unknown (null) or closed document is refused, as the ERP refuses it.</summary>
         public override void CloseDocument(THeader document)
         {
+            if (document == null || document.DocStatus == TordeniaDocumentStatus.Closed)
+            {
+                throw new FensanixException(document == null
+                    ? Foundation.Data.Sbo.FensanixErrors.BusinessObjectNotFound(s_log, typeof(THeader).Name, null)
+                    : Foundation.Data.Sbo.FensanixErrors.DocumentIsClosed(s_log, typeof(THeader).Name, document.DocEntry));
+            }
+
             using (TransactionScope scope = TordeniaDbConnection.GetNewTransactionScope())
             {
                 base.CloseDocument(document);

@@ -263,7 +263,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                     {
                         if (locking == null)
                         {
-                            return FensanixErrors.InventoryLockingNotFound(s_log, lockInternalKey.Value);
+                            return Refuse(scope, FensanixErrors.InventoryLockingNotFound(s_log, lockInternalKey.Value));
                         }
 
                         if (quantity <= 0)
@@ -271,7 +271,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                             errors = IsDeleteBOValid(locking);
                             if (errors.Count > 0)
                             {
-                                return errors[0];
+                                return Refuse(scope, errors[0]);
                             }
 
                             DeleteBO(locking);
@@ -282,7 +282,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                             errors = IsUpdateBOValid(locking, false);
                             if (errors.Count > 0)
                             {
-                                return errors[0];
+                                return Refuse(scope, errors[0]);
                             }
 
                             UpdateBO(locking);
@@ -316,7 +316,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                         errors = IsNewBOValid(locking);
                         if (errors.Count > 0)
                         {
-                            return errors[0];
+                            return Refuse(scope, errors[0]);
                         }
 
                         AddBO(locking);
@@ -327,6 +327,13 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             }
 
             return null;
+        }
+
+        /// <summary>A refusal comes before any change: the unchanged transaction is completed, so a caller's transaction goes on.</summary>
+        private static FensanixError Refuse(TransactionScope scope, FensanixError error)
+        {
+            scope.Complete();
+            return error;
         }
     }
 }

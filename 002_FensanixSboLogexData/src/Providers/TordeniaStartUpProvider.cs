@@ -39,7 +39,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         }
       }
 
-      TordeniaDictionary<int, string> userGroups = new TordeniaDictionary<int, string>();
+      // Key 0, which no stored group has, is the empty first entry that means "any group".
+      TordeniaDictionary<int, string> userGroups = new TordeniaDictionary<int, string> { { 0, string.Empty } };
       using (DbDataReader reader = ProviderCommands.Create(Connection, "SELECT \"InternalKey\", \"Name\" FROM \"TORDENIA_USGR\" ORDER BY \"Name\"").ExecuteReader())
       {
         while (reader.Read())

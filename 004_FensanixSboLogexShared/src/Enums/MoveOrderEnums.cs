@@ -25,5 +25,6 @@ namespace Fensanix.Sbo.Logex.Shared.Enums
 
     public enum MoveOrderStockLevel
     {
+        None
     }
 }

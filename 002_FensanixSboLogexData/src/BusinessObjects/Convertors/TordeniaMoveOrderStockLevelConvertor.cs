@@ -7,5 +7,9 @@ namespace Fensanix.Sbo.Logex.Data.BusinessObjects.Convertors
     /// </summary>
     public class TordeniaMoveOrderStockLevelConvertor : TordeniaEnumConvertor<TordeniaMoveOrderStockLevelConvertor, TordeniaMoveOrderStockLevel>
     {
+        public TordeniaMoveOrderStockLevelConvertor()
+        {
+            Map(TordeniaMoveOrderStockLevel.None, "N");
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
 {
     /// <summary>
     /// Makes one pick list proposal per document for the open quantity of its lines that no proposal has taken yet,
-    /// the stock being reserved at item and quality status level.
+    /// the stock being reserved at item and quality status level (the item's released status, else the company's).
     /// </summary>
     public class DefaultPickListProposalGenerator : SboProvider, IPickListProposalGenerator
     {
@@ -70,14 +70,10 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
             {
                 try
                 {
-                    using (var transaction = TordeniaDbConnection.GetNewTransactionScope())
+                    int? docEntry = GenerateForDocument(pickObjectType, documents[i], documentLines, warehouse, sboWarehouse, destination);
+                    if (docEntry.HasValue)
                     {
-                        int? docEntry = GenerateForDocument(pickObjectType, documents[i], documentLines, warehouse, sboWarehouse, destination);
-                        transaction.Complete();
-                        if (docEntry.HasValue)
-                        {
-                            result.Add(docEntry.Value);
-                        }
+                        result.Add(docEntry.Value);
                     }
                 }
                 catch (FensanixException e) when (documentsInError != null)
@@ -97,6 +93,11 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
             TordeniaPickListProposal proposal = proposalProvider.GetNewBO();
             proposal.PickObjType = pickObjectType;
             proposal.DestinationStorageLocation = destination;
+            string releasedQualityStatusCode;
+            using (TordeniaOseCompany company = new TordeniaOseCompanyProvider(Connection).GetCompany())
+            {
+                releasedQualityStatusCode = company?.DefaultReleasedQualityStatusCodeReception;
+            }
 
             using (ISboRecordset lines = SboRecordsetHelperCommon.RunQuery(s_log, GetOpenLinesQuery(pickObjectType, sboWarehouse), Connection, new Dictionary<string, object>
                    {
@@ -126,7 +127,7 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
                     line.BaseLine = lineNum;
                     line.ItemCode = item.ItemCode;
                     line.ItemDescription = item.Description;
-                    line.QualityStatusCode = item.ReleasedQualityStatusCodeReception;
+                    line.QualityStatusCode = string.IsNullOrEmpty(item.ReleasedQualityStatusCodeReception) ? releasedQualityStatusCode : item.ReleasedQualityStatusCodeReception;
                     line.InventoryLockingLevel = item.IsInventoryItem ? TordeniaInventoryLockingLevel.ItemQuality : TordeniaInventoryLockingLevel.None;
                     line.Quantity = quantity;
                     line.Uom = item.InventoryUom;
@@ -151,7 +152,17 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
                 s_log.InfoFormat("GeneratePickListProposals - Document {0} has no open quantity left for a proposal.", document);
                 return null;
             }
-            proposalProvider.AddBO(proposal);
+            // Checked before the proposal's own transaction, so a document in error leaves the caller's transaction usable.
+            Collection<FensanixError> errors = proposalProvider.IsNewBOValid(proposal);
+            if (errors.Count > 0)
+            {
+                throw new FensanixException(errors[0]);
+            }
+            using (var transaction = TordeniaDbConnection.GetNewTransactionScope())
+            {
+                proposalProvider.AddBO(proposal);
+                transaction.Complete();
+            }
             return proposal.DocEntry;
         }
 

@@ -11,6 +11,7 @@ using System.Text;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects.Convertors;
 using Fensanix.Foundation.Data.Sbo.Utilities;
+using Fensanix.Foundation.Data.SqlClient;
 
 namespace Fensanix.Foundation.Data.Sbo.Providers.Base
 {
@@ -22,7 +23,7 @@ namespace Fensanix.Foundation.Data.Sbo.Providers.Base
     {
         public static string Quote(string identifier)
         {
-            return "\"" + identifier.Replace("\"", "\"\"") + "\"";
+            return SqlCommandHelper.EscapeColumnName(identifier);
         }
 
         public static DbCommand CreateCommand(TordeniaDbConnection conn, string sql, IList<object> values)

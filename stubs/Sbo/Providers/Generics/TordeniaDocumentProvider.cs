@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Transactions;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
+using Fensanix.Foundation.Data.Sbo.BusinessObjects.Definitions;
 using Fensanix.Foundation.Data.Sbo.Providers.Base;
 using Fensanix.Foundation.Diagnostics;
 
@@ -92,7 +93,7 @@ namespace Fensanix.Foundation.Data.Sbo.Providers.Generics
         {
         }
 
-        /// <summary>DocEntry is one more than the highest of the table; the lines are stored with the header.</summary>
+        /// <summary>DocEntry is one more than the highest of the table; the lines are stored with the header; an ERP document then goes to the transaction notification.</summary>
         protected override void InsertBO(THeader bo)
         {
             bo.DocEntry = SboBusinessObjectPersister.NextValue(Connection, typeof(THeader), KeyColumn);
@@ -105,6 +106,11 @@ namespace Fensanix.Foundation.Data.Sbo.Providers.Generics
             {
                 line.DocEntry = bo.DocEntry;
                 AddLine(bo, line);
+            }
+            if (bo.ObjType.All(char.IsDigit))
+            {
+                // The ERP hands each document it adds to its transaction notification.
+                RunTransactionNotification(bo, SboTransactionType.Add);
             }
         }
 

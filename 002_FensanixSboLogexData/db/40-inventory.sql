@@ -1,0 +1,73 @@
+-- The ERP calls this procedure after each change of a document (MariaDB, sql_mode ANSI). The
+-- add-on hooks in here to keep its stock (TORDENIA_INVT) in step with its moves: an added move
+-- takes each line's quantity off the source stock record and puts it on the destination one.
+-- It answers one row (error code, message); a non-zero code refuses the change.
+DELIMITER //
+CREATE PROCEDURE "SBO_SP_TransactionNotification"(IN "object_type" VARCHAR(30), IN "transaction_type" CHAR(1),
+  IN "num_of_cols_in_key" INT, IN "list_of_key_cols_tab_del" VARCHAR(255), IN "list_of_cols_val_tab_del" VARCHAR(255))
+proc: BEGIN
+  DECLARE "done" INT DEFAULT 0;
+  DECLARE "v_line" INT;
+  DECLARE "v_item" VARCHAR(50);
+  DECLARE "v_itri" INT;
+  DECLARE "v_qty" DECIMAL(19,6);
+  DECLARE "v_qty2" DECIMAL(19,6);
+  DECLARE "v_src" VARCHAR(50);
+  DECLARE "v_srcluid" INT;
+  DECLARE "v_srcqs" VARCHAR(100);
+  DECLARE "v_dst" VARCHAR(50);
+  DECLARE "v_dstluid" INT;
+  DECLARE "v_dstqs" VARCHAR(100);
+  DECLARE "v_key" INT;
+  DECLARE "v_stock" DECIMAL(19,6);
+  DECLARE "lines" CURSOR FOR
+    SELECT "LineNum", "ItemCode", "ItemTransactionalInfoKey", "Quantity" * IFNULL("QuantityPerUom", 1), "QuantityUom2",
+      "SrcStorLocCode", "SrcLogUnitIdentKey", "SrcQualityStatusCode", "DestStorLocCode", "DestLogUnitIdentKey", "DestQualityStatusCode"
+    FROM "TORDENIA_MVLI" WHERE "DocEntry" = CAST("list_of_cols_val_tab_del" AS INT) ORDER BY "LineNum";
+  DECLARE CONTINUE HANDLER FOR NOT FOUND SET "done" = 1;
+
+  IF "object_type" <> 'TORDENIA_MVHE' OR "transaction_type" <> 'A' THEN
+    SELECT 0, '';
+    LEAVE proc;
+  END IF;
+  OPEN "lines";
+  move_line: LOOP
+    FETCH "lines" INTO "v_line", "v_item", "v_itri", "v_qty", "v_qty2", "v_src", "v_srcluid", "v_srcqs", "v_dst", "v_dstluid", "v_dstqs";
+    IF "done" = 1 THEN
+      LEAVE move_line;
+    END IF;
+    SET "v_key" = NULL, "v_stock" = NULL;
+    SELECT "InternalKey", "Quantity" INTO "v_key", "v_stock" FROM "TORDENIA_INVT"
+    WHERE "ItemCode" = "v_item" AND "ItemTransactionalInfoKey" <=> "v_itri" AND "StorLocCode" = "v_src"
+      AND "LogUnitIdentKey" <=> "v_srcluid" AND "QualityStatusCode" <=> "v_srcqs"
+    ORDER BY "InternalKey" LIMIT 1 FOR UPDATE;
+    SET "done" = 0;
+    IF IFNULL("v_stock", 0) < "v_qty" THEN
+      CLOSE "lines";
+      SELECT 1, CONCAT('Move ', "list_of_cols_val_tab_del", ' line ', "v_line", ': not enough stock of ', "v_item", ' on ', "v_src");
+      LEAVE proc;
+    END IF;
+    UPDATE "TORDENIA_INVT" SET "Quantity" = "Quantity" - "v_qty",
+      "QuantityUom2" = CASE WHEN "QuantityUom2" IS NULL OR "v_qty2" IS NULL THEN "QuantityUom2" ELSE "QuantityUom2" - "v_qty2" END
+    WHERE "InternalKey" = "v_key";
+    DELETE FROM "TORDENIA_INVT" WHERE "InternalKey" = "v_key" AND "Quantity" = 0;
+
+    SET "v_key" = NULL;
+    SELECT "InternalKey" INTO "v_key" FROM "TORDENIA_INVT"
+    WHERE "ItemCode" = "v_item" AND "ItemTransactionalInfoKey" <=> "v_itri" AND "StorLocCode" = "v_dst"
+      AND "LogUnitIdentKey" <=> "v_dstluid" AND "QualityStatusCode" <=> "v_dstqs"
+    ORDER BY "InternalKey" LIMIT 1 FOR UPDATE;
+    SET "done" = 0;
+    IF "v_key" IS NULL THEN
+      INSERT INTO "TORDENIA_INVT" ("ItemCode", "ItemTransactionalInfoKey", "LogUnitIdentKey", "QualityStatusCode", "Quantity", "QuantityUom2", "StorLocCode")
+      VALUES ("v_item", "v_itri", "v_dstluid", "v_dstqs", "v_qty", "v_qty2", "v_dst");
+    ELSE
+      UPDATE "TORDENIA_INVT" SET "Quantity" = "Quantity" + "v_qty",
+        "QuantityUom2" = CASE WHEN "v_qty2" IS NULL THEN "QuantityUom2" ELSE IFNULL("QuantityUom2", 0) + "v_qty2" END
+      WHERE "InternalKey" = "v_key";
+    END IF;
+  END LOOP;
+  CLOSE "lines";
+  SELECT 0, '';
+END //
+DELIMITER ;

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Fensanix.Foundation;
+using Fensanix.Foundation.Data.Sbo.DataObjects;
+using Fensanix.Sbo.Logex.Data.Devices;
+using Fensanix.Sbo.Logex.Shared.DataObjects;
+using Fensanix.Sbo.Logex.Shared.DataObjects.Beas;
+using Fensanix.Sbo.Logex.Shared.Implementation.Providers;
+using Xunit;
+
+namespace Fensanix.Sbo.Logex.Tests
+{
+    public class GeneralApiTests
+    {
+        [Fact]
+        public void AddonCountsAsInstalledAndLoadsItsUsers()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (@p0, @p1)", 7, "tester");
+                Assert.True(new WMSProvider().CheckIfAddonIsInstalled(TestDb.ConnectionParams));
+                Assert.Equal("tester", StartUpValues.Users[7].UserCode);
+            }
+        }
+
+        [Fact]
+        public void LicenceServerRefusesLoginAndLogoutSoNoTokenIsValid()
+        {
+            var provider = new AuthenticationProvider();
+            var login = new LoginParams { UserName = "manager", Password = "secret" };
+            var refused = Assert.Throws<FensanixException>(() => provider.Login(TestDb.ConnectionParams, login));
+            Assert.Contains("licence server refused", refused.Message);
+            Assert.Throws<FensanixException>(() => provider.LogoutUser(TestDb.ConnectionParams, new LogoutUserParams { LoginData = login }));
+            Assert.Throws<FensanixException>(() => provider.LogoutToken(TestDb.ConnectionParams, new LogoutTokenParams { Token = "T1" }));
+            provider.UpdateTokens();
+            Assert.False(provider.CheckToken(new CheckTokenParams { Token = "T1" }).IsValid);
+        }
+
+        [Fact]
+        public void NewLogisticUnitsTakeTheNextSSCCsOfTheRangeAndWrapAround()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_SSCC\" (\"StartRange\", \"EndRange\", \"CurrentSSCC\") VALUES (@p0, @p1, @p2)", 100, 102, 101);
+                var provider = new LogisticUnitIDProvider();
+                LogisticUnitID first = provider.GenerateNewLogisticUnitSSCC(TestDb.ConnectionParams).LogisticUnitID;
+                LogisticUnitID second = provider.GenerateNewLogisticUnitSSCC(TestDb.ConnectionParams).LogisticUnitID;
+                Assert.Equal(("000000000000001021", "000000000000001014"), (first.SSCC, second.SSCC));
+                Assert.Equal(first.ID + 1, second.ID);
+                Assert.Equal(second.SSCC, TestDb.Scalar<string>(conn, "SELECT \"SSCC\" FROM \"TORDENIA_LUID\" WHERE \"InternalKey\" = @p0", second.ID));
+                Assert.Equal(101L, TestDb.Scalar<long>(conn, "SELECT \"CurrentSSCC\" FROM \"TORDENIA_SSCC\""));
+            }
+        }
+
+        [Fact]
+        public void NoLogisticUnitWithoutAnSSCCRange()
+        {
+            using (TestDb.Scope())
+            {
+                Assert.Throws<FensanixException>(() => new LogisticUnitIDProvider().GenerateNewLogisticUnitSSCC(TestDb.ConnectionParams));
+            }
+        }
+
+        [Fact]
+        public void FeedbackIsActiveOnlyWhenSwitchedOnAndCountersAreSavedForTheCompany()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                var provider = new FeedbackProvider();
+                Assert.False(provider.GetFeedbackActivation(TestDb.ConnectionParams));
+                TestDb.Exec(conn, "UPDATE \"TORDENIA_FBCO\" SET \"UsabilityImprovementProgram\" = @p0", "Y");
+                Assert.True(provider.GetFeedbackActivation(TestDb.ConnectionParams));
+
+                string saved = "SELECT \"Value\" || '/' || \"StartupDuration\" FROM \"TORDENIA_FEDB\" WHERE \"CompanyDB\" = @p0 AND \"EntryName\" = 'CreateMoveOrder'";
+                provider.SaveFeedbackDataToDatabase(TestDb.ConnectionParams, new Dictionary<string, int>(), "12");
+                provider.SaveFeedbackDataToDatabase(TestDb.ConnectionParams, new Dictionary<string, int> { { "CreateMoveOrder", 2 } }, "12");
+                Assert.Equal("2/12", TestDb.Scalar<string>(conn, saved, TestDb.CompanyDb));
+                provider.SaveFeedbackDataToDatabase(TestDb.ConnectionParams, new Dictionary<string, int> { { "CreateMoveOrder", 3 } }, "12");
+                Assert.Equal("5/-1", TestDb.Scalar<string>(conn, saved, TestDb.CompanyDb));
+            }
+        }
+
+        [Fact]
+        public void PrintOfALogisticUnitWritesReportParameterAndCopiesForThePrinter()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_REPO\" (\"InternalKey\", \"Name\", \"FileName\") VALUES (@p0, @p1, @p2)", 9, "Pallet label", "pallet.rpt");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSPR\" (\"Code\", \"Name\", \"WindowsPrinterName\") VALUES (@p0, @p0, @p1)", "P1", "Label printer");
+                string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                CrystalReportPrinter.OutputFolder = folder;
+                new LogisticUnitIDProvider().PrintLUID(TestDb.ConnectionParams, new PrintLUIDParams { ReportKey = 9, LUID = 42, NumberOfCopies = 2, PrinterCode = "P1" });
+                Assert.Throws<InvalidOperationException>(() => new LogisticUnitIDProvider().PrintLUID(TestDb.ConnectionParams, new PrintLUIDParams { ReportKey = 8, LUID = 42, NumberOfCopies = 1, PrinterCode = "P1" }));
+                string print = File.ReadAllText(Assert.Single(Directory.GetFiles(folder)));
+                Directory.Delete(folder, true);
+                Assert.Equal("Printer=Label printer|Report=9|ReportName=Pallet label|ReportFile=pallet.rpt|Copies=2|Parameter P_LUID=42|", print.Replace(Environment.NewLine, "|"));
+            }
+        }
+
+        [Fact]
+        public void BeasRequestReportsEachPositionWithoutStockAsError()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
+                TestDb.Exec(conn, "INSERT INTO \"BEAS_FTPOS\" (\"BELNR_ID\", \"BELPOS_ID\", \"ProductionLine\", \"WhsCode\") VALUES (@p0, @p1, @p2, @p3)", 50, 1, "PL1", "01");
+                foreach (int lineNum in new[] { 2, 1 })
+                    TestDb.Exec(conn, "INSERT INTO \"BEAS_WMS_PROPOSALPICKING\" (\"DocEntry\", \"LineNum\", \"WoDocEntry\", \"WoLineNumber\") VALUES (@p0, @p1, @p2, @p3)", 7, lineNum, 50, 1);
+                ProcessBeasRequestResult result = new BeasProvider().ProcessBeasRequest(TestDb.ConnectionParams, new ProcessBeasRequestParams { MsgType = "PLP+PL+MR", BeasDocEntry = 7 });
+                Assert.Equal(new[] { (50, 1, (double?)null, "PickList Proposal ERROR : "), (50, 2, null, "PickList Proposal ERROR : ") },
+                    result.Lines.ConvertAll(l => (l.BeasDocEntry, l.BeasLineNumber, l.Quantity, l.ResultInfo)));
+                Assert.Null(result.PickListDocEntry);
+                Assert.Throws<FensanixException>(() => new BeasProvider().ProcessBeasRequest(TestDb.ConnectionParams, new ProcessBeasRequestParams { MsgType = "PL", BeasDocEntry = 7 }));
+            }
+        }
+    }
+}

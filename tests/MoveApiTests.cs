@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Fensanix.Foundation.Data.Sbo;
+using Fensanix.Sbo.Logex.Shared.DataObjects;
+using Fensanix.Sbo.Logex.Shared.Implementation.Providers;
+using Xunit;
+
+namespace Fensanix.Sbo.Logex.Tests
+{
+    public class MoveApiTests
+    {
+        private static int EnterStock(TordeniaDbConnection conn, string location, double quantity, int? luid = null, string qualityStatus = "RELEASED")
+        {
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"QualityStatusCode\", \"Quantity\", \"StorLocCode\", \"LogUnitIdentKey\") VALUES ('ITEM1', @p0, @p1, @p2, @p3)", qualityStatus, quantity, location, luid);
+            return Convert.ToInt32(conn.CreateCommand("SELECT LAST_INSERT_ID()").ExecuteScalar());
+        }
+
+        /// <summary>The stock of ITEM1 as "location/luid/quality status=quantity", in that order.</summary>
+        private static List<string> Stock(TordeniaDbConnection conn)
+        {
+            var stock = new List<string>();
+            using (var reader = conn.CreateCommand("SELECT \"StorLocCode\", \"LogUnitIdentKey\", \"QualityStatusCode\", \"Quantity\" FROM \"TORDENIA_INVT\" WHERE \"ItemCode\" = 'ITEM1' ORDER BY 1, 2, 3").ExecuteReader())
+                while (reader.Read())
+                    stock.Add($"{reader[0]}/{reader[1]}/{reader[2]}={Convert.ToDouble(reader[3])}");
+            return stock;
+        }
+
+        private static int EnterLuid(TordeniaDbConnection conn)
+        {
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_LUID\" (\"SSCC\", \"FullPallet\") VALUES (NULL, 'Y')");
+            return Convert.ToInt32(conn.CreateCommand("SELECT LAST_INSERT_ID()").ExecuteScalar());
+        }
+
+        /// <summary>Stock may change from RELEASED to BLOCKED.</summary>
+        private static void EnterBlockedStatus(TordeniaDbConnection conn)
+        {
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_QYST\" (\"Code\", \"Name\") VALUES ('BLOCKED', 'Blocked')");
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_QSTT\" (\"ParentCode\", \"GoToQualityStatusCode\", \"AskForReason\") VALUES ('RELEASED', 'BLOCKED', 'N')");
+        }
+
+        internal static double OpenQuantity(TordeniaDbConnection conn, int moveOrder)
+        {
+            using (var command = conn.CreateCommand("SELECT \"OpenQty\" FROM \"TORDENIA_MOLI\" WHERE \"DocEntry\" = @p0"))
+            {
+                var parameter = command.CreateParameter();
+                parameter.ParameterName = "@p0";
+                parameter.Value = moveOrder;
+                command.Parameters.Add(parameter);
+                return Convert.ToDouble(command.ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void LogisticUnitsMoveWholeAndInPart()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                int full = EnterLuid(conn), part = EnterLuid(conn), target = EnterLuid(conn);
+                EnterStock(conn, "L1", 10, full);
+                EnterStock(conn, "L1", 8, part);
+                EnterStock(conn, "L2", 1, target);
+                var provider = new MoveProvider();
+
+                var moved = provider.MoveFullLuid(TestDb.ConnectionParams, new MoveFullLuidParams { LUID = full, DestinationLocationCode = "L2" });
+                Assert.NotNull(moved.Document);
+                provider.MovePartialItemToLuid(TestDb.ConnectionParams, new MovePartialItemToLuidParams
+                {
+                    DestinationLogisticUnitIdentKey = target, MoveItemInfoForMovePartialItemToLuid = new MoveItemInfoForMovePartialItemToLuid
+                    { ItemCode = "ITEM1", Quantity = 3, SourceLocationCode = "L1", SourceLogisticUnitIdentKey = part, SourceQualityStatusCode = "RELEASED", DestinationQualityStatusCode = "RELEASED" }
+                });
+                provider.MovePartialLuidToLocation(TestDb.ConnectionParams, new MovePartialLuidToLocationParams
+                {
+                    DestinationLocationCode = "L2", MoveItemInfoForMovePartialLuidToLocation = new MoveItemInfoForMovePartialLuidToLocation
+                    { ItemCode = "ITEM1", Quantity = 2, SourceLogisticUnitIdentKey = part, SourceQualityStatusCode = "RELEASED", DestinationQualityStatusCode = "RELEASED" }
+                });
+                Assert.Equal(new[] { $"L1/{part}/RELEASED=3", "L2//RELEASED=2", $"L2/{full}/RELEASED=10", $"L2/{target}/RELEASED=4" }, Stock(conn));
+            }
+        }
+
+        [Fact]
+        public void MovesBasedOnAMoveOrderLineConsumeIt()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                int luid = EnterLuid(conn);
+                EnterStock(conn, "L1", 10);
+                int stockOnLuid = EnterStock(conn, "L1", 10, luid);
+                int moveOrder = MoveOrderApiTests.CreateMoveOrder(9);
+                var provider = new MoveProvider();
+
+                provider.MovePartialItemToLocationWithBaseDoc(TestDb.ConnectionParams, new MovePartialItemToLocationWithBaseDocParams
+                {
+                    DestinationLocationCode = "L2", MoveItemInfoForMovePartialItemToLocationWithBaseDoc = new MoveItemInfoForMovePartialItemToLocationWithBaseDoc
+                    { ItemCode = "ITEM1", Quantity = 1, SourceLocationCode = "L1", SourceQualityStatusCode = "RELEASED", DestinationQualityStatusCode = "RELEASED", BaseType = "TORDENIA_MOHE", BaseEntry = moveOrder, BaseLine = 0 }
+                });
+                provider.MovePartialLuidToLocationWithBaseDoc(TestDb.ConnectionParams, new MovePartialLuidToLocationWithBaseDocParams
+                {
+                    DestinationLocationCode = "L2", MoveItemInfosForMovePartialLuidToLocationWithBaseDoc = new MoveItemInfoForMovePartialLuidToLocationWithBaseDoc
+                    { ItemCode = "ITEM1", Quantity = 2, SourceLogisticUnitIdentKey = luid, SourceQualityStatusCode = "RELEASED", DestinationQualityStatusCode = "RELEASED", BaseType = "TORDENIA_MOHE", BaseEntry = moveOrder, BaseLine = 0 }
+                });
+                provider.MovePartialStockLineWithBaseDoc(TestDb.ConnectionParams, new MovePartialStockLineWithBaseDocParams
+                {
+                    InventoryKey = stockOnLuid, DestinationLocationCode = "L2", MoveItemInfoForPartialStockLine = new MoveItemInfoForPartialStockLine
+                    { Quantity = 4, BaseType = "TORDENIA_MOHE", BaseEntry = moveOrder, BaseLine = 0 }
+                });
+                Assert.Equal(new[] { "L1//RELEASED=9", $"L1/{luid}/RELEASED=4", "L2//RELEASED=7" }, Stock(conn));
+                Assert.Equal(2.0, OpenQuantity(conn, moveOrder));
+            }
+        }
+
+        [Fact]
+        public void QualityStatusOfWholeAndPartialStockLinesChanges()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                EnterBlockedStatus(conn);
+                int whole = EnterStock(conn, "L1", 10);
+                int partial = EnterStock(conn, "L2", 5);
+                int moveOrder = MoveOrderApiTests.CreateMoveOrder(4);
+                var provider = new MoveProvider();
+
+                provider.ChangeQualityStatus(TestDb.ConnectionParams, new ChangeQualityStatusParams { InventoryKeyCollection = new List<int> { whole }, NewQualityStatusCode = "BLOCKED" });
+                var result = provider.ChangeQualityPartialStockLine(TestDb.ConnectionParams, new ChangeQualityPartialStockLineParams
+                { InventoryKey = partial, MoveItemInfoForChangeQualityPartialStockLine = new MoveItemInfoForChangeQualityPartialStockLine { Quantity = 2, DestinationQualityStatus = "BLOCKED" } });
+                Assert.NotNull(result.Document);
+                Assert.Equal(new[] { "L1//BLOCKED=10", "L2//BLOCKED=2", "L2//RELEASED=3" }, Stock(conn));
+
+                provider.ChangeQualityPartialStockLineWithBaseDoc(TestDb.ConnectionParams, new ChangeQualityPartialStockLineWithBaseDocParams
+                {
+                    InventoryKey = partial, MoveItemInfoForChangeQualityPartialStockLineWithBaseDoc = new MoveItemInfoForChangeQualityPartialStockLineWithBaseDoc
+                    { Quantity = 1, DestinationQualityStatus = "BLOCKED", BaseType = "TORDENIA_MOHE", BaseEntry = moveOrder, BaseLine = 0 }
+                });
+                Assert.Equal(new[] { "L1//BLOCKED=10", "L2//BLOCKED=3", "L2//RELEASED=2" }, Stock(conn));
+                Assert.Equal(3.0, OpenQuantity(conn, moveOrder));
+            }
+        }
+
+        [Fact]
+        public void PartOfAnItemMovesToALocation()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                EnterStock(conn, "L1", 10);
+                var result = new MoveProvider().MovePartialItemToLocation(TestDb.ConnectionParams, new MovePartialItemToLocationParams
+                {
+                    DestinationLocationCode = "L2",
+                    MoveItemInfoForMovePartialItemToLocation = new MoveItemInfoForMovePartialItemToLocation
+                    { ItemCode = "ITEM1", Quantity = 4, SourceLocationCode = "L1", SourceQualityStatusCode = "RELEASED", DestinationQualityStatusCode = "RELEASED" }
+                });
+                Assert.NotNull(result.Document);
+                Assert.Equal(new[] { "L1//RELEASED=6", "L2//RELEASED=4" }, Stock(conn));
+            }
+        }
+    }
+}

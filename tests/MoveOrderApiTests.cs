@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using Fensanix.Foundation.Data.Sbo;
+using Fensanix.Sbo.Logex.Shared.DataObjects;
+using Fensanix.Sbo.Logex.Shared.Enums;
+using Fensanix.Sbo.Logex.Shared.Implementation.Providers;
+using Xunit;
+
+namespace Fensanix.Sbo.Logex.Tests
+{
+    public class MoveOrderApiTests
+    {
+        /// <summary>Warehouse W1 with locations L1 and L2, item ITEM1 and the default priority.</summary>
+        internal static void EnterWarehouseAndItem(TordeniaDbConnection conn)
+        {
+            TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
+            TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('01')");
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES (@p0, @p0, '01', 'N')", "W1");
+            foreach (string location in new[] { "L1", "L2" })
+            {
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"ParentCode\", \"TordeniaWhsCode\") VALUES (@p0, @p0, 'W1', 'W1')", location);
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\") VALUES (@p0, @p0, 'W1', 'Y')", location);
+            }
+            TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES (@p0, 'Item one', 'Y', 'PCS', 'N', 'N')", "ITEM1");
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_QYST\" (\"Code\", \"Name\") VALUES ('RELEASED', 'Released')");
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_PRIO\" (\"Code\", \"Name\", \"Sequence\", \"IsDefault\") VALUES ('NORMAL', 'Normal', 5, 'Y')");
+        }
+
+        internal static int CreateMoveOrder(double quantity)
+        {
+            return new MoveOrderProvider().CreateMoveOrder(TestDb.ConnectionParams, new CreateMoveOrderParams
+            {
+                FromTordeniaWhsCode = "W1", ToTordeniaWhsCode = "W1", Remarks = "test", DueDate = new DateTime(2026, 12, 1),
+                MoveLogUnitIn1Time = MoveInOneTime.CannotBeMovedInOneTime,
+                Lines = new List<MoveOrderLine> { new MoveOrderLine { ItemCode = "ITEM1", QualityStatusCode = "RELEASED",
+                    SourceStorageLocationCode = "L1", DestinationStorageLocationCode = "L2", Quantity = quantity } }
+            }).DocEntry;
+        }
+
+        [Fact]
+        public void CreatedMoveOrderIsListedWithItsLinesAndCloses()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterWarehouseAndItem(conn);
+                int docEntry = CreateMoveOrder(4);
+                var provider = new MoveOrderProvider();
+
+                var headers = provider.GetMoveOrderHeaders(TestDb.ConnectionParams, new GetMoveOrderHeadersParams { Limit = 10, MoveOrderFilter = { DocEntry = docEntry } }).MoveOrders;
+                Assert.Equal(new[] { (5, "W1", DocumentStatus.Open, MoveInOneTime.CannotBeMovedInOneTime) },
+                    headers.ConvertAll(h => (h.Priority, h.FromTordeniaWhsCode, h.DocStatus, h.MoveLogUnitIn1Time)));
+                var lines = provider.GetMoveOrderLines(TestDb.ConnectionParams, new GetMoveOrderLinesParams { Limit = 10, MoveOrderLineFilter = { DocEntry = docEntry } }).MoveOrderLines;
+                Assert.Equal(new[] { ("ITEM1", "Item one", "L1", "L2", 4.0, 4.0, "PCS") },
+                    lines.ConvertAll(l => (l.ItemCode, l.ItemDescription, l.SourceStorageLocationCode, l.DestinationStorageLocationCode, l.Quantity, l.OpenQuantity, l.Uom)));
+
+                provider.CloseMoveOrder(TestDb.ConnectionParams, new CloseMoveOrderParams { DocEntry = docEntry });
+                Assert.Empty(provider.GetMoveOrderHeaders(TestDb.ConnectionParams, new GetMoveOrderHeadersParams { Limit = 10, MoveOrderFilter = { DocEntry = docEntry, DocStatus = DocumentStatus.Open } }).MoveOrders);
+            }
+        }
+    }
+}
