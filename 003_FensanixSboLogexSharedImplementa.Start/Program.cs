@@ -51,14 +51,17 @@ namespace Fensanix.Sbo.Logex.ApiHost
             Assembly implementation = Assembly.Load("Fensanix.Sbo.Logex.Shared.Implementation");
             Type providerType = implementation.GetExportedTypes().FirstOrDefault(t => t.Name == providerName || t.FullName == providerName)
                 ?? throw new ArgumentException("Unknown provider " + providerName);
-            MethodInfo method = providerType.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == jsonArgs.Length + 1)
+            MethodInfo method = providerType.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => p.ParameterType.Name != "ConnectionParams") == jsonArgs.Length)
                 ?? throw new ArgumentException("Unknown method " + providerName + "." + methodName + " with " + jsonArgs.Length + " parameter(s) besides ConnectionParams");
             var serializerSettings = new JsonSerializerSettings { Converters = { new StringEnumConverter() } };
             ParameterInfo[] parameters = method.GetParameters();
             object[] values = new object[parameters.Length];
-            values[0] = JsonConvert.DeserializeObject(settingsJson, parameters[0].ParameterType, serializerSettings);
-            for (int i = 1; i < parameters.Length; i++)
-                values[i] = JsonConvert.DeserializeObject(jsonArgs[i - 1], parameters[i].ParameterType, serializerSettings);
+            for (int i = 0, arg = 0; i < parameters.Length; i++)
+            {
+                // ConnectionParams come from the settings, the other parameters from the arguments in order.
+                string json = parameters[i].ParameterType.Name == "ConnectionParams" ? settingsJson : jsonArgs[arg++];
+                values[i] = JsonConvert.DeserializeObject(json, parameters[i].ParameterType, serializerSettings);
+            }
             object result = method.Invoke(Activator.CreateInstance(providerType), values);
             return method.ReturnType == typeof(void) ? "ok" : JsonConvert.SerializeObject(result, Formatting.Indented, serializerSettings);
         }

@@ -54,6 +54,7 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        /// <summary>A refused locking leaves the transaction going on.</summary>
         [Fact]
         public void InventoryLockingIsAddedUpdatedAndRemoved()
         {
@@ -72,7 +73,12 @@ namespace Fensanix.Sbo.Logex.Tests
                 locking.Qty = 0;
                 Assert.Null(s_salesOrders.AddOrUpdateInventoryLocking(TestDb.ConnectionParams, locking).Error);
                 Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_INLD\""));
-                Assert.NotNull(s_salesOrders.AddOrUpdateInventoryLocking(TestDb.ConnectionParams, locking).Error);
+                Assert.Contains("can not be found", s_salesOrders.AddOrUpdateInventoryLocking(TestDb.ConnectionParams, locking).Error);
+                locking.LockInternalKey = null;
+                locking.ItriKey = 99;
+                locking.Qty = 1;
+                Assert.Contains("No item transactional info", s_salesOrders.AddOrUpdateInventoryLocking(TestDb.ConnectionParams, locking).Error);
+                Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_INLD\""));
             }
         }
 
@@ -123,12 +129,12 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
-        private static AddPurchaseDeliveryNoteListOfLogisticUnitsParams Receipt(int baseLine, double quantity) => new AddPurchaseDeliveryNoteListOfLogisticUnitsParams
+        private static AddPurchaseDeliveryNoteListOfLogisticUnitsParams Receipt(string cardCode = "S1", string location = "DOCK", string itemCode = "IT1", int baseLine = 0) => new AddPurchaseDeliveryNoteListOfLogisticUnitsParams
         {
-            CardCode = "S1", StorageLocationCode = "DOCK", SupplierRef = "REF1", LogisticUnits = new List<LogisticUnitGoodsReceipt>
+            CardCode = cardCode, StorageLocationCode = location, SupplierRef = "REF1", LogisticUnits = new List<LogisticUnitGoodsReceipt>
             {
-                new LogisticUnitGoodsReceipt { SSCC = "003871234567890128", Lines = new List<LogisticUnitGoodsReceiptLine> { new LogisticUnitGoodsReceiptLine { BaseEntry = 1, BaseLine = baseLine, ItemCode = "IT1", Quantity = quantity, BatchNumber = "B1" } } },
-                new LogisticUnitGoodsReceipt { Lines = new List<LogisticUnitGoodsReceiptLine> { new LogisticUnitGoodsReceiptLine { BaseEntry = 1, BaseLine = baseLine, ItemCode = "IT1", Quantity = 2 } } }
+                new LogisticUnitGoodsReceipt { SSCC = "003871234567890128", Lines = new List<LogisticUnitGoodsReceiptLine> { new LogisticUnitGoodsReceiptLine { BaseEntry = 1, BaseLine = baseLine, ItemCode = itemCode, Quantity = 3, BatchNumber = "B1" } } },
+                new LogisticUnitGoodsReceipt { Lines = new List<LogisticUnitGoodsReceiptLine> { new LogisticUnitGoodsReceiptLine { BaseEntry = 1, BaseLine = baseLine, ItemCode = itemCode, Quantity = 2 } } }
             }
         };
 
@@ -154,7 +160,7 @@ namespace Fensanix.Sbo.Logex.Tests
             using (var conn = TestDb.Open())
             {
                 EnterPurchaseOrder(conn);
-                AddPurchaseDeliveryNoteListOfLogisticUnitsResult result = new PurchaseDeliveryNoteProvider().AddPurchaseDeliveryNoteListOfLogisticUnits(TestDb.ConnectionParams, Receipt(0, 3));
+                AddPurchaseDeliveryNoteListOfLogisticUnitsResult result = new PurchaseDeliveryNoteProvider().AddPurchaseDeliveryNoteListOfLogisticUnits(TestDb.ConnectionParams, Receipt());
                 int docEntry = Assert.Single(result.CreatedDeliveries).DocEntry;
                 Assert.Equal(2, result.ListOfLUIDs.Count);
                 Assert.Equal(result.ListOfLUIDs[0], TestDb.Scalar<int>(conn, "SELECT \"InternalKey\" FROM \"TORDENIA_LUID\" WHERE \"SSCC\" = '003871234567890128'"));
@@ -163,6 +169,25 @@ namespace Fensanix.Sbo.Logex.Tests
                 Assert.Equal(5.0, TestDb.Scalar<double>(conn, "SELECT \"OpenQty\" FROM \"POR1\""));
                 Assert.Equal(3.0, TestDb.Scalar<double>(conn, "SELECT \"Quantity\" FROM \"TORDENIA_INVT\" WHERE \"StorLocCode\" = 'DOCK' AND \"LogUnitIdentKey\" = @p0 AND \"ItemTransactionalInfoKey\" IS NOT NULL", result.ListOfLUIDs[0]));
                 Assert.Equal(2.0, TestDb.Scalar<double>(conn, "SELECT \"Quantity\" FROM \"TORDENIA_INVT\" WHERE \"LogUnitIdentKey\" = @p0", result.ListOfLUIDs[1]));
+            }
+        }
+
+        /// <summary>S2 is a frozen supplier; line 1 of the purchase order is closed.</summary>
+        [Theory]
+        [InlineData("S2", "DOCK", "IT1", 0, "business partner with code 'S2'")]
+        [InlineData("S1", "LOC9", "IT1", 0, "'LOC9' belongs to no warehouse")]
+        [InlineData("S1", "DOCK", "IT9", 0, "item with code 'IT9'")]
+        [InlineData("S1", "DOCK", "IT1", 5, "LineNum '5'")]
+        [InlineData("S1", "DOCK", "IT1", 1, "is closed")]
+        public void DeliveryNoteIsRefused(string cardCode, string location, string itemCode, int baseLine, string error)
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterPurchaseOrder(conn);
+                TestDb.Exec(conn, "INSERT INTO \"OCRD\" (\"CardCode\", \"frozenFor\", \"validFor\") VALUES ('S2', 'Y', 'N')");
+                TestDb.Exec(conn, "INSERT INTO \"POR1\" (\"DocEntry\", \"LineNum\", \"LineStatus\", \"Quantity\", \"OpenQty\") VALUES (1, 1, 'C', 10, 0)");
+                Assert.Contains(error, Assert.Throws<FensanixException>(() => new PurchaseDeliveryNoteProvider().AddPurchaseDeliveryNoteListOfLogisticUnits(TestDb.ConnectionParams, Receipt(cardCode, location, itemCode, baseLine))).Message);
             }
         }
     }

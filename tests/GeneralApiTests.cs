@@ -39,28 +39,21 @@ namespace Fensanix.Sbo.Logex.Tests
         }
 
         [Fact]
-        public void NewLogisticUnitsTakeTheNextSSCCsOfTheRangeAndWrapAround()
+        public void NewLogisticUnitsTakeTheNextSSCCsOfTheRangeOnlyWhenOneIsDefined()
         {
             using (TestDb.Scope())
             using (var conn = TestDb.Open())
             {
-                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_SSCC\" (\"StartRange\", \"EndRange\", \"CurrentSSCC\") VALUES (@p0, @p1, @p2)", 100, 102, 101);
                 var provider = new LogisticUnitIDProvider();
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_SSCC\" (\"StartRange\", \"EndRange\", \"CurrentSSCC\") VALUES (@p0, @p1, @p2)", 100, 102, 101);
                 LogisticUnitID first = provider.GenerateNewLogisticUnitSSCC(TestDb.ConnectionParams).LogisticUnitID;
                 LogisticUnitID second = provider.GenerateNewLogisticUnitSSCC(TestDb.ConnectionParams).LogisticUnitID;
                 Assert.Equal(("000000000000001021", "000000000000001014"), (first.SSCC, second.SSCC));
                 Assert.Equal(first.ID + 1, second.ID);
                 Assert.Equal(second.SSCC, TestDb.Scalar<string>(conn, "SELECT \"SSCC\" FROM \"TORDENIA_LUID\" WHERE \"InternalKey\" = @p0", second.ID));
                 Assert.Equal(101L, TestDb.Scalar<long>(conn, "SELECT \"CurrentSSCC\" FROM \"TORDENIA_SSCC\""));
-            }
-        }
-
-        [Fact]
-        public void NoLogisticUnitWithoutAnSSCCRange()
-        {
-            using (TestDb.Scope())
-            {
-                Assert.Throws<FensanixException>(() => new LogisticUnitIDProvider().GenerateNewLogisticUnitSSCC(TestDb.ConnectionParams));
+                TestDb.Exec(conn, "DELETE FROM \"TORDENIA_SSCC\"");
+                Assert.Throws<FensanixException>(() => provider.GenerateNewLogisticUnitSSCC(TestDb.ConnectionParams));
             }
         }
 

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Fensanix.Foundation;
 using Fensanix.Foundation.Data.Sbo;
+using Fensanix.Foundation.Data.Sbo.Providers;
+using Fensanix.Sbo.Logex.Data.Providers;
 using Fensanix.Sbo.Logex.Shared.DataObjects;
 using Fensanix.Sbo.Logex.Shared.Implementation.Providers;
 using Xunit;
@@ -114,6 +117,52 @@ namespace Fensanix.Sbo.Logex.Tests
         }
 
         [Fact]
+        public void MoveOrderIsCarriedOutLineByLineAndInFull()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                EnterStock(conn, "L1", 10);
+                int moveOrder = MoveOrderApiTests.CreateMoveOrder(9);
+                var provider = new MoveProvider();
+
+                provider.MakeMoveFromMoveOrderLine(TestDb.ConnectionParams, new MakeMoveFromMoveOrderLineParams { MoveOrderDocEntry = moveOrder, MoveOrderLineNum = 0, Quantity = 3, DestinationLocationCode = "L2" });
+                Assert.Equal(new[] { "L1//RELEASED=7", "L2//RELEASED=3" }, Stock(conn));
+                Assert.Equal(6.0, OpenQuantity(conn, moveOrder));
+
+                provider.MakeMoveFromMoveOrder(TestDb.ConnectionParams, new MakeMoveFromMoveOrderParams { MoveOrderDocEntry = moveOrder, DestinationLocationCode = "L2" });
+                Assert.Equal(new[] { "L1//RELEASED=1", "L2//RELEASED=9" }, Stock(conn));
+                Assert.Equal(0.0, OpenQuantity(conn, moveOrder));
+            }
+        }
+
+        [Fact]
+        public void MoveOrderToAnotherWarehouseIsPostedAsAStockTransfer()
+        {
+            TordeniaMoveProviderBase.s_stockTransferProvider = new SboStockTransferProvider();
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('02')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W2', 'W2', '02', 'N')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"ParentCode\", \"TordeniaWhsCode\") VALUES ('W2', 'W2', NULL, 'W2'), ('L3', 'L3', 'W2', 'W2')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\") VALUES ('L3', 'L3', 'W2', 'Y')");
+                EnterStock(conn, "L1", 10);
+                int moveOrder = MoveOrderApiTests.CreateMoveOrder(4);
+
+                new MoveProvider().MakeWarehouseTransferFromMoveOrder(TestDb.ConnectionParams, new MakeWarehouseTransferFromMoveOrderParams { MoveOrderDocEntry = moveOrder, DestinationLocationCode = "L3" });
+                using (var reader = conn.CreateCommand("SELECT \"FromWhsCod\", \"WhsCode\", \"ItemCode\", \"Quantity\" FROM \"WTR1\"").ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal(("01", "02", "ITEM1", 4.0), (reader.GetString(0), reader.GetString(1), reader.GetString(2), Convert.ToDouble(reader[3])));
+                }
+                Assert.Equal(new[] { "L1//RELEASED=6", "L3//RELEASED=4" }, Stock(conn));
+            }
+        }
+
+        [Fact]
         public void QualityStatusOfWholeAndPartialStockLinesChanges()
         {
             using (TestDb.Scope())
@@ -158,6 +207,75 @@ namespace Fensanix.Sbo.Logex.Tests
                 });
                 Assert.NotNull(result.Document);
                 Assert.Equal(new[] { "L1//RELEASED=6", "L2//RELEASED=4" }, Stock(conn));
+            }
+        }
+
+        [Fact]
+        public void MoveOfMoreThanTheStockIsRefused()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                EnterStock(conn, "L1", 10);
+                var error = Assert.Throws<FensanixException>(() => new MoveProvider().MovePartialItemToLocation(TestDb.ConnectionParams, new MovePartialItemToLocationParams
+                {
+                    DestinationLocationCode = "L2",
+                    MoveItemInfoForMovePartialItemToLocation = new MoveItemInfoForMovePartialItemToLocation
+                    { ItemCode = "ITEM1", Quantity = 11, SourceLocationCode = "L1", SourceQualityStatusCode = "RELEASED", DestinationQualityStatusCode = "RELEASED" }
+                }));
+                Assert.Contains("ITEM1", error.Message);
+            }
+        }
+
+        [Fact]
+        public void QualityStatusChangeThatIsNotAllowedIsRefused()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_QYST\" (\"Code\", \"Name\") VALUES ('BLOCKED', 'Blocked')");
+                int stock = EnterStock(conn, "L1", 10);
+                var error = Assert.Throws<FensanixException>(() => new MoveProvider().ChangeQualityStatus(TestDb.ConnectionParams,
+                    new ChangeQualityStatusParams { InventoryKeyCollection = new List<int> { stock }, NewQualityStatusCode = "BLOCKED" }));
+                Assert.Contains("BLOCKED", error.Message);
+            }
+        }
+
+        [Fact]
+        public void UnknownStockLineIsRefused()
+        {
+            var error = Assert.Throws<Exception>(() => new MoveProvider().MovePartialStockLineWithBaseDoc(TestDb.ConnectionParams, new MovePartialStockLineWithBaseDocParams
+            { InventoryKey = -1, DestinationLocationCode = "L2", MoveItemInfoForPartialStockLine = new MoveItemInfoForPartialStockLine { Quantity = 1 } }));
+            Assert.Contains("-1 not found", error.Message);
+        }
+
+        [Fact]
+        public void ZeroQuantityOfAStockLineIsRefused()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                int stock = EnterStock(conn, "L1", 10);
+                var error = Assert.Throws<Exception>(() => new MoveProvider().MovePartialStockLineWithBaseDoc(TestDb.ConnectionParams, new MovePartialStockLineWithBaseDocParams
+                { InventoryKey = stock, DestinationLocationCode = "L2", MoveItemInfoForPartialStockLine = new MoveItemInfoForPartialStockLine { Quantity = 0 } }));
+                Assert.Equal("Zero quantity not allowed!", error.Message);
+            }
+        }
+
+        [Fact]
+        public void ClosedMoveOrderCannotBeCarriedOut()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                EnterStock(conn, "L1", 10);
+                int moveOrder = MoveOrderApiTests.CreateMoveOrder(4);
+                new MoveOrderProvider().CloseMoveOrder(TestDb.ConnectionParams, new CloseMoveOrderParams { DocEntry = moveOrder });
+                Assert.Throws<FensanixException>(() => new MoveProvider().MakeMoveFromMoveOrder(TestDb.ConnectionParams, new MakeMoveFromMoveOrderParams { MoveOrderDocEntry = moveOrder, DestinationLocationCode = "L2" }));
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Fensanix.Foundation;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Sbo.Logex.Shared.DataObjects;
 using Fensanix.Sbo.Logex.Shared.Enums;
@@ -16,6 +17,7 @@ namespace Fensanix.Sbo.Logex.Tests
             TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
             TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('01')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES (@p0, @p0, '01', 'N')", "W1");
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('W1', 'W1', 'W1')");
             foreach (string location in new[] { "L1", "L2" })
             {
                 TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"ParentCode\", \"TordeniaWhsCode\") VALUES (@p0, @p0, 'W1', 'W1')", location);
@@ -57,6 +59,46 @@ namespace Fensanix.Sbo.Logex.Tests
                 provider.CloseMoveOrder(TestDb.ConnectionParams, new CloseMoveOrderParams { DocEntry = docEntry });
                 Assert.Empty(provider.GetMoveOrderHeaders(TestDb.ConnectionParams, new GetMoveOrderHeadersParams { Limit = 10, MoveOrderFilter = { DocEntry = docEntry, DocStatus = DocumentStatus.Open } }).MoveOrders);
             }
+        }
+
+        [Fact]
+        public void AllOpenMoveOrdersClose()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterWarehouseAndItem(conn);
+                CreateMoveOrder(1);
+                CreateMoveOrder(2);
+                var provider = new MoveOrderProvider();
+                provider.CloseAllMoveOrders(TestDb.ConnectionParams);
+                var headers = provider.GetMoveOrderHeaders(TestDb.ConnectionParams, new GetMoveOrderHeadersParams { Limit = 10 }).MoveOrders;
+                Assert.Equal(new[] { DocumentStatus.Closed, DocumentStatus.Closed }, headers.ConvertAll(h => h.DocStatus));
+            }
+        }
+
+        [Theory]
+        [InlineData("NOITEM", null)]
+        [InlineData("ITEM1", "NOBATCH")]
+        public void OrderWithAnUnknownItemOrBatchIsRefused(string itemCode, string batchNumber)
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterWarehouseAndItem(conn);
+                var error = Assert.Throws<FensanixException>(() => new MoveOrderProvider().CreateMoveOrder(TestDb.ConnectionParams, new CreateMoveOrderParams
+                {
+                    FromTordeniaWhsCode = "W1", ToTordeniaWhsCode = "W1",
+                    Lines = new List<MoveOrderLine> { new MoveOrderLine { ItemCode = itemCode, BatchNumber = batchNumber, Quantity = 1 } }
+                }));
+                Assert.Contains(batchNumber ?? itemCode, error.Message);
+            }
+        }
+
+        [Fact]
+        public void BadPagingIsRefused()
+        {
+            Assert.Throws<ArgumentOutOfRangeException>(() => new MoveOrderProvider().GetMoveOrderLines(TestDb.ConnectionParams, new GetMoveOrderLinesParams { Limit = 0 }));
         }
     }
 }

@@ -186,6 +186,21 @@ namespace Fensanix.Sbo.Logex.Tests
         }
 
         [Fact]
+        public void PickOfMoreThanTheStockIsRefused()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                int docEntry = ReadyPickList(conn);
+                Assert.Throws<FensanixException>(() => s_provider.PickByPickListLine(TestDb.ConnectionParams, new PickByPickListLineParams
+                {
+                    DocEntryAndLineNum = LineRef(docEntry, Line(docEntry)),
+                    PickingData = new PickingData { QtyPicked = 11 }
+                }));
+            }
+        }
+
+        [Fact]
         public void StockShortOfTheOrderLeavesANotReadyLine()
         {
             using (TestDb.Scope())

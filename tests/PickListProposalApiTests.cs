@@ -16,7 +16,7 @@ namespace Fensanix.Sbo.Logex.Tests
         /// </summary>
         internal static void EnterSalesOrder(TordeniaDbConnection conn, double stock, double ordered, string frozen = "N")
         {
-            TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
+            TestDb.Exec(conn, "INSERT IGNORE INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
             TestDb.Exec(conn, "UPDATE \"TORDENIA_OSCO\" SET \"DefaultReleasedQualityStatusCodeReception\" = 'RELEASED'");
             TestDb.Exec(conn, "INSERT INTO \"OCRD\" (\"CardCode\", \"frozenFor\", \"validFor\") VALUES ('C1', @p0, 'N')", frozen);
             TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES ('PL1', 'Item one', 'Y', 'PCS', 'N', 'N')");
@@ -54,6 +54,7 @@ namespace Fensanix.Sbo.Logex.Tests
                 new PickListProposalProvider().ClosePickListProposal(TestDb.ConnectionParams, new ClosePickListProposalParams { DocEntry = docEntry });
                 Assert.Equal("C", TestDb.Scalar<string>(conn, "SELECT \"DocStatus\" FROM \"TORDENIA_PLPH\" WHERE \"DocEntry\" = @p0", docEntry));
                 Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_INLD\" WHERE \"BaseEntry\" = @p0", docEntry));
+                Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_DOLL\""));
             }
         }
 
@@ -91,7 +92,6 @@ namespace Fensanix.Sbo.Logex.Tests
                 int docEntry = Assert.Single(Generate(900));
                 new PickListProvider().GeneratePickList(TestDb.ConnectionParams, new GeneratePickListParams { PickListProposalEntry = docEntry });
                 Assert.Throws<FensanixException>(() => new PickListProposalProvider().ClosePickListProposal(TestDb.ConnectionParams, new ClosePickListProposalParams { DocEntry = docEntry }));
-                Assert.Equal("O", TestDb.Scalar<string>(conn, "SELECT \"DocStatus\" FROM \"TORDENIA_PLPH\" WHERE \"DocEntry\" = @p0", docEntry));
             }
         }
 

@@ -1,6 +1,8 @@
 -- The ERP calls this procedure after each change of a document (MariaDB, sql_mode ANSI). The
--- add-on hooks in here to keep its stock (TORDENIA_INVT) in step with its moves: an added move
--- takes each line's quantity off the source stock record and puts it on the destination one.
+-- add-on hooks in here to keep its stock (TORDENIA_INVT) in step with its moves: each line of an
+-- added move, or of an ERP stock transfer (67) the add-on posts with its location fields, takes
+-- its quantity off the source stock record and puts it on the destination one; an
+-- added ERP document that books stock goes to TORDENIA_BookErpDocumentStock.
 -- It answers one row (error code, message); a non-zero code refuses the change.
 DELIMITER //
 CREATE PROCEDURE "SBO_SP_TransactionNotification"(IN "object_type" VARCHAR(30), IN "transaction_type" CHAR(1),
@@ -20,13 +22,29 @@ proc: BEGIN
   DECLARE "v_dstqs" VARCHAR(100);
   DECLARE "v_key" INT;
   DECLARE "v_stock" DECIMAL(19,6);
+  DECLARE "v_error" INT;
+  DECLARE "v_message" VARCHAR(254);
   DECLARE "lines" CURSOR FOR
     SELECT "LineNum", "ItemCode", "ItemTransactionalInfoKey", "Quantity" * IFNULL("QuantityPerUom", 1), "QuantityUom2",
       "SrcStorLocCode", "SrcLogUnitIdentKey", "SrcQualityStatusCode", "DestStorLocCode", "DestLogUnitIdentKey", "DestQualityStatusCode"
-    FROM "TORDENIA_MVLI" WHERE "DocEntry" = CAST("list_of_cols_val_tab_del" AS INT) ORDER BY "LineNum";
+    FROM "TORDENIA_MVLI" WHERE "object_type" = 'TORDENIA_MVHE' AND "DocEntry" = CAST("list_of_cols_val_tab_del" AS INT)
+    UNION ALL
+    SELECT "LineNum", "ItemCode",
+      (SELECT MIN("InternalKey") FROM "TORDENIA_ITRI" WHERE "TORDENIA_ITRI"."ItemCode" = "WTR1"."ItemCode"
+         AND "BatchNumber" <=> "U_TORDENIA_BATC" AND "BatchNumber2Original" <=> "U_TORDENIA_BAT2"
+         AND CAST("BestBeforeDate" AS DATE) <=> STR_TO_DATE("U_TORDENIA_BBDT", '%Y%m%d')),
+      "Quantity", "U_TORDENIA_QTY2", "U_TORDENIA_SLOC", CAST("U_TORDENIA_SLUI" AS INT), "U_TORDENIA_SQSC",
+      "U_TORDENIA_LOCO", CAST("U_TORDENIA_LUID" AS INT), "U_TORDENIA_QYSC"
+    FROM "WTR1" WHERE "object_type" = '67' AND "DocEntry" = CAST("list_of_cols_val_tab_del" AS INT) AND "U_TORDENIA_SLOC" IS NOT NULL
+    ORDER BY 1;
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET "done" = 1;
 
-  IF "object_type" <> 'TORDENIA_MVHE' OR "transaction_type" <> 'A' THEN
+  IF "object_type" IN ('20', '59', '60') AND "transaction_type" = 'A' THEN
+    CALL "TORDENIA_BookErpDocumentStock"("object_type", CAST("list_of_cols_val_tab_del" AS INT), "v_error", "v_message");
+    SELECT "v_error", "v_message";
+    LEAVE proc;
+  END IF;
+  IF "object_type" NOT IN ('TORDENIA_MVHE', '67') OR "transaction_type" <> 'A' THEN
     SELECT 0, '';
     LEAVE proc;
   END IF;
@@ -44,7 +62,7 @@ proc: BEGIN
     SET "done" = 0;
     IF IFNULL("v_stock", 0) < "v_qty" THEN
       CLOSE "lines";
-      SELECT 1, CONCAT('Move ', "list_of_cols_val_tab_del", ' line ', "v_line", ': not enough stock of ', "v_item", ' on ', "v_src");
+      SELECT 1, CONCAT("object_type", ' ', "list_of_cols_val_tab_del", ' line ', "v_line", ': not enough stock of ', "v_item", ' on ', "v_src");
       LEAVE proc;
     END IF;
     UPDATE "TORDENIA_INVT" SET "Quantity" = "Quantity" - "v_qty",

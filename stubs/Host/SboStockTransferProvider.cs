@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using Fensanix.Foundation.Data.Sbo.BusinessObjects.Definitions;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects.XmlSerializing;
 using Fensanix.Foundation.Data.Sbo.Providers.Base;
 using Fensanix.Foundation.Diagnostics;
@@ -68,6 +69,8 @@ namespace Fensanix.Foundation.Data.Sbo.Providers
                 lineRow["WhsCode"] = line.WarehouseCode ?? head.ToWarehouse;
                 SboBusinessObjectPersister.InsertRow(Connection, lineTable, lineRow);
             }
+            // The ERP hands each document it adds to its transaction notification.
+            SboTransactionNotification.Run(Connection, objectType, SboTransactionType.Add, "DocEntry", docEntry);
             return docEntry.ToString(CultureInfo.InvariantCulture);
         }
 

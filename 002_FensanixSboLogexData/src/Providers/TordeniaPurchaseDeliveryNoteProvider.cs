@@ -145,7 +145,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 
         /// <summary>
         /// The received quantity is no longer open on the purchase order line; a line with nothing
-        /// open left is closed.
+        /// open left is closed. A closed line receives nothing.
         /// </summary>
         private static void ConsumePurchaseOrderLine(TordeniaPurchaseOrderProvider purchaseOrderProvider, LogisticUnitGoodsReceiptLine receivedLine)
         {
@@ -154,6 +154,11 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                 if (orderLine == null)
                 {
                     throw new FensanixException(FensanixErrors.ItemNotFoundInDocument(s_log, receivedLine.ItemCode, SboAttributeHelper.GetObjectType(typeof(TordeniaPurchaseOrder)), receivedLine.BaseEntry, receivedLine.BaseLine));
+                }
+
+                if (orderLine.LineStatus == TordeniaDocumentLineStatus.Closed)
+                {
+                    throw new FensanixException(Foundation.Data.Sbo.FensanixErrors.DocumentLineIsClosed(s_log, typeof(TordeniaPurchaseOrderLine).Name, orderLine.DocEntry, orderLine.LineNum));
                 }
 
                 orderLine.OpenQuantity = Math.Max(orderLine.OpenQuantity - receivedLine.Quantity, 0);

@@ -130,6 +130,7 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
                     line.QualityStatusCode = string.IsNullOrEmpty(item.ReleasedQualityStatusCodeReception) ? releasedQualityStatusCode : item.ReleasedQualityStatusCodeReception;
                     line.InventoryLockingLevel = item.IsInventoryItem ? TordeniaInventoryLockingLevel.ItemQuality : TordeniaInventoryLockingLevel.None;
                     line.Quantity = quantity;
+                    line.OpenQuantity = quantity;
                     line.Uom = item.InventoryUom;
                     line.QuantityPerUom = 1;
                     line.Uom2 = item.Uom2;
