@@ -129,7 +129,7 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
-        private static AddPurchaseDeliveryNoteListOfLogisticUnitsParams Receipt(string cardCode = "S1", string location = "DOCK", string itemCode = "IT1", int baseLine = 0) => new AddPurchaseDeliveryNoteListOfLogisticUnitsParams
+        internal static AddPurchaseDeliveryNoteListOfLogisticUnitsParams Receipt(string cardCode = "S1", string location = "DOCK", string itemCode = "IT1", int baseLine = 0) => new AddPurchaseDeliveryNoteListOfLogisticUnitsParams
         {
             CardCode = cardCode, StorageLocationCode = location, SupplierRef = "REF1", LogisticUnits = new List<LogisticUnitGoodsReceipt>
             {
@@ -139,7 +139,7 @@ namespace Fensanix.Sbo.Logex.Tests
         };
 
         /// <summary>Supplier S1, item IT1, location DOCK of warehouse W1 (ERP warehouse 01) and purchase order 1 of 10 pieces.</summary>
-        private static void EnterPurchaseOrder(TordeniaDbConnection conn)
+        internal static void EnterPurchaseOrder(TordeniaDbConnection conn)
         {
             TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
             TestDb.Exec(conn, "INSERT INTO \"OCRD\" (\"CardCode\", \"frozenFor\", \"validFor\") VALUES ('S1', 'N', 'N')");

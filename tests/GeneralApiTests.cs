@@ -96,19 +96,22 @@ namespace Fensanix.Sbo.Logex.Tests
         }
 
         [Fact]
-        public void BeasRequestReportsEachPositionWithoutStockAsError()
+        public void BeasRequestForAComponentInStockGivesAProposalWithItsLocking()
         {
             using (TestDb.Scope())
             using (var conn = TestDb.Open())
             {
-                TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
-                TestDb.Exec(conn, "INSERT INTO \"BEAS_FTPOS\" (\"BELNR_ID\", \"BELPOS_ID\", \"ProductionLine\", \"WhsCode\") VALUES (@p0, @p1, @p2, @p3)", 50, 1, "PL1", "01");
-                foreach (int lineNum in new[] { 2, 1 })
-                    TestDb.Exec(conn, "INSERT INTO \"BEAS_WMS_PROPOSALPICKING\" (\"DocEntry\", \"LineNum\", \"WoDocEntry\", \"WoLineNumber\") VALUES (@p0, @p1, @p2, @p3)", 7, lineNum, 50, 1);
-                ProcessBeasRequestResult result = new BeasProvider().ProcessBeasRequest(TestDb.ConnectionParams, new ProcessBeasRequestParams { MsgType = "PLP+PL+MR", BeasDocEntry = 7 });
-                Assert.Equal(new[] { (50, 1, (double?)null, "PickList Proposal ERROR : "), (50, 2, null, "PickList Proposal ERROR : ") },
-                    result.Lines.ConvertAll(l => (l.BeasDocEntry, l.BeasLineNumber, l.Quantity, l.ResultInfo)));
-                Assert.Null(result.PickListDocEntry);
+                PickListProposalApiTests.EnterSalesOrder(conn, 10, 4);
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\", \"IsPickLocation\") VALUES (@p0, @p0, 'W1', 'Y', 'N')", "LINE1");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES (@p0, @p0, 'W1')", "LINE1");
+                TestDb.Exec(conn, "INSERT INTO \"BEAS_FTPOS\" (\"BELNR_ID\", \"BELPOS_ID\", \"ProductionLine\", \"WhsCode\") VALUES (@p0, @p1, @p2, @p3)", 50, 1, "LINE1", "01");
+                TestDb.Exec(conn, "INSERT INTO \"BEAS_FTSTL\" (\"BELNR_ID\", \"BELPOS_ID\", \"POS_ID\", \"NUMMER\", \"ItemCode\", \"OpenQty\") VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", 50, 1, 10, 501, "PL1", 3);
+                TestDb.Exec(conn, "INSERT INTO \"BEAS_WMS_PROPOSALPICKING\" (\"DocEntry\", \"LineNum\", \"WoDocEntry\", \"WoLineNumber\", \"WoLineNumber2\") VALUES (@p0, @p1, @p2, @p3, @p4)", 7, 1, 50, 1, 10);
+                ProcessBeasRequestResult result = new BeasProvider().ProcessBeasRequest(TestDb.ConnectionParams, new ProcessBeasRequestParams { MsgType = "PLP", BeasDocEntry = 7 });
+                Assert.Equal(new[] { (50, 1, "PL1", (double?)3, "PickList Proposal OK") }, result.Lines.ConvertAll(l => (l.BeasDocEntry, l.BeasLineNumber, l.ItemCode, l.Quantity, l.ResultInfo)));
+                Assert.Equal("LINE1", result.TargetLocationCode);
+                int proposal = TestDb.Scalar<int>(conn, "SELECT \"DocEntry\" FROM \"TORDENIA_PLPL\" WHERE \"BaseType\" = @p0 AND \"BaseEntry\" = @p1 AND \"BaseLine\" = @p2 AND \"Quantity\" = 3", "2147483000", 7, 501);
+                Assert.Equal(3.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"Quantity\") FROM \"TORDENIA_INLD\" WHERE \"BaseType\" = @p0 AND \"BaseEntry\" = @p1", "TORDENIA_PLPH", proposal));
                 Assert.Throws<FensanixException>(() => new BeasProvider().ProcessBeasRequest(TestDb.ConnectionParams, new ProcessBeasRequestParams { MsgType = "PL", BeasDocEntry = 7 }));
             }
         }

@@ -77,6 +77,40 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        [Fact]
+        public void LineWithABatchMovesThatBatch()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterWarehouseAndItem(conn);
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_ITRI\" (\"ItemCode\", \"BatchNumber\") VALUES ('ITEM1', @p0)", "B1");
+                int docEntry = new MoveOrderProvider().CreateMoveOrder(TestDb.ConnectionParams, new CreateMoveOrderParams
+                {
+                    FromTordeniaWhsCode = "W1", ToTordeniaWhsCode = "W1",
+                    Lines = new List<MoveOrderLine> { new MoveOrderLine { ItemCode = "ITEM1", BatchNumber = "B1", SourceStorageLocationCode = "L1", DestinationStorageLocationCode = "L2", Quantity = 1 } }
+                }).DocEntry;
+                var line = new MoveOrderProvider().GetMoveOrderLines(TestDb.ConnectionParams, new GetMoveOrderLinesParams { Limit = 1, MoveOrderLineFilter = { DocEntry = docEntry } }).MoveOrderLines[0];
+                Assert.Equal(Convert.ToInt32(conn.CreateCommand("SELECT MAX(\"InternalKey\") FROM \"TORDENIA_ITRI\"").ExecuteScalar()), line.ItemTransactionalInfoKey);
+            }
+        }
+
+        [Fact]
+        public void SerialNumbersAreRefusedForAMoveWithinOneWarehouse()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterWarehouseAndItem(conn);
+                var error = Assert.Throws<FensanixException>(() => new MoveOrderProvider().CreateMoveOrder(TestDb.ConnectionParams, new CreateMoveOrderParams
+                {
+                    FromTordeniaWhsCode = "W1", ToTordeniaWhsCode = "W1",
+                    Lines = new List<MoveOrderLine> { new MoveOrderLine { ItemCode = "ITEM1", ListOfSerialNumbers = new List<string> { "S1" }, Quantity = 1 } }
+                }));
+                Assert.Contains("W1", error.Message);
+            }
+        }
+
         [Theory]
         [InlineData("NOITEM", null)]
         [InlineData("ITEM1", "NOBATCH")]

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Fensanix.Foundation;
 using Fensanix.Foundation.Data.Sbo;
@@ -26,6 +25,11 @@ namespace Fensanix.Sbo.Logex.Tests
         private static PickListLineObject Line(int docEntry) =>
             s_provider.GetPickListLineInfo(TestDb.ConnectionParams, new GetPickListLineInfoParams { Limit = 10, PickListLineFilter = new PickListLineFilter { DocEntry = docEntry } }).PickListLines.Single();
 
+        private static PickListObject Header(int docEntry) =>
+            s_provider.GetPickListHeaderInfo(TestDb.ConnectionParams, new GetPickListHeaderInfoParams { Limit = 10, PickListFilter = new PickListFilter { DocEntry = docEntry } }).PickLists.Single();
+
+        private static DocEntryAndLineNum LineRef(int docEntry, PickListLineObject line) => new DocEntryAndLineNum { DocEntry = docEntry, LineNum = line.LineNum, Version = line.Version };
+
         [Fact]
         public void PickListIsGeneratedMadeReadyAndPicked()
         {
@@ -40,21 +44,15 @@ namespace Fensanix.Sbo.Logex.Tests
 
                 s_provider.PickByPickListLine(TestDb.ConnectionParams, new PickByPickListLineParams
                 {
-                    DocEntryAndLineNum = new DocEntryAndLineNum { DocEntry = docEntry, LineNum = line.LineNum, Version = line.Version },
+                    DocEntryAndLineNum = LineRef(docEntry, line),
                     PickingData = new PickingData { QtyPicked = 4 }
                 });
                 Assert.Equal(6.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"Quantity\") FROM \"TORDENIA_INVT\" WHERE \"StorLocCode\" = 'LOC1'"));
                 Assert.Equal(4.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"Quantity\") FROM \"TORDENIA_INVT\" WHERE \"StorLocCode\" = 'DOCK'"));
                 Assert.Equal(4.0, Line(docEntry).QtyPicked);
-                PickListObject header = s_provider.GetPickListHeaderInfo(TestDb.ConnectionParams, new GetPickListHeaderInfoParams { Limit = 10, PickListFilter = new PickListFilter { DocEntry = docEntry } }).PickLists.Single();
-                Assert.Equal(PickListStatus.Picked, header.PickListStatus);
+                Assert.Equal(PickListStatus.Picked, Header(docEntry).PickListStatus);
             }
         }
-
-        private static PickListObject Header(int docEntry) =>
-            s_provider.GetPickListHeaderInfo(TestDb.ConnectionParams, new GetPickListHeaderInfoParams { Limit = 10, PickListFilter = new PickListFilter { DocEntry = docEntry } }).PickLists.Single();
-
-        private static DocEntryAndLineNum LineRef(int docEntry, PickListLineObject line) => new DocEntryAndLineNum { DocEntry = docEntry, LineNum = line.LineNum, Version = line.Version };
 
         [Fact]
         public void PickListWaveIsGeneratedForProposals()

@@ -345,6 +345,7 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
             {
                 // Active is the only editable column. The toggle goes through the model and is
                 // saved at once for the selected rows.
+                m_dgvCustData.EndEdit();
                 ExecuteOnSelectedLines(LineOperation.ChangeActivity);
             }
         }
@@ -910,9 +911,9 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
             // Binding selects the first item; it is set back to null, meaning no filter, without
             // triggering a refill.
             m_controlChange = true;
-            m_cmbScreen.DataSource = m_Screens;
+            m_cmbScreen.DataSource = m_Screens.ToList();
             m_cmbScreen.SelectedItem = null;
-            m_cmbControl.DataSource = m_Controls;
+            m_cmbControl.DataSource = m_Controls.ToList();
             m_cmbControl.SelectedItem = null;
             m_controlChange = false;
         }

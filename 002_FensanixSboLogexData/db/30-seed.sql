@@ -42,7 +42,7 @@ INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
 ('LCONTR', 'Location controller', 'LOCCONTR'),
 ('SNCONTR', 'Serial number controller', 'DSN_CON'),
 ('REPL_G', 'Replenishment generator', 'DEREPGEN'),
-('PA_ORD_G', 'Put away order generator', 'TryMoveOfWholeLogisticUnitGenerator'),
+('PA_ORD_G', 'Put away order generator', 'NoPutAwayGenerator'),
 ('PA_PRO_G', 'Put away generator for production', 'PutAwayProductionGenerator'),
 ('PA_RFW_G', 'Put away generator for receipts from a warehouse', 'DPARFWG'),
 ('QSRCTRL', 'Quality status reception controller', 'QualityStatusReceptionController'),
@@ -60,6 +60,9 @@ INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
 ('BCCTRL', 'Barcode controller', 'IBC'),
 ('PLPGEN', 'Pick list proposal generator', 'PLP_GEN'),
 ('PPMCTRL', 'Pick list proposal manager controller', 'IPPMCTRL');
+
+-- The default priority of the move orders that the jobs generate.
+INSERT INTO "TORDENIA_PRIO" ("Code", "Name", "Sequence", "IsDefault") VALUES ('5', 'Normal', 5, 'Y');
 
 -- The company settings of the add-on (its first record), with the licence server on this machine.
 INSERT INTO "TORDENIA_OSCO" ("Code", "Name", "LogisticCarriersStoredOnOneStorageLocation", "AllowPickListProposalExceedOrderedQuantity", "SboLicenseServerAddress")

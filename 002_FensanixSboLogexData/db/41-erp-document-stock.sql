@@ -1,7 +1,8 @@
 -- Keeps the add-on's stock (TORDENIA_INVT) in step with the ERP documents that book stock in or
 -- out on its storage locations: a purchase delivery note (20) or receipt (59) puts each line's
 -- quantity on the stock record of its location, logistic unit, transactional info and quality
--- status; an issue (60) takes it off. The transaction notification calls it for an added document.
+-- status; an issue (60) takes it off. Each line is kept as the document's inventory detail
+-- (TORDENIA_INVD). The transaction notification calls it for an added document.
 DELIMITER //
 CREATE PROCEDURE "TORDENIA_BookErpDocumentStock"(IN "object_type" VARCHAR(30), IN "doc_entry" INT, OUT "error" INT, OUT "message" VARCHAR(254))
 BEGIN
@@ -35,6 +36,8 @@ BEGIN
     IF "done" = 1 THEN
       LEAVE stock_line;
     END IF;
+    INSERT INTO "TORDENIA_INVD" ("CreateDate", "DocEntry", "DocLineNum", "ItemCode", "ItemTransactionalInfoKey", "LogUnitIdentKey", "Quantity", "QuantityUom2", "StorLocCode", "TransType")
+    VALUES (NOW(), "doc_entry", "v_line", "v_item", "v_itri", "v_luid", "v_qty", "v_qty2", "v_loc", "object_type");
     SET "v_key" = NULL, "v_stock" = NULL;
     SELECT "InternalKey", "Quantity" INTO "v_key", "v_stock" FROM "TORDENIA_INVT"
     WHERE "ItemCode" = "v_item" AND "ItemTransactionalInfoKey" <=> "v_itri" AND "StorLocCode" = "v_loc"

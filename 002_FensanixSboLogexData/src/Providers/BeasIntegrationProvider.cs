@@ -47,7 +47,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             TordeniaPickListProposalProviderBase proposalProvider = new TordeniaPickListProposalProviderBase(Connection);
             foreach (BeasWOPositions workOrder in PrepareBeasProposalRequestLines(beasDocEntry))
             {
-                Collection<int> created = proposalProvider.GeneratePickListProposalsForProduction(workOrder.Position_Lines, workOrder.SboWhsCode, workOrder.ProductionLineCode, null, null);
+                string warehouse = ProviderCommands.Scalar(Connection, "SELECT MIN(\"Code\") FROM \"TORDENIA_OSWH\" WHERE \"SboWhsCode\" = @p0", workOrder.SboWhsCode) as string;
+                Collection<int> created = proposalProvider.GeneratePickListProposalsForProduction(workOrder.Position_Lines, warehouse, workOrder.ProductionLineCode, null, null);
                 if (created != null)
                 {
                     proposals.AddRange(created);
@@ -98,13 +99,15 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                 proposalNames.Add(name);
             }
 
-            string sql = "SELECT @woDocEntry AS \"DocEntry\", P.\"LineNum\" AS \"LineNum\", L.\"ItemCode\" AS \"ItemCode\", L.\"Quantity\" AS \"Quantity\","
+            string sql = "SELECT @woDocEntry AS \"DocEntry\", P.\"LineNum\" AS \"LineNum\", S.\"ItemCode\" AS \"ItemCode\", L.\"Quantity\" AS \"Quantity\","
                 + " CASE WHEN L.\"Quantity\" IS NULL THEN 1 ELSE 0 END AS " + SqlCommandHelper.EscapeColumnName(SqlCommandHelper.GetSpecialColumnNameForNullCheck("Quantity")) + ","
                 + " L.\"LogUnitIdentKey\" AS \"LogUnitIdentKey\","
                 + " CASE WHEN L.\"LogUnitIdentKey\" IS NULL THEN 1 ELSE 0 END AS " + SqlCommandHelper.EscapeColumnName(SqlCommandHelper.GetSpecialColumnNameForNullCheck("LogUnitIdentKey")) + ","
                 + " H.\"DestStorLocCode\" AS \"DestStorLocCode\""
                 + " FROM (" + string.Join(" UNION ALL ", positions) + ") P"
-                + " LEFT JOIN \"TORDENIA_PLPL\" L ON L.\"BaseType\" = @baseType AND L.\"BaseEntry\" = P.\"LineNum\" AND L.\"DocEntry\" IN (" + string.Join(", ", proposalNames) + ")"
+                + " INNER JOIN \"BEAS_WMS_PROPOSALPICKING\" R ON R.\"LineNum\" = P.\"LineNum\""
+                + " LEFT JOIN \"BEAS_FTSTL\" S ON S.\"BELNR_ID\" = R.\"WoDocEntry\" AND S.\"BELPOS_ID\" = R.\"WoLineNumber\" AND S.\"POS_ID\" = R.\"WoLineNumber2\""
+                + " LEFT JOIN \"TORDENIA_PLPL\" L ON L.\"BaseType\" = @baseType AND L.\"BaseEntry\" = R.\"DocEntry\" AND L.\"BaseLine\" = S.\"NUMMER\" AND L.\"DocEntry\" IN (" + string.Join(", ", proposalNames) + ")"
                 + " LEFT JOIN \"TORDENIA_PLPH\" H ON H.\"DocEntry\" = L.\"DocEntry\" ORDER BY P.\"LineNum\"";
             return SboRecordsetHelperCommon.RunQuery(s_log, sql, Connection, parameters);
         }

@@ -75,8 +75,9 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         private static readonly ILog s_log = LogProviderCommon.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
-        /// Only sales orders, invoices, stock transfers, stock transfer drafts and production
-        /// orders are accepted as base documents. A line with no base type passes this check.
+        /// Only sales orders, invoices, stock transfers, stock transfer drafts, production
+        /// orders and the production add-on's work orders are accepted as base documents. A line
+        /// with no base type passes this check.
         /// </summary>
         protected override void CheckBOLine(Collection<FensanixError> errors, TordeniaPickListProposalLine line)
         {
@@ -88,7 +89,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                     && !SboHelperBase.IsSameObjectType(SboObjectType.rInvoice, line.BaseType)
                     && !SboHelperBase.IsSameObjectType(SboObjectType.rStockTransfer, line.BaseType)
                     && !SboHelperBase.IsSameObjectType(SboObjectType.rStockTransferDraft, line.BaseType)
-                    && !SboHelperBase.IsSameObjectType(SboObjectType.rProduction, line.BaseType))
+                    && !SboHelperBase.IsSameObjectType(SboObjectType.rProduction, line.BaseType)
+                    && !SboHelperBase.IsSameObjectType(SboObjectType.BeasCustomerOrder, line.BaseType))
                 {
                     errors.Add(FensanixErrors.NotSupportedBaseTypeForPickListProposalLine(s_log, line.DocEntry, line.LineNum, line.BaseType));
                 }

@@ -19,6 +19,7 @@ using Fensanix.Foundation.Utilities;
 using Fensanix.Sbo.Logex.Data.BusinessObjects;
 using Fensanix.Sbo.Logex.Data.Common.Providers;
 using Fensanix.Sbo.Logex.Data.DataObjects;
+using Fensanix.Sbo.Logex.Data.Generators.PutAwayOrderGenerators;
 using Fensanix.Sbo.Logex.Data.Generators.QualityStatusReceptionController;
 
 namespace Fensanix.Sbo.Logex.Data.Providers
@@ -36,6 +37,11 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         /// </summary>
         private const string QualityStatusReceptionProperty = "QSRCTRL";
 
+        /// <summary>
+        /// The property that names the generator of the put away orders for a posted delivery note.
+        /// </summary>
+        private const string PutAwayOrderGeneratorProperty = "PA_ORD_G";
+
         public TordeniaPurchaseDeliveryNoteProvider(TordeniaDbConnection conn)
         {
             Connection = conn;
@@ -46,7 +52,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         /// every logistic unit, on the storage location and its ERP warehouse. A logistic unit
         /// with an SSCC is the existing unit of that SSCC (or a new one with it); one without
         /// gets a new unit. The received quantities are no longer open on the purchase order
-        /// lines. Returns the delivery note and the LUIDs of the units, in their order.
+        /// lines. The put away order generator then runs for the delivery note. Returns the delivery
+        /// note and the LUIDs of the units, in their order.
         /// </summary>
         public KeyValuePair<Collection<DocumentRef>, Collection<int>> AddPurchaseDeliveryNoteListOfLogisticUnits(string cardCode, FolioNumbering folioNumbering, string storageLocationCode,
             Collection<LogisticUnitGoodsReceipt> logisticUnits, string supplierRef, int? containerDocEntry, TordeniaDictionary<string, Collection<QualityValueInfo>> qualityValueInfos,
@@ -71,7 +78,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                 TordeniaItemTransactionalInfoProviderBase itriProvider = new TordeniaItemTransactionalInfoProviderBase(Connection);
                 TordeniaItemAllConnectionsProvider itemProvider = new TordeniaItemAllConnectionsProvider(Connection);
                 TordeniaPurchaseOrderProvider purchaseOrderProvider = new TordeniaPurchaseOrderProvider(Connection);
-                IQualityStatusReceptionController qualityStatusController = GetQualityStatusReceptionController();
+                IQualityStatusReceptionController qualityStatusController = new TordeniaExtensionProvider(Connection).CreateExtensionOfProperty<IQualityStatusReceptionController>(QualityStatusReceptionProperty, "Quality status reception controller");
                 TordeniaDictionary<string, TordeniaParameterValue> parameters = new TordeniaParameterValueProvider(Connection).GetParameterValuesAsDictionary(QualityStatusReceptionProperty, true, true, true, true);
 
                 using (TordeniaPurchaseDeliveryNote deliveryNote = GetNewBO())
@@ -115,6 +122,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 
                     int docEntry = Convert.ToInt32(AddBO(deliveryNote));
                     deliveries.Add(new DocumentRef(deliveryNote.ObjType, docEntry));
+                    new TordeniaExtensionProvider(Connection).CreateExtensionOfProperty<IPutAwayOrderGenerator>(PutAwayOrderGeneratorProperty, "Put away order generator")
+                        .GeneratePutAwayOrdersUsingPurchaseDeliveryNote(docEntry, new TordeniaPriorityProvider(Connection).GetDefaultPriority().Sequence, null, false, storageLocationCode);
                 }
 
                 scope.Complete();
@@ -168,22 +177,6 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                 }
 
                 purchaseOrderProvider.UpdateLineOfBO(orderLine);
-            }
-        }
-
-        private IQualityStatusReceptionController GetQualityStatusReceptionController()
-        {
-            TordeniaProperty property = new TordeniaPropertyProvider(Connection).GetBO(QualityStatusReceptionProperty);
-            using (TordeniaExtension extension = property == null ? null : new TordeniaExtensionProvider(Connection).GetBO(property.ExtensionCode))
-            {
-                if (extension == null)
-                {
-                    throw new FensanixException(FensanixErrors.ExtensionIsNotSet(s_log, "Quality status reception controller"));
-                }
-
-                IQualityStatusReceptionController controller = (IQualityStatusReceptionController)Activator.CreateInstance(TypeResolver.GetType(extension.Type, true));
-                controller.Connection = Connection;
-                return controller;
             }
         }
     }

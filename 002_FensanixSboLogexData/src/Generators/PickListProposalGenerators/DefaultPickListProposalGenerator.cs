@@ -99,7 +99,7 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
                 releasedQualityStatusCode = company?.DefaultReleasedQualityStatusCodeReception;
             }
 
-            using (ISboRecordset lines = SboRecordsetHelperCommon.RunQuery(s_log, GetOpenLinesQuery(pickObjectType, sboWarehouse), Connection, new Dictionary<string, object>
+            using (ISboRecordset lines = SboRecordsetHelperCommon.RunQuery(s_log, SboHelperBase.IsSameObjectType(SboObjectType.BeasCustomerOrder, document.DocType) ? GetOpenBeasLinesQuery() : GetOpenLinesQuery(pickObjectType, sboWarehouse), Connection, new Dictionary<string, object>
                    {
                        { "@objType", document.DocType }, { "@docEntry", document.DocEntry }, { "@open", "O" }, { "@whs", sboWarehouse }
                    }))
@@ -123,7 +123,7 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
                     TordeniaItemInfo item = itemProvider.GetCachedItemInfo(lines.GetTypedValue<string>("ItemCode"));
                     TordeniaPickListProposalLine line = proposalProvider.GetNewAddedLine(proposal, true);
                     line.BaseType = document.DocType;
-                    line.BaseEntry = document.DocEntry;
+                    line.BaseEntry = lines.GetTypedValue<int>("BaseEntry");
                     line.BaseLine = lineNum;
                     line.ItemCode = item.ItemCode;
                     line.ItemDescription = item.Description;
@@ -190,12 +190,25 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
                 card = "NULL";
                 dueDate = "NULL";
             }
-            return "SELECT L.\"LineNum\", L.\"ItemCode\", " + card + " AS \"CardCode\", " + dueDate + " AS \"DueDate\", " + moveTo + " AS \"MoveToWarehouse\","
+            return "SELECT L.\"LineNum\", L.\"DocEntry\" AS \"BaseEntry\", L.\"ItemCode\", " + card + " AS \"CardCode\", " + dueDate + " AS \"DueDate\", " + moveTo + " AS \"MoveToWarehouse\","
                 + " L.\"OpenQty\" - IFNULL((SELECT SUM(K.\"LockedQuantity\") FROM \"TORDENIA_DOLL\" K WHERE K.\"ObjType\" = @objType AND K.\"DocEntry\" = L.\"DocEntry\" AND K.\"LineNum\" = L.\"LineNum\"), 0) AS \"Quantity\""
                 + " FROM \"" + header + "\" H INNER JOIN \"" + lines + "\" L ON L.\"DocEntry\" = H.\"DocEntry\""
                 + " WHERE H.\"DocEntry\" = @docEntry AND H.\"DocStatus\" = @open AND L.\"LineStatus\" = @open"
                 + (warehouseColumn != null && sboWarehouse != null ? " AND " + warehouseColumn + " = @whs" : string.Empty)
                 + " ORDER BY L.\"LineNum\"";
+        }
+
+        /// <summary>
+        /// The component line of the production add-on's work order that a line of its proposal request (the document)
+        /// names, with the quantity that no open proposal line has taken yet: based on the request, the line being the
+        /// component's number.
+        /// </summary>
+        private static string GetOpenBeasLinesQuery()
+        {
+            return "SELECT S.\"NUMMER\" AS \"LineNum\", R.\"DocEntry\" AS \"BaseEntry\", S.\"ItemCode\", NULL AS \"CardCode\", NULL AS \"DueDate\", NULL AS \"MoveToWarehouse\","
+                + " S.\"OpenQty\" - IFNULL((SELECT SUM(K.\"Quantity\") FROM \"TORDENIA_PLPL\" K WHERE K.\"BaseType\" = @objType AND K.\"BaseEntry\" = R.\"DocEntry\" AND K.\"BaseLine\" = S.\"NUMMER\" AND K.\"LineStatus\" = @open), 0) AS \"Quantity\""
+                + " FROM \"BEAS_WMS_PROPOSALPICKING\" R INNER JOIN \"BEAS_FTSTL\" S ON S.\"BELNR_ID\" = R.\"WoDocEntry\" AND S.\"BELPOS_ID\" = R.\"WoLineNumber\" AND S.\"POS_ID\" = R.\"WoLineNumber2\""
+                + " WHERE R.\"LineNum\" = @docEntry ORDER BY S.\"NUMMER\"";
         }
 
         /// <summary>

@@ -1,0 +1,77 @@
+using System.Linq;
+using Fensanix.Foundation;
+using Fensanix.Foundation.Data.Sbo;
+using Fensanix.Sbo.Logex.Shared.DataObjects;
+using Fensanix.Sbo.Logex.Shared.Implementation.Providers;
+using Xunit;
+
+namespace Fensanix.Sbo.Logex.Tests
+{
+    /// <summary>The generators and controllers that the jobs create through the extension registry.</summary>
+    public class RegistryTests
+    {
+        /// <summary>Posts the delivery note of DocumentApiTests, with the extension registered for the property (none: the seeded one).</summary>
+        private static AddPurchaseDeliveryNoteListOfLogisticUnitsResult PostDeliveryNote(TordeniaDbConnection conn, string property = null, string extension = null)
+        {
+            DocumentApiTests.EnterPurchaseOrder(conn);
+            TestDb.Exec(conn, "UPDATE \"TORDENIA_PROP\" SET \"ExtensionCode\" = @p0 WHERE \"Code\" = @p1", extension, property);
+            return new PurchaseDeliveryNoteProvider().AddPurchaseDeliveryNoteListOfLogisticUnits(TestDb.ConnectionParams, DocumentApiTests.Receipt());
+        }
+
+        [Theory]
+        [InlineData("AlwaysMoveOfWholeLogisticUnitGenerator", "M")]
+        [InlineData("TryMoveOfWholeLogisticUnitGenerator", "Y")]
+        public void DeliveryNoteGetsAPutAwayOrderPerLogisticUnit(string putAwayExtension, string moveInOneTime)
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                var result = PostDeliveryNote(conn, "PA_ORD_G", putAwayExtension);
+                var quantities = result.ListOfLUIDs.Select(luid => TestDb.Scalar<double>(conn, "SELECT SUM(L.\"Quantity\") FROM \"TORDENIA_MOHE\" H INNER JOIN \"TORDENIA_MOLI\" L ON L.\"DocEntry\" = H.\"DocEntry\""
+                    + " WHERE H.\"MoveOrderType\" = 'P' AND H.\"MoveLogUnitIn1Time\" = @p0 AND H.\"Priority\" = 5 AND H.\"FromTordeniaWhsCode\" = 'W1' AND L.\"SrcLogUnitIdentKey\" = @p1"
+                    + " AND L.\"DestLogUnitIdentKey\" = @p1 AND L.\"SrcStorLocCode\" = 'DOCK' AND L.\"BaseType\" = '20' AND L.\"BaseEntry\" = @p2", moveInOneTime, luid, result.CreatedDeliveries[0].DocEntry));
+                Assert.Equal(new[] { 3.0, 2.0 }, quantities);
+                Assert.Equal(2, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_MOHE\""));
+            }
+        }
+
+        [Fact]
+        public void DeliveryNoteGetsNoPutAwayOrderByDefault()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                PostDeliveryNote(conn);
+                Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_MOHE\""));
+            }
+        }
+
+        [Fact]
+        public void DeliveryNoteIsRefusedWithoutARegisteredPutAwayGenerator()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                Assert.Contains("No extension is set for the Put away order generator", Assert.Throws<FensanixException>(() => PostDeliveryNote(conn, "PA_ORD_G", "UNKNOWN")).Message);
+            }
+        }
+
+        /// <summary>S1 gets IT1 released (REL); REL stock of batch B1 is on hand; the company quarantines (QUAR).</summary>
+        [Theory]
+        [InlineData("QualityStatusReceptionController", "REL", "REL")]
+        [InlineData("QualityStatusReceptionBatchController", "REL", "QUAR")]
+        public void DeliveryNoteLinesGetTheQualityStatusOfTheController(string controller, string batchB1Status, string noBatchStatus)
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_IBQS\" (\"ItemCode\", \"CardCode\", \"QualityStatusCode\") VALUES ('IT1', 'S1', 'REL')");
+                TestDb.Exec(conn, "UPDATE \"TORDENIA_OSCO\" SET \"DefaultQuarantinedQualityStatusCodeReception\" = 'QUAR'");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_ITRI\" (\"InternalKey\", \"ItemCode\", \"BatchNumber\") VALUES (900, 'IT1', 'B1')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"ItemTransactionalInfoKey\", \"QualityStatusCode\", \"Quantity\", \"StorLocCode\") VALUES ('IT1', 900, 'REL', 1, 'DOCK')");
+                var luids = PostDeliveryNote(conn, "QSRCTRL", controller).ListOfLUIDs;
+                Assert.Equal(new[] { batchB1Status, noBatchStatus }, luids.Select(luid => TestDb.Scalar<string>(conn, "SELECT \"U_TORDENIA_QSC\" FROM \"PDN1\" WHERE \"U_TORDENIA_LUID\" = @p0", luid)));
+            }
+        }
+    }
+}
