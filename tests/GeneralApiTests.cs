@@ -96,7 +96,7 @@ namespace Fensanix.Sbo.Logex.Tests
         }
 
         [Fact]
-        public void BeasRequestForAComponentInStockGivesAProposalWithItsLocking()
+        public void BeasRequestForAComponentInStockGivesAProposalWithItsLockingOnce()
         {
             using (TestDb.Scope())
             using (var conn = TestDb.Open())
@@ -112,6 +112,7 @@ namespace Fensanix.Sbo.Logex.Tests
                 Assert.Equal("LINE1", result.TargetLocationCode);
                 int proposal = TestDb.Scalar<int>(conn, "SELECT \"DocEntry\" FROM \"TORDENIA_PLPL\" WHERE \"BaseType\" = @p0 AND \"BaseEntry\" = @p1 AND \"BaseLine\" = @p2 AND \"Quantity\" = 3", "2147483000", 7, 501);
                 Assert.Equal(3.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"Quantity\") FROM \"TORDENIA_INLD\" WHERE \"BaseType\" = @p0 AND \"BaseEntry\" = @p1", "TORDENIA_PLPH", proposal));
+                Assert.Equal("PickList Proposal ERROR : ", Assert.Single(new BeasProvider().ProcessBeasRequest(TestDb.ConnectionParams, new ProcessBeasRequestParams { MsgType = "PLP", BeasDocEntry = 7 }).Lines).ResultInfo);
                 Assert.Throws<FensanixException>(() => new BeasProvider().ProcessBeasRequest(TestDb.ConnectionParams, new ProcessBeasRequestParams { MsgType = "PL", BeasDocEntry = 7 }));
             }
         }

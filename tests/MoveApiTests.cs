@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using Fensanix.Foundation;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.Providers;
@@ -13,9 +12,9 @@ namespace Fensanix.Sbo.Logex.Tests
 {
     public class MoveApiTests
     {
-        private static int EnterStock(TordeniaDbConnection conn, string location, double quantity, int? luid = null, string qualityStatus = "RELEASED")
+        private static int EnterStock(TordeniaDbConnection conn, string location, double quantity, int? luid = null)
         {
-            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"QualityStatusCode\", \"Quantity\", \"StorLocCode\", \"LogUnitIdentKey\") VALUES ('ITEM1', @p0, @p1, @p2, @p3)", qualityStatus, quantity, location, luid);
+            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"QualityStatusCode\", \"Quantity\", \"StorLocCode\", \"LogUnitIdentKey\") VALUES ('ITEM1', 'RELEASED', @p0, @p1, @p2)", quantity, location, luid);
             return Convert.ToInt32(conn.CreateCommand("SELECT LAST_INSERT_ID()").ExecuteScalar());
         }
 
@@ -42,16 +41,9 @@ namespace Fensanix.Sbo.Logex.Tests
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_QSTT\" (\"ParentCode\", \"GoToQualityStatusCode\", \"AskForReason\") VALUES ('RELEASED', 'BLOCKED', 'N')");
         }
 
-        internal static double OpenQuantity(TordeniaDbConnection conn, int moveOrder)
+        private static double OpenQuantity(int moveOrder)
         {
-            using (var command = conn.CreateCommand("SELECT \"OpenQty\" FROM \"TORDENIA_MOLI\" WHERE \"DocEntry\" = @p0"))
-            {
-                var parameter = command.CreateParameter();
-                parameter.ParameterName = "@p0";
-                parameter.Value = moveOrder;
-                command.Parameters.Add(parameter);
-                return Convert.ToDouble(command.ExecuteScalar());
-            }
+            return new MoveOrderProvider().GetMoveOrderLines(TestDb.ConnectionParams, new GetMoveOrderLinesParams { Limit = 1, MoveOrderLineFilter = { DocEntry = moveOrder } }).MoveOrderLines[0].OpenQuantity;
         }
 
         [Fact]
@@ -112,7 +104,7 @@ namespace Fensanix.Sbo.Logex.Tests
                     { Quantity = 4, BaseType = "TORDENIA_MOHE", BaseEntry = moveOrder, BaseLine = 0 }
                 });
                 Assert.Equal(new[] { "L1//RELEASED=9", $"L1/{luid}/RELEASED=4", "L2//RELEASED=7" }, Stock(conn));
-                Assert.Equal(2.0, OpenQuantity(conn, moveOrder));
+                Assert.Equal(2.0, OpenQuantity(moveOrder));
             }
         }
 
@@ -129,11 +121,11 @@ namespace Fensanix.Sbo.Logex.Tests
 
                 provider.MakeMoveFromMoveOrderLine(TestDb.ConnectionParams, new MakeMoveFromMoveOrderLineParams { MoveOrderDocEntry = moveOrder, MoveOrderLineNum = 0, Quantity = 3, DestinationLocationCode = "L2" });
                 Assert.Equal(new[] { "L1//RELEASED=7", "L2//RELEASED=3" }, Stock(conn));
-                Assert.Equal(6.0, OpenQuantity(conn, moveOrder));
+                Assert.Equal(6.0, OpenQuantity(moveOrder));
 
                 provider.MakeMoveFromMoveOrder(TestDb.ConnectionParams, new MakeMoveFromMoveOrderParams { MoveOrderDocEntry = moveOrder, DestinationLocationCode = "L2" });
                 Assert.Equal(new[] { "L1//RELEASED=1", "L2//RELEASED=9" }, Stock(conn));
-                Assert.Equal(0.0, OpenQuantity(conn, moveOrder));
+                Assert.Equal(0.0, OpenQuantity(moveOrder));
             }
         }
 
@@ -187,7 +179,7 @@ namespace Fensanix.Sbo.Logex.Tests
                     { Quantity = 1, DestinationQualityStatus = "BLOCKED", BaseType = "TORDENIA_MOHE", BaseEntry = moveOrder, BaseLine = 0 }
                 });
                 Assert.Equal(new[] { "L1//BLOCKED=10", "L2//BLOCKED=3", "L2//RELEASED=2" }, Stock(conn));
-                Assert.Equal(3.0, OpenQuantity(conn, moveOrder));
+                Assert.Equal(3.0, OpenQuantity(moveOrder));
             }
         }
 
