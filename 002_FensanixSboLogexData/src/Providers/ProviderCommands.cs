@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Data.Common;
 
 using Fensanix.Foundation.Data.Sbo;
+using Fensanix.Foundation.Data.Sbo.Providers.Base;
 
 namespace Fensanix.Sbo.Logex.Data.Providers
 {
@@ -15,21 +16,12 @@ namespace Fensanix.Sbo.Logex.Data.Providers
     {
         public static DbCommand Create(TordeniaDbConnection conn, string sql, params object[] values)
         {
-            DbCommand command = conn.CreateCommand(sql);
-            for (int i = 0; i < values.Length; i++)
-            {
-                DbParameter parameter = command.CreateParameter();
-                parameter.ParameterName = "@p" + i;
-                parameter.Value = values[i] ?? DBNull.Value;
-                command.Parameters.Add(parameter);
-            }
-
-            return command;
+            return SboBusinessObjectPersister.CreateCommand(conn, sql, values);
         }
 
         public static int Execute(TordeniaDbConnection conn, string sql, params object[] values)
         {
-            return Create(conn, sql, values).ExecuteNonQuery();
+            return SboBusinessObjectPersister.Execute(conn, sql, values);
         }
 
         public static object Scalar(TordeniaDbConnection conn, string sql, params object[] values)

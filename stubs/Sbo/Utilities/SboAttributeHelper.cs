@@ -50,11 +50,6 @@ namespace Fensanix.Foundation.Data.Sbo.Utilities
             return attr.TableName;
         }
 
-        public static SboBusinessObjectAttribute GetBusinessObjectAttribute(Type boType)
-        {
-            return (SboBusinessObjectAttribute)Attribute.GetCustomAttribute(boType, typeof(SboBusinessObjectAttribute));
-        }
-
         /// <summary>The mapped properties of a type, base class columns first; a column mapped twice keeps the most derived property.</summary>
         public static IList<SboColumnMapping> GetColumns(Type boType)
         {
