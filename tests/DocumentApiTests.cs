@@ -41,7 +41,7 @@ namespace Fensanix.Sbo.Logex.Tests
 
         /// <summary>A refused call aborts the transaction of its scope, so each refusal gets a scope of its own.</summary>
         [Theory]
-        [InlineData(99, "not found")]
+        [InlineData(99, "TordeniaSalesOrder' with key '99' was not found")]
         [InlineData(900, "is closed")]
         public void UnknownOrClosedSalesOrderCannotBeClosed(int docEntry, string error)
         {

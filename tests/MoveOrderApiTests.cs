@@ -130,6 +130,15 @@ namespace Fensanix.Sbo.Logex.Tests
         }
 
         [Fact]
+        public void UnknownMoveOrderCannotBeClosed()
+        {
+            using (TestDb.Scope())
+            {
+                Assert.Contains("type 'TordeniaMoveOrder' with key", Assert.Throws<FensanixException>(() => new MoveOrderProvider().CloseMoveOrder(TestDb.ConnectionParams, new CloseMoveOrderParams { DocEntry = 9999 })).Message);
+            }
+        }
+
+        [Fact]
         public void BadPagingIsRefused()
         {
             Assert.Throws<ArgumentOutOfRangeException>(() => new MoveOrderProvider().GetMoveOrderLines(TestDb.ConnectionParams, new GetMoveOrderLinesParams { Limit = 0 }));

@@ -54,6 +54,29 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        /// <summary>A ready line locks its stock from a second pick list; a pick takes the locking to the dock, a close releases it.</summary>
+        [Fact]
+        public void ReadyLineLocksItsStockUntilClosed()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                int docEntry = ReadyPickList(conn);
+                const string locked = "SELECT IFNULL(SUM(\"Quantity\"), 0) FROM \"TORDENIA_INLD\" WHERE \"BaseType\" = 'TORDENIA_PLHE' AND \"BaseEntry\" = @p0 AND \"StorLocCode\" = @p1";
+                Assert.Equal(4.0, TestDb.Scalar<double>(conn, locked, docEntry, "LOC1"));
+
+                TestDb.Exec(conn, "UPDATE \"RDR1\" SET \"OpenQty\" = 12, \"Quantity\" = 12");
+                int second = s_provider.GeneratePickList(TestDb.ConnectionParams, new GeneratePickListParams { PickListProposalEntry = PickListProposalApiTests.Generate(900).Single() }).DocEntry.Value;
+                s_provider.MakePickListReady(TestDb.ConnectionParams, new MakePickListReadyParams { DocEntry = second });
+                Assert.Equal(6.0, TestDb.Scalar<double>(conn, "SELECT \"Quantity\" FROM \"TORDENIA_PLLI\" WHERE \"DocEntry\" = @p0 AND \"StorLocCode\" = 'LOC1'", second));
+
+                s_provider.PickByPickListLine(TestDb.ConnectionParams, new PickByPickListLineParams { DocEntryAndLineNum = LineRef(docEntry, Line(docEntry)), PickingData = new PickingData { QtyPicked = 4 } });
+                Assert.Equal(4.0, TestDb.Scalar<double>(conn, locked, docEntry, "DOCK"));
+                s_provider.ClosePickList(TestDb.ConnectionParams, new ClosePickListParams { DocEntry = docEntry });
+                Assert.Equal(0.0, TestDb.Scalar<double>(conn, locked, docEntry, "DOCK"));
+            }
+        }
+
         [Fact]
         public void PickListWaveIsGeneratedForProposals()
         {

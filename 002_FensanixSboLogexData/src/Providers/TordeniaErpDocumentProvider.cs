@@ -23,9 +23,18 @@ namespace Fensanix.Sbo.Logex.Data.Providers
     {
         private static readonly ILog s_log = LogProviderCommon.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
+        /// <summary>The DocEntry last asked for with GetBO: the refusal of an unknown document names it.</summary>
+        private int? m_docEntryAsked;
+
         protected TordeniaErpDocumentProvider(TordeniaDbConnection conn)
         {
             Connection = conn;
+        }
+
+        public new THeader GetBO(int docEntry)
+        {
+            m_docEntryAsked = docEntry;
+            return base.GetBO(docEntry);
         }
 
         /// <summary>An unknown (null) or closed document is refused, as the ERP refuses it.</summary>
@@ -34,7 +43,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             if (document == null || document.DocStatus == TordeniaDocumentStatus.Closed)
             {
                 throw new FensanixException(document == null
-                    ? Foundation.Data.Sbo.FensanixErrors.BusinessObjectNotFound(s_log, typeof(THeader).Name, null)
+                    ? Foundation.Data.Sbo.FensanixErrors.BusinessObjectNotFound(s_log, typeof(THeader).Name, m_docEntryAsked)
                     : Foundation.Data.Sbo.FensanixErrors.DocumentIsClosed(s_log, typeof(THeader).Name, document.DocEntry));
             }
 

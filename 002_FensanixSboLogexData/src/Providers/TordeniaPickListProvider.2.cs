@@ -57,6 +57,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 
             AddLine(pickList, newLine);
             pickList.Lines.Remove(newLine);
+            if (status == TordeniaPickListStatus.Ready)
+                AddInventoryLocking(newLine);
             return newLine;
         }
 
@@ -76,7 +78,47 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             existingLine.QuantityPerUom = existingLineCopy.QuantityPerUom;
             SetQuantity(existingLine, quantity, quantityUom2, itemInfo);
             UpdateLine(existingLine);
+            AddInventoryLocking(existingLine);
             return existingLine;
+        }
+
+        /// <summary>
+        /// A ready line locks the stock it was given (location, logistic unit, batch and quality status) for its
+        /// quantity in the inventory unit; moves based on the line take the locking along, and closing the line
+        /// releases it.
+        /// </summary>
+        private void AddInventoryLocking(TordeniaPickListLine line)
+        {
+            var lockingProvider = new TordeniaInventoryLockingDetailProvider(Connection);
+            using (TordeniaInventoryLockingDetail locking = lockingProvider.GetNewBO())
+            {
+                locking.BaseType = SboAttributeHelper.GetObjectType(typeof(TordeniaPickList));
+                locking.BaseEntry = line.DocEntry;
+                locking.BaseLine = line.LineNum;
+                locking.ItemCode = line.ItemCode;
+                locking.ItemTransactionalInfoKey = line.ItemTransactionalInfoKey;
+                locking.LogisticUnitIdentKey = line.LogisticUnitIdentKey;
+                locking.StorageLocationCode = line.StorageLocationCode;
+                locking.TordeniaWhsCode = new TordeniaOseProvider(Connection).GetTordeniaWarehouseInfo(line.StorageLocationCode)?.TordeniaWarehouseCode;
+                locking.QualityStatusCode = line.QualityStatusCode;
+                locking.Quantity = new TordeniaItemAllConnectionsProvider(Connection).RoundQuantity(line.ItemCode, line.Quantity * line.QuantityPerUom);
+                locking.QuantityUom2 = line.QuantityUom2;
+                locking.Uom2 = line.Uom2;
+                locking.InventoryLockingLevel = TordeniaInventoryLockingLevel.ItemDetail;
+                locking.InventoryLockStatusCode = "RESERVED";
+                lockingProvider.AddBO(locking);
+            }
+        }
+
+        /// <summary>
+        /// A closed line (skipped, undone or closed with its pick list) no longer holds stock: its lockings are released.
+        /// </summary>
+        protected override void CloseLine(TordeniaPickListLine line)
+        {
+            base.CloseLine(line);
+            var lockingProvider = new TordeniaInventoryLockingDetailProvider(Connection);
+            foreach (TordeniaInventoryLockingDetail locking in lockingProvider.GetInventoryLockingDetailsByBase(SboAttributeHelper.GetObjectType(typeof(TordeniaPickList)), line.DocEntry.Value, line.LineNum, true))
+                lockingProvider.DeleteBO(locking);
         }
 
         private static void SetQuantity(TordeniaPickListLine line, double quantity, double? quantityUom2, TordeniaItemInfo itemInfo)

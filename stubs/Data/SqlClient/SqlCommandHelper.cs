@@ -67,7 +67,7 @@ namespace Fensanix.Foundation.Data.SqlClient
             return Format(value, cultureInfo, false);
         }
 
-        /// <summary>A value as an SQL literal with quotes in text doubled; a list gives its literals separated by commas.</summary>
+        /// <summary>A value as an SQL literal with quotes and backslashes in text doubled (MariaDB reads a backslash as an escape); a list gives its literals separated by commas.</summary>
         public static string FormatAndEscapeColumnValue(object value, CultureInfo cultureInfo)
         {
             return Format(value, cultureInfo, true);
@@ -81,7 +81,7 @@ namespace Fensanix.Foundation.Data.SqlClient
                 case DBNull _:
                     return "NULL";
                 case string text:
-                    return "'" + (escape ? text.Replace("'", "''") : text) + "'";
+                    return "'" + (escape ? text.Replace("\\", "\\\\").Replace("'", "''") : text) + "'";
                 case char c:
                     return Format(c.ToString(), cultureInfo, escape);
                 case DateTime date:

@@ -226,9 +226,13 @@ namespace Fensanix.Foundation.Data.Sbo.Providers.Generics
             line.LineStatus = TordeniaDocumentLineStatus.Closed;
         }
 
-        /// <summary>Closes every open line and the document, and stores them.</summary>
+        /// <summary>Closes every open line and the document, and stores them; an unknown (null) document is refused.</summary>
         public virtual void CloseDocument(THeader document)
         {
+            if (document == null)
+            {
+                throw new FensanixException(FensanixErrors.BusinessObjectNotFound(s_log, typeof(THeader).Name, null));
+            }
             using (TransactionScope scope = TordeniaDbConnection.GetNewTransactionScope())
             {
                 foreach (TLine line in document.Lines.Where(l => l.LineStatus == TordeniaDocumentLineStatus.Open).ToList())
