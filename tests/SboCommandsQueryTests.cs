@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Utilities;
+using Fensanix.Foundation.Data.SqlClient;
 using Fensanix.Foundation.Diagnostics;
 using Fensanix.Sbo.Logex.Data;
 using Xunit;
@@ -37,6 +38,16 @@ namespace Fensanix.Sbo.Logex.Tests
                     Assert.Equal(new[] { "FIRST", "SECOND", "NOSEQ" }, Codes(rs));
                 using (ISboRecordset rs = SboRecordsetHelperCommon.RunQuery(s_log, SboCommands.GetQueryGetAllReasons(), conn))
                     Assert.Equal(new[] { "OTHER", "FIRST", "SECOND", "NOSEQ" }, Codes(rs));
+            }
+        }
+
+        [Fact]
+        public void EscapedTextValuesKeepQuotesAndBackslashes()
+        {
+            using (var conn = TestDb.Open())
+            {
+                string text = "a\\'b\\";
+                Assert.Equal(text, TestDb.Scalar<string>(conn, "SELECT " + SqlCommandHelper.FormatAndEscapeColumnValue(text, conn.DbCultureInfo)));
             }
         }
     }

@@ -58,15 +58,7 @@ namespace Fensanix.Sbo.Logex.Tests
 
         private static DbCommand Command(TordeniaDbConnection conn, string sql, object[] values)
         {
-            DbCommand command = conn.CreateCommand(sql);
-            for (int i = 0; i < values.Length; i++)
-            {
-                DbParameter parameter = command.CreateParameter();
-                parameter.ParameterName = "@p" + i;
-                parameter.Value = values[i] ?? DBNull.Value;
-                command.Parameters.Add(parameter);
-            }
-            return command;
+            return Fensanix.Foundation.Data.Sbo.Providers.Base.SboBusinessObjectPersister.CreateCommand(conn, sql, values);
         }
     }
 }

@@ -24,8 +24,9 @@ namespace Fensanix.Foundation.Utilities
                         {
                             type = Array.Find(assembly.GetTypes(), t => t.Name == typeName);
                         }
-                        catch (ReflectionTypeLoadException)
+                        catch (ReflectionTypeLoadException e)
                         {
+                            type = Array.Find(e.Types, t => t != null && t.Name == typeName);
                         }
                     }
                     if (type != null)

@@ -38,19 +38,8 @@ namespace Fensanix.Foundation.Data.Sbo.BusinessObjects.Definitions.Tables
     /// <summary>Master data tables keyed by Code.</summary>
     public class TordeniaUserTableMasterDataV1Table
     {
-        public class Columns
+        public class Columns : SboUserTableMasterDataColumns
         {
-            public class Code
-            {
-                public const string NAME = "Code";
-                public const string DESCR = "Code";
-            }
-
-            public class Name
-            {
-                public const string NAME = "Name";
-                public const string DESCR = "Name";
-            }
         }
     }
 
