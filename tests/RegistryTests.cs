@@ -73,5 +73,40 @@ namespace Fensanix.Sbo.Logex.Tests
                 Assert.Equal(new[] { batchB1Status, noBatchStatus }, luids.Select(luid => TestDb.Scalar<string>(conn, "SELECT \"U_TORDENIA_QSC\" FROM \"PDN1\" WHERE \"U_TORDENIA_LUID\" = @p0", luid)));
             }
         }
+
+        /// <summary>Every property the seed registers resolves, through its extension, to a class of the interface its callers cast to.</summary>
+        [Theory]
+        [InlineData("PLCONTR", typeof(Fensanix.Sbo.Logex.Data.Generators.PickListController.IPickListController))]
+        [InlineData("LCONTR", typeof(Fensanix.Sbo.Logex.Data.Generators.LocationController.ILocationController))]
+        [InlineData("SNCONTR", typeof(Fensanix.Sbo.Logex.Data.Generators.SerialNumberController.ISerialNumberController))]
+        [InlineData("REPL_G", typeof(Fensanix.Sbo.Logex.Data.Generators.ReplenishmentGenerators.IReplenishmentGenerator))]
+        [InlineData("PA_ORD_G", typeof(Fensanix.Sbo.Logex.Data.Generators.PutAwayOrderGenerators.IPutAwayOrderGenerator))]
+        [InlineData("PA_PRO_G", typeof(Fensanix.Sbo.Logex.Data.Generators.PutAwayProductionGenerators.IPutAwayProductionGenerator))]
+        [InlineData("PA_RFW_G", typeof(Fensanix.Sbo.Logex.Data.Generators.PutAwayGenerator.IPutAwayReceiveFromWhsGenerator))]
+        [InlineData("QSRCTRL", typeof(Fensanix.Sbo.Logex.Data.Generators.QualityStatusReceptionController.IQualityStatusReceptionController))]
+        [InlineData("ISASCTRL", typeof(Fensanix.Sbo.Logex.Data.Generators.StockAllocationScreenController.IStockAllocationScreenController))]
+        [InlineData("IINVCTRL", typeof(Fensanix.Sbo.Logex.Data.Generators.InventoryController.IInventoryController))]
+        [InlineData("CMCONTR", typeof(Fensanix.Sbo.Logex.Data.Generators.ContainerManagementController.IContainerManagementController))]
+        [InlineData("BATCHPC", typeof(Fensanix.Sbo.Logex.Data.Generators.BatchNumberGenerators.IBatchNumberGeneratorProduction))]
+        [InlineData("BBDPRDGE", typeof(Fensanix.Sbo.Logex.Data.Generators.BestBeforeDateGenerators.IBestBeforeDateGenerator))]
+        [InlineData("BBDRCPGE", typeof(Fensanix.Sbo.Logex.Data.Generators.BestBeforeDateGenerators.IBestBeforeDateReceptionGenerator))]
+        [InlineData("ODOCTRL", typeof(Fensanix.Sbo.Logex.Data.Generators.OpenDocumentsScreenController.IOpenDocumentsScreenController))]
+        [InlineData("MVCONTR", typeof(Fensanix.Sbo.Logex.Data.Generators.MoveController.IMoveController))]
+        [InlineData("PLPGEN", typeof(Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators.IPickListProposalGenerator))]
+        [InlineData("PPMCTRL", typeof(Fensanix.Sbo.Logex.Data.Generators.PicklistProposalManagerController.IPicklistProposalManagerController))]
+        public void SeededPropertyResolvesToItsInterface(string property, System.Type expected)
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+                Assert.IsAssignableFrom(expected, new Fensanix.Sbo.Logex.Data.Providers.TordeniaExtensionProvider(conn).CreateExtensionOfProperty<object>(property, property));
+        }
+
+        [Fact]
+        public void SeededBarcodeControllerIsTheGS1One()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+                Assert.True(new Fensanix.Sbo.Logex.Data.Providers.TordeniaBarcodeProvider(conn).IsGS1BarCodeController());
+        }
     }
 }
