@@ -13,10 +13,8 @@ namespace Fensanix.Sbo.Logex.Tests
         /// <summary>Item IT1 with 5 pieces of batch B1 on location LOC1 of warehouse W1 (ERP warehouse 01).</summary>
         private static void EnterStock(TordeniaDbConnection conn)
         {
-            TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
-            TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES ('IT1', 'Item one', 'Y', 'PCS', 'N', 'N')");
-            TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('01')");
-            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W1', 'Warehouse', '01', 'N')");
+            TestDb.EnterItem(conn, "IT1");
+            TestDb.EnterWarehouse(conn);
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\") VALUES ('LOC1', 'Location', 'W1', 'Y')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('LOC1', 'Location', 'W1')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_ITRI\" (\"InternalKey\", \"ItemCode\", \"BatchNumber\") VALUES (1, 'IT1', 'B1')");

@@ -141,11 +141,9 @@ namespace Fensanix.Sbo.Logex.Tests
         /// <summary>Supplier S1, item IT1, location DOCK of warehouse W1 (ERP warehouse 01) and purchase order 1 of 10 pieces.</summary>
         internal static void EnterPurchaseOrder(TordeniaDbConnection conn)
         {
-            TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
             TestDb.Exec(conn, "INSERT INTO \"OCRD\" (\"CardCode\", \"frozenFor\", \"validFor\") VALUES ('S1', 'N', 'N')");
-            TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES ('IT1', 'Item one', 'Y', 'PCS', 'N', 'N')");
-            TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('01')");
-            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W1', 'Warehouse', '01', 'N')");
+            TestDb.EnterItem(conn, "IT1");
+            TestDb.EnterWarehouse(conn);
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\") VALUES ('DOCK', 'Dock', 'W1', 'Y')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('DOCK', 'Dock', 'W1')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_SSCC\" (\"StartRange\", \"EndRange\", \"CurrentSSCC\") VALUES (100, 200, 100)");

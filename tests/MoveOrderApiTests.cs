@@ -14,16 +14,14 @@ namespace Fensanix.Sbo.Logex.Tests
         /// <summary>Warehouse W1 with locations L1 and L2, item ITEM1 and the default priority.</summary>
         internal static void EnterWarehouseAndItem(TordeniaDbConnection conn)
         {
-            TestDb.Exec(conn, "INSERT INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
-            TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('01')");
-            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES (@p0, @p0, '01', 'N')", "W1");
+            TestDb.EnterWarehouse(conn);
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('W1', 'W1', 'W1')");
             foreach (string location in new[] { "L1", "L2" })
             {
                 TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"ParentCode\", \"TordeniaWhsCode\") VALUES (@p0, @p0, 'W1', 'W1')", location);
                 TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\") VALUES (@p0, @p0, 'W1', 'Y')", location);
             }
-            TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES (@p0, 'Item one', 'Y', 'PCS', 'N', 'N')", "ITEM1");
+            TestDb.EnterItem(conn, "ITEM1");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_QYST\" (\"Code\", \"Name\") VALUES ('RELEASED', 'Released')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_PRIO\" (\"Code\", \"Name\", \"Sequence\", \"IsDefault\") VALUES ('NORMAL', 'Normal', 5, 'Y')");
         }

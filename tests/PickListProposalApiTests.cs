@@ -16,12 +16,10 @@ namespace Fensanix.Sbo.Logex.Tests
         /// </summary>
         internal static void EnterSalesOrder(TordeniaDbConnection conn, double stock, double ordered, string frozen = "N")
         {
-            TestDb.Exec(conn, "INSERT IGNORE INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
             TestDb.Exec(conn, "UPDATE \"TORDENIA_OSCO\" SET \"DefaultReleasedQualityStatusCodeReception\" = 'RELEASED'");
             TestDb.Exec(conn, "INSERT INTO \"OCRD\" (\"CardCode\", \"frozenFor\", \"validFor\") VALUES ('C1', @p0, 'N')", frozen);
-            TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES ('PL1', 'Item one', 'Y', 'PCS', 'N', 'N')");
-            TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('01')");
-            TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W1', 'Warehouse', '01', 'N')");
+            TestDb.EnterItem(conn, "PL1");
+            TestDb.EnterWarehouse(conn);
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\", \"IsPickLocation\") VALUES ('LOC1', 'Pick', 'W1', 'Y', 'Y'), ('DOCK', 'Dock', 'W1', 'Y', 'N')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('LOC1', 'Pick', 'W1'), ('DOCK', 'Dock', 'W1')");
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"QualityStatusCode\", \"Quantity\", \"StorLocCode\") VALUES ('PL1', 'RELEASED', @p0, 'LOC1')", stock);

@@ -40,6 +40,20 @@ namespace Fensanix.Sbo.Logex.Tests
 
         public static TordeniaDbConnection Open() => TordeniaDbConnectionMgr.GI.GetOpenDirectConnection();
 
+        /// <summary>The settings' user, ERP warehouse 01 and the add-on's warehouse W1 on it.</summary>
+        public static void EnterWarehouse(TordeniaDbConnection conn)
+        {
+            Exec(conn, "INSERT IGNORE INTO \"OUSR\" (\"INTERNAL_K\", \"USER_CODE\") VALUES (1, 'manager')");
+            Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('01')");
+            Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W1', 'Warehouse', '01', 'N')");
+        }
+
+        /// <summary>A stock item counted in pieces, without batches or serial numbers.</summary>
+        public static void EnterItem(TordeniaDbConnection conn, string itemCode)
+        {
+            Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES (@p0, 'Item one', 'Y', 'PCS', 'N', 'N')", itemCode);
+        }
+
         public static int Exec(TordeniaDbConnection conn, string sql, params object[] values)
         {
             using (DbCommand command = Command(conn, sql, values))
