@@ -90,7 +90,12 @@ namespace Fensanix.Sbo.Logex.Tests
                 Assert.Equal(PickListStatus.NotReady, header.PickListStatus);
                 Assert.Equal(docEntry, s_provider.GetPickListHeaderInfo(TestDb.ConnectionParams, new GetPickListHeaderInfoParams { Limit = 10, PickListFilter = new PickListFilter { WaveKey = header.WaveKey } }).PickLists.Single().DocEntry);
                 Assert.Equal(4.0, TestDb.Scalar<double>(conn, "SELECT \"PickListQuantity\" FROM \"TORDENIA_PLPL\" WHERE \"DocEntry\" = @p0", proposals[0]));
-                Assert.Empty(s_provider.GeneratePickListWave(TestDb.ConnectionParams, new GeneratePickListWaveParams { ListOfProposals = proposals }).DocEntries);
+
+                // The used-up proposal gives none and must not abort the wave (and this test's transaction) for the fresh one.
+                TestDb.Exec(conn, "UPDATE \"RDR1\" SET \"OpenQty\" = 6, \"Quantity\" = 6");
+                proposals.Insert(0, PickListProposalApiTests.Generate(900).Single());
+                int second = s_provider.GeneratePickListWave(TestDb.ConnectionParams, new GeneratePickListWaveParams { ListOfProposals = proposals }).DocEntries.Single();
+                Assert.Equal(header.WaveKey + 1, Header(second).WaveKey);
             }
         }
 

@@ -78,6 +78,7 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListGenerators
                 if (lines.Count == 0)
                 {
                     s_log.InfoFormat("GeneratePickList - The pick list proposal '{0}' has nothing left for a pick list.", pickListProposalEntry);
+                    transaction.Complete();
                     return null;
                 }
 
