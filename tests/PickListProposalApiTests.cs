@@ -81,6 +81,19 @@ namespace Fensanix.Sbo.Logex.Tests
         }
 
         [Fact]
+        public void UnknownWarehouseIsRefused()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterSalesOrder(conn, 10, 4);
+                var parameters = new GeneratePickListProposalsForSalesOrdersParams { Warehouse = "WX", LoadingDock = "DOCK",
+                    SalesOrderDocEntries = new Collection<DocumentRefObject> { new DocumentRefObject { DocType = "17", DocEntry = 900 } } };
+                Assert.Contains("warehouse is set", Assert.Throws<FensanixException>(() => new PickListProposalProvider().GeneratePickListProposalsForSalesOrders(TestDb.ConnectionParams, parameters)).Message);
+            }
+        }
+
+        [Fact]
         public void ProposalWithAnOpenPickListStaysOpen()
         {
             using (TestDb.Scope())

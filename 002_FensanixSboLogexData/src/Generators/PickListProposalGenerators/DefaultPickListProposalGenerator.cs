@@ -66,6 +66,10 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListProposalGenerators
         {
             var result = new Collection<int>();
             string sboWarehouse = string.IsNullOrEmpty(warehouse) ? null : new TordeniaOseWarehouseProvider(Connection).GetSboWarehouseCodeForTordeniaWarehouse(warehouse);
+            if (!string.IsNullOrEmpty(warehouse) && sboWarehouse == null)
+            {
+                throw new FensanixException(FensanixErrors.PickListProposalCanOnlyBeCreatedIfWarehouseIsSet(s_log));
+            }
             for (int i = 0; i < documents.Count; i++)
             {
                 try
