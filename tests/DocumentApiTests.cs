@@ -170,9 +170,10 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
-        /// <summary>S2 is a frozen supplier; line 1 of the purchase order is closed.</summary>
+        /// <summary>S2 is a frozen supplier, S9 an unknown one; line 1 of the purchase order is closed.</summary>
         [Theory]
         [InlineData("S2", "DOCK", "IT1", 0, "business partner with code 'S2'")]
+        [InlineData("S9", "DOCK", "IT1", 0, "business partner with code 'S9'")]
         [InlineData("S1", "LOC9", "IT1", 0, "'LOC9' belongs to no warehouse")]
         [InlineData("S1", "DOCK", "IT9", 0, "item with code 'IT9'")]
         [InlineData("S1", "DOCK", "IT1", 5, "LineNum '5'")]

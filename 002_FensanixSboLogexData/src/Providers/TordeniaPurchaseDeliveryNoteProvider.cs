@@ -59,7 +59,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             Collection<LogisticUnitGoodsReceipt> logisticUnits, string supplierRef, int? containerDocEntry, TordeniaDictionary<string, Collection<QualityValueInfo>> qualityValueInfos,
             ProgressChangedEventHandler progress, bool reserveInvoicesAreAllowed)
         {
-            if (!TordeniaBusinessPartnerProviderCommon.IsBusinessPartnerCurrentlyActive(cardCode, Connection))
+            if (!TordeniaInternalBusinessObjectHelper.DoesBOExists(s_log, Connection, "OCRD", "CardCode", cardCode) || !TordeniaBusinessPartnerProviderCommon.IsBusinessPartnerCurrentlyActive(cardCode, Connection))
             {
                 throw new FensanixException(FensanixErrors.BusinessPartnerNotFoundWithCode(s_log, cardCode));
             }
