@@ -22,9 +22,10 @@ namespace Fensanix.Sbo.Logex.Tests
                 PickListProposalApiTests.EnterSalesOrder(conn, 10, 4);
                 int added = s_salesOrders.AddSalesOrder(TestDb.ConnectionParams, new AddSalesOrderParams
                 {
-                    CardCode = "C1", DocDueDate = DateTime.Today, Lines = new List<SalesOrderLine> { new SalesOrderLine { ItemCode = "IT1", Quantity = 3, WhsCode = "01" } }
+                    CardCode = "C1", DocDueDate = DateTime.Today, Lines = new List<SalesOrderLine> { new SalesOrderLine { ItemCode = "PL1", Quantity = 3, WhsCode = "01" } }
                 }).DocEntry;
-                Assert.Equal(3.0, TestDb.Scalar<double>(conn, "SELECT \"OpenQty\" FROM \"RDR1\" WHERE \"DocEntry\" = @p0 AND \"LineNum\" = 0 AND \"LineStatus\" = 'O'", added));
+                Assert.Equal(3.0, TestDb.Scalar<double>(conn, "SELECT \"OpenQty\" FROM \"RDR1\" WHERE \"DocEntry\" = @p0 AND \"LineNum\" = 0 AND \"LineStatus\" = 'O' AND \"ObjType\" = '17'", added));
+                Assert.Equal("17", TestDb.Scalar<string>(conn, "SELECT \"ObjType\" FROM \"ORDR\" WHERE \"DocEntry\" = @p0 AND \"DocNum\" IS NOT NULL", added));
                 int proposal = Assert.Single(PickListProposalApiTests.Generate(900));
 
                 s_salesOrders.CloseSalesOrder(TestDb.ConnectionParams, new CloseSalesOrderParams { DocEntry = 900 });
@@ -36,6 +37,24 @@ namespace Fensanix.Sbo.Logex.Tests
 
                 s_salesOrders.CloseAllSalesOrders(TestDb.ConnectionParams);
                 Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"ORDR\" WHERE \"DocStatus\" = 'O'"));
+            }
+        }
+
+        /// <summary>An unknown customer or item, or no lines: nothing is stored.</summary>
+        [Theory]
+        [InlineData("NOPE", "PL1", "business partner with code 'NOPE'")]
+        [InlineData("C1", "ZZ9", "item with code 'ZZ9'")]
+        [InlineData("C1", null, "TordeniaSalesOrderLine")]
+        public void SalesOrderIsRefused(string cardCode, string itemCode, string error)
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                PickListProposalApiTests.EnterSalesOrder(conn, 10, 4);
+                var order = new AddSalesOrderParams { CardCode = cardCode, DocDueDate = DateTime.Today, Lines = new List<SalesOrderLine>() };
+                if (itemCode != null)
+                    order.Lines.Add(new SalesOrderLine { ItemCode = itemCode, Quantity = 3, WhsCode = "01" });
+                Assert.Contains(error, Assert.Throws<FensanixException>(() => s_salesOrders.AddSalesOrder(TestDb.ConnectionParams, order)).Message);
             }
         }
 

@@ -109,8 +109,27 @@ namespace Fensanix.Foundation.Data.Sbo.Providers.Generics
             }
             if (bo.ObjType.All(char.IsDigit))
             {
+                NumberErpDocument(bo);
                 // The ERP hands each document it adds to its transaction notification.
                 RunTransactionNotification(bo, SboTransactionType.Add);
+            }
+        }
+
+        /// <summary>As the ERP does, an added document gets the next DocNum and its object type, on the header and the lines (where the tables have those columns).</summary>
+        private void NumberErpDocument(THeader bo)
+        {
+            string header = Utilities.SboAttributeHelper.GetTableName(typeof(THeader));
+            foreach (string table in new[] { header, Utilities.SboAttributeHelper.GetTableName(typeof(TLine)) })
+            {
+                if (SboBusinessObjectPersister.GetTableColumns(Connection, table).Contains("ObjType"))
+                {
+                    SboBusinessObjectPersister.Execute(Connection, "UPDATE " + SboBusinessObjectPersister.Quote(table) + " SET \"ObjType\" = @p0 WHERE \"DocEntry\" = @p1", bo.ObjType, bo.DocEntry);
+                }
+            }
+            if (SboBusinessObjectPersister.GetTableColumns(Connection, header).Contains("DocNum"))
+            {
+                SboBusinessObjectPersister.Execute(Connection, "UPDATE " + SboBusinessObjectPersister.Quote(header) + " SET \"DocNum\" = @p0 WHERE \"DocEntry\" = @p1",
+                    SboBusinessObjectPersister.NextValue(Connection, header, "DocNum"), bo.DocEntry);
             }
         }
 
