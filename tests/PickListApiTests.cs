@@ -99,6 +99,18 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        /// <summary>Only the stock order "*BIGGEST PALLET FIRST*" (PLC-CSOB, seeded) takes from a pallet bigger than the line; no order does not.</summary>
+        [Fact]
+        public void NoStockOrderTakesNoBiggerPallet()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.Exec(conn, "DELETE FROM \"TORDENIA_PAVA\" WHERE \"ParameterCode\" = 'PLC-CSOB'");
+                Assert.Contains("cannot be made ready", Assert.Throws<System.Exception>(() => ReadyPickList(conn)).Message);
+            }
+        }
+
         [Fact]
         public void HeaderAndLineInfoAreSet()
         {

@@ -61,6 +61,9 @@ INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
 ('PLPGEN', 'Pick list proposal generator', 'PLP_GEN'),
 ('PPMCTRL', 'Pick list proposal manager controller', 'IPPMCTRL');
 
+-- The pick list controller's stock order (PLC-CSOB): the biggest pallet first, converted when it is bigger than the line.
+INSERT INTO "TORDENIA_PAVA" ("PropertyCode", "ParameterCode", "Code", "Value") VALUES ('PLCONTR', 'PLC-CSOB', 'DEFAULT', '*BIGGEST PALLET FIRST*');
+
 -- The default priority of the move orders that the jobs generate.
 INSERT INTO "TORDENIA_PRIO" ("Code", "Name", "Sequence", "IsDefault") VALUES ('5', 'Normal', 5, 'Y');
 
