@@ -96,6 +96,17 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         }
 
         /// <summary>
+        /// A line added to the order is open for its whole quantity.
+        /// </summary>
+        protected override void AddLine(SboBusinessObject bo, TordeniaBusinessObjectLine line)
+        {
+            var moveOrderLine = (TordeniaMoveOrderLine)line;
+            moveOrderLine.OpenQuantity = moveOrderLine.Quantity;
+            moveOrderLine.OpenQuantityUom2 = moveOrderLine.QuantityUom2;
+            base.AddLine(bo, line);
+        }
+
+        /// <summary>
         /// The part of a move order line that a move line based on it moved is no longer open; a
         /// line with nothing left open is closed.
         /// </summary>
