@@ -1,6 +1,8 @@
 using System.Linq;
 using Fensanix.Foundation;
+using Fensanix.Foundation.Collections;
 using Fensanix.Foundation.Data.Sbo;
+using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Sbo.Logex.Shared.DataObjects;
 using Fensanix.Sbo.Logex.Shared.Implementation.Providers;
 using Xunit;
@@ -32,6 +34,58 @@ namespace Fensanix.Sbo.Logex.Tests
                     + " AND L.\"DestLogUnitIdentKey\" = @p1 AND L.\"SrcStorLocCode\" = 'DOCK' AND L.\"BaseType\" = '20' AND L.\"BaseEntry\" = @p2", moveInOneTime, luid, result.CreatedDeliveries[0].DocEntry));
                 Assert.Equal(new[] { 3.0, 2.0 }, quantities);
                 Assert.Equal(2, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_MOHE\""));
+
+                // Carried out, the order of the first unit moves its whole quantity.
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\") VALUES ('L1', 'L1', 'W1', 'Y')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('L1', 'L1', 'W1')");
+                int order = TestDb.Scalar<int>(conn, "SELECT MIN(\"DocEntry\") FROM \"TORDENIA_MOLI\" WHERE \"SrcLogUnitIdentKey\" = @p0", result.ListOfLUIDs[0]);
+                new MoveProvider().MakeMoveFromMoveOrder(TestDb.ConnectionParams, new MakeMoveFromMoveOrderParams { MoveOrderDocEntry = order, DestinationLocationCode = "L1" });
+                Assert.Equal(3.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"Quantity\") FROM \"TORDENIA_INVT\" WHERE \"StorLocCode\" = 'L1'"));
+            }
+        }
+
+        /// <summary>Pick location L2 holds ITEM1 between 5 and 8; L1 has 10 of it.</summary>
+        [Fact]
+        public void ReplenishmentRunTwiceOrdersOnce()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                TestDb.Exec(conn, "UPDATE \"TORDENIA_QYST\" SET \"AllowedForReplenish\" = 'Y'");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_SLIT\" (\"ParentCode\", \"ItemCode\", \"MinNumberOfItems\", \"MaxNumberOfItems\", \"ReplenishQty\") VALUES ('L2', 'ITEM1', 5, 8, 1)");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"QualityStatusCode\", \"Quantity\", \"StorLocCode\") VALUES ('ITEM1', 'RELEASED', 10, 'L1')");
+                for (int run = 0; run < 2; run++)
+                    new Fensanix.Sbo.Logex.Data.Providers.TordeniaExtensionProvider(conn).CreateExtensionOfProperty<Fensanix.Sbo.Logex.Data.Generators.ReplenishmentGenerators.IReplenishmentGenerator>("REPL_G", "Replenishment generator")
+                        .CreateReplenishOrders(new TordeniaDictionary<string, TordeniaParameterValue>(), null);
+                Assert.Equal(8.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"Quantity\") FROM \"TORDENIA_MOLI\" WHERE \"DestStorLocCode\" = 'L2' AND \"SrcStorLocCode\" = 'L1'"));
+            }
+        }
+
+        /// <summary>Unit 201 with IT1 5 and IT3 7 goes from DOCK2 of warehouse W2 (ERP 02) to DOCK of W1.</summary>
+        [Fact]
+        public void TransferFromAnotherWarehouseGetsAPutAwayOrder()
+        {
+            Fensanix.Sbo.Logex.Data.Providers.TordeniaMoveProviderBase.s_stockTransferProvider = new Fensanix.Foundation.Data.Sbo.Providers.SboStockTransferProvider();
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.EnterWarehouse(conn);
+                TestDb.EnterItem(conn, "IT1");
+                TestDb.EnterItem(conn, "IT3");
+                TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('02')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W2', 'W2', '02', 'N')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('W1', 'W1', 'W1'), ('W2', 'W2', 'W2'), ('DOCK', 'DOCK', 'W1'), ('DOCK2', 'DOCK2', 'W2')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\") VALUES ('DOCK', 'DOCK', 'W1', 'Y'), ('DOCK2', 'DOCK2', 'W2', 'Y')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_LUID\" (\"InternalKey\", \"FullPallet\") VALUES (201, 'Y')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"Quantity\", \"StorLocCode\", \"LogUnitIdentKey\") VALUES ('IT1', 5, 'DOCK2', 201), ('IT3', 7, 'DOCK2', 201)");
+                var transfer = new MoveProvider().MoveFullLuid(TestDb.ConnectionParams, new MoveFullLuidParams { LUID = 201, DestinationLocationCode = "DOCK" }).Document;
+
+                var parameters = new TordeniaDictionary<string, TordeniaParameterValue> { { "PA-MOT", new TordeniaParameterValue { ParameterValue = "GENERATE" } } };
+                new Fensanix.Sbo.Logex.Data.Providers.TordeniaExtensionProvider(conn).CreateExtensionOfProperty<Fensanix.Sbo.Logex.Data.Generators.PutAwayGenerator.IPutAwayReceiveFromWhsGenerator>("PA_RFW_G", "Put away generator")
+                    .GeneratePutAwayForReceiveFromWhs(parameters, transfer.DocEntry, 5, null, false, "DOCK");
+                Assert.Equal(12.0, TestDb.Scalar<double>(conn, "SELECT SUM(L.\"Quantity\") FROM \"TORDENIA_MOHE\" H INNER JOIN \"TORDENIA_MOLI\" L ON L.\"DocEntry\" = H.\"DocEntry\""
+                    + " WHERE H.\"MoveOrderType\" = 'P' AND L.\"SrcStorLocCode\" = 'DOCK' AND L.\"SrcLogUnitIdentKey\" = 201 AND L.\"BaseType\" = '67' AND L.\"BaseEntry\" = @p0", transfer.DocEntry));
             }
         }
 

@@ -1,7 +1,8 @@
 -- The ERP calls this procedure after each change of a document (MariaDB, sql_mode ANSI). The
 -- add-on hooks in here to keep its stock (TORDENIA_INVT) in step with its moves: each line of an
 -- added move, or of an ERP stock transfer (67) the add-on posts with its location fields, takes
--- its quantity off the source stock record and puts it on the destination one; an
+-- its quantity off the source stock record and puts it on the destination one (a stock
+-- transfer's line is kept as its inventory detail, TORDENIA_INVD, on the destination); an
 -- added ERP document that books stock goes to TORDENIA_BookErpDocumentStock.
 -- It answers one row (error code, message); a non-zero code refuses the change.
 DELIMITER //
@@ -83,6 +84,10 @@ proc: BEGIN
       UPDATE "TORDENIA_INVT" SET "Quantity" = "Quantity" + "v_qty",
         "QuantityUom2" = CASE WHEN "v_qty2" IS NULL THEN "QuantityUom2" ELSE IFNULL("QuantityUom2", 0) + "v_qty2" END
       WHERE "InternalKey" = "v_key";
+    END IF;
+    IF "object_type" = '67' THEN
+      INSERT INTO "TORDENIA_INVD" ("CreateDate", "DocEntry", "DocLineNum", "ItemCode", "ItemTransactionalInfoKey", "LogUnitIdentKey", "Quantity", "QuantityUom2", "StorLocCode", "TransType")
+      VALUES (NOW(), CAST("list_of_cols_val_tab_del" AS INT), "v_line", "v_item", "v_itri", "v_dstluid", "v_qty", "v_qty2", "v_dst", "object_type");
     END IF;
   END LOOP;
   CLOSE "lines";
