@@ -151,6 +151,11 @@ namespace Fensanix.Sbo.Logex.Tests
                     Assert.Equal(("01", "02", "ITEM1", 4.0), (reader.GetString(0), reader.GetString(1), reader.GetString(2), Convert.ToDouble(reader[3])));
                 }
                 Assert.Equal(new[] { "L1//RELEASED=6", "L3//RELEASED=4" }, Stock(conn));
+
+                // The transfer line carries the order line it used up: a second transfer is refused.
+                Assert.Equal(moveOrder, TestDb.Scalar<int>(conn, "SELECT \"U_TORDENIA_BAEN\" FROM \"WTR1\" WHERE \"U_TORDENIA_BATY\" = 'TORDENIA_MOHE' AND \"U_TORDENIA_BALI\" = 0"));
+                Assert.Equal(0.0, OpenQuantity(moveOrder));
+                Assert.Throws<FensanixException>(() => new MoveProvider().MakeWarehouseTransferFromMoveOrder(TestDb.ConnectionParams, new MakeWarehouseTransferFromMoveOrderParams { MoveOrderDocEntry = moveOrder, DestinationLocationCode = "L3" }));
             }
         }
 

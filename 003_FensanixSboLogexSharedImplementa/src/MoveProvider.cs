@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
+using Fensanix.Foundation;
 using Fensanix.Sbo.Logex.Shared.Interfaces;
 using Fensanix.Sbo.Logex.Shared.Implementation.Helpers;
 using Fensanix.Sbo.Logex.Data.DataObjects;
@@ -601,6 +602,9 @@ namespace Fensanix.Sbo.Logex.Shared.Implementation.Providers
           // replacing whatever the order itself held. These lines then go through the move item
           // list path.
           var moveItemInfos = tordeniaMoveProvider.GetMoveItemInfoListFromMoveOrder(makeWarehouseTransferFromMoveOrderParams.MoveOrderDocEntry);
+          // A closed or used-up order has nothing left to transfer: refused as a move of it is.
+          if (moveItemInfos.Count == 0)
+            throw new FensanixException(FensanixErrors.BusinessObjectHasNoRows(s_log, "Stock transfer"));
           foreach (var item in moveItemInfos)
           {
             item.DestinationLocationCode = makeWarehouseTransferFromMoveOrderParams.DestinationLocationCode;

@@ -1072,6 +1072,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 				{
 					if (lineNum != null && line.LineNum != lineNum)
 						continue;
+					if (line.LineStatus != TordeniaDocumentLineStatus.Open)
+						continue;
 					var moveLine = new MoveItemInfo();
 					moveLine.BaseEntry = mo.DocEntry;
 					moveLine.BaseLine = line.LineNum;
@@ -2106,6 +2108,12 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 							}
 						}
 						line.TordeniaBaseType = stLine.BaseType;
+						line.U_TORDENIA_BATY = stLine.BaseType;
+						if (line.TordeniaBaseEntry != null)
+						{
+							line.U_TORDENIA_BAEN = line.TordeniaBaseEntry.Value;
+							if (line.TordeniaBaseLine != null) line.U_TORDENIA_BALI = line.TordeniaBaseLine.Value;
+						}
 					}
 
 					var destinationWarehouse = oseProv.GetTordeniaWarehouseInfo(stLine.DestinationTordeniaWhsCode);
@@ -2180,6 +2188,13 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 				if (stHead.StockTransfer_Lines.Count > 0)
 				{
 					stDocEntry = Convert.ToInt32(s_stockTransferProvider.AddBOXml(stHead.Head, stHead.StockTransfer_Lines, ((int)SboObjectType.Stock_Transfer).ToString(CultureInfo.InvariantCulture), stockTransfer.Serialize));
+
+					// The transfer uses up the move order lines it carries out, as a move does.
+					var moveOrderProv = new TordeniaMoveOrderProvider(Connection);
+					foreach (MoveItemInfo stLine in listOfMovesByWhs[sboWarehouseCode])
+					{
+						moveOrderProv.ConsumeMoveOrderLineByMoveLine(new TordeniaMoveLine { BaseType = stLine.BaseType, BaseEntry = stLine.BaseEntry, BaseLine = stLine.BaseLine, Quantity = stLine.Quantity, QuantityPerUom = stLine.QuantityPerUom, QuantityUom2 = stLine.QuantityUom2 });
+					}
 				}
 
 				if (stDocEntry != null)
