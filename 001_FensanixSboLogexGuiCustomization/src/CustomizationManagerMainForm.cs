@@ -120,8 +120,10 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
             if (!m_controlChange)
             {
                 // The user group and user filters exclude each other. The flag keeps the cleared
-                // combo's handler from refilling the grid a second time.
+                // combo's handler from refilling the grid a second time. Cleared twice: under Mono
+                // the first clear of a combo bound through DataSource falls back to item 0.
                 m_controlChange = true;
+                m_cmbUser.SelectedItem = null;
                 m_cmbUser.SelectedItem = null;
                 m_controlChange = false;
                 m_tvWorkflows_AfterSelect(null, null);
@@ -299,10 +301,14 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
             if (!m_controlChange)
             {
                 m_controlChange = true;
+                // The bound combos are cleared twice, as in m_cmbUserGroup_SelectedIndexChanged.
+                m_cmbUser.SelectedItem = null;
                 m_cmbUser.SelectedItem = null;
                 // Index 0 of the user group list is the no-filter entry.
                 m_cmbUserGroup.SelectedIndex = 0;
                 m_cmbScreen.SelectedItem = null;
+                m_cmbScreen.SelectedItem = null;
+                m_cmbControl.SelectedItem = null;
                 m_cmbControl.SelectedItem = null;
                 m_cmbShowLines.SelectedIndex = 0;
                 m_chbScreens.Checked = false;
