@@ -835,13 +835,14 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
                         parentNode.Tag = new List<Customization>();
                         parentNode.ImageIndex = (int)TreeNodeImages.Workflow;
                     }
-                    // Each segment of a matching workflow id increments counter. The screen level
-                    // moves on only at counter 1 and the control level only at counter 2, so a
-                    // deeper level is preselected only when the level above matched.
+                    // A matching workflow id sets counter to 1, whatever the number of its
+                    // segments. The screen level moves on only at counter 1 and the control level
+                    // only at counter 2, so a deeper level is preselected only when the level above
+                    // matched.
                     if (!string.IsNullOrEmpty(m_workflowId) && m_workflowId == cust.WorkflowId)
                     {
                         workflowToActivate = parentNode;
-                        counter++;
+                        counter = 1;
                     }
                     AddCustomizationToNodeTagList((List<Customization>)parentNode.Tag, cust);
                 }
