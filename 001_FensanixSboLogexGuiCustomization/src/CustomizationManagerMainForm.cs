@@ -838,10 +838,11 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
                     // A matching workflow id sets counter to 1, whatever the number of its
                     // segments. The screen level moves on only at counter 1 and the control level
                     // only at counter 2, so a deeper level is preselected only when the level above
-                    // matched.
+                    // matched. A deeper node chosen for an earlier customization of the workflow is
+                    // kept, so the customizations' order does not matter.
                     if (!string.IsNullOrEmpty(m_workflowId) && m_workflowId == cust.WorkflowId)
                     {
-                        workflowToActivate = parentNode;
+                        workflowToActivate = workflowToActivate.Level > parentNode.Level ? workflowToActivate : parentNode;
                         counter = 1;
                     }
                     AddCustomizationToNodeTagList((List<Customization>)parentNode.Tag, cust);
@@ -872,7 +873,7 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
                     }
                     if (counter == 1 && !string.IsNullOrEmpty(m_screenId) && m_screenId == cust.ScreenId)
                     {
-                        workflowToActivate = parentNode;
+                        workflowToActivate = workflowToActivate.Level > parentNode.Level ? workflowToActivate : parentNode;
                         counter++;
                     }
                     AddCustomizationToNodeTagList((List<Customization>)parentNode.Tag, cust);
