@@ -120,8 +120,10 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
             if (!m_controlChange)
             {
                 // The user group and user filters exclude each other. The flag keeps the cleared
-                // combo's handler from refilling the grid a second time.
+                // combo's handler from refilling the grid a second time. Cleared twice: under Mono
+                // the first clear of a combo bound through DataSource falls back to item 0.
                 m_controlChange = true;
+                m_cmbUser.SelectedItem = null;
                 m_cmbUser.SelectedItem = null;
                 m_controlChange = false;
                 m_tvWorkflows_AfterSelect(null, null);
@@ -299,10 +301,14 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
             if (!m_controlChange)
             {
                 m_controlChange = true;
+                // The bound combos are cleared twice, as in m_cmbUserGroup_SelectedIndexChanged.
+                m_cmbUser.SelectedItem = null;
                 m_cmbUser.SelectedItem = null;
                 // Index 0 of the user group list is the no-filter entry.
                 m_cmbUserGroup.SelectedIndex = 0;
                 m_cmbScreen.SelectedItem = null;
+                m_cmbScreen.SelectedItem = null;
+                m_cmbControl.SelectedItem = null;
                 m_cmbControl.SelectedItem = null;
                 m_cmbShowLines.SelectedIndex = 0;
                 m_chbScreens.Checked = false;
@@ -829,13 +835,15 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
                         parentNode.Tag = new List<Customization>();
                         parentNode.ImageIndex = (int)TreeNodeImages.Workflow;
                     }
-                    // Each segment of a matching workflow id increments counter. The screen level
-                    // moves on only at counter 1 and the control level only at counter 2, so a
-                    // deeper level is preselected only when the level above matched.
+                    // A matching workflow id sets counter to 1, whatever the number of its
+                    // segments. The screen level moves on only at counter 1 and the control level
+                    // only at counter 2, so a deeper level is preselected only when the level above
+                    // matched. A deeper node chosen for an earlier customization of the workflow is
+                    // kept, so the customizations' order does not matter.
                     if (!string.IsNullOrEmpty(m_workflowId) && m_workflowId == cust.WorkflowId)
                     {
-                        workflowToActivate = parentNode;
-                        counter++;
+                        workflowToActivate = workflowToActivate.Level > parentNode.Level ? workflowToActivate : parentNode;
+                        counter = 1;
                     }
                     AddCustomizationToNodeTagList((List<Customization>)parentNode.Tag, cust);
                 }
@@ -865,7 +873,7 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
                     }
                     if (counter == 1 && !string.IsNullOrEmpty(m_screenId) && m_screenId == cust.ScreenId)
                     {
-                        workflowToActivate = parentNode;
+                        workflowToActivate = workflowToActivate.Level > parentNode.Level ? workflowToActivate : parentNode;
                         counter++;
                     }
                     AddCustomizationToNodeTagList((List<Customization>)parentNode.Tag, cust);
