@@ -506,20 +506,21 @@ namespace Fensanix.Sbo.Logex.Data
         public static string GetStorageLocationForSuggestedLocations(string tordeniaWhsCode, Collection<string> zoneTypeCodes, bool allowToSuggestPickLocations, string orderByClause, Collection<string> preferredLocationCodes, Collection<string> fixedLocationCodes, int numberOfLogisticUnits, Collection<string> storageLocationTypes, DbTool dbTool)
         {
             var qry = dbTool.GetQueryBuilder(false);
-            qry.Select.Append("* FROM ( ").Select.EscTableColumnName("TORDENIA_OSSL", "Code").As.EscColumnName("CODE").Comma
+            qry.Select.EscTableColumnName("TORDENIA_OSSL", "Code").As.EscColumnName("CODE").Comma
                .EscTableColumnName("TORDENIA_OSSL", "Name").As.EscColumnName("DESCRIPTION").Comma
                .EscTableColumnName("TORDENIA_OSWH", "Code").As.EscColumnName("WAREHOUSECODE").Comma
                .EscTableColumnName("TORDENIA_OSWH", "Name").As.EscColumnName("WAREHOUSENAME").Comma
                .EscTableColumnName("TORDENIA_OSWH", "SboWhsCode").Comma
                .EscTableColumnName("TORDENIA_OSSL", "BlockMoveWhenNotEmpty").Comma
-               .EscTableColumnName("TORDENIA_OSSL", "MaxNumberOfLogUnits").Append(" - ( ").Select.Append("COUNT(DISTINCT ").EscTableColumnName("TORDENIA_INVT", "LogUnitIdentKey").Append(")")
-                 .From.EscTableName("TORDENIA_INVT").Where.EscTableColumnName("TORDENIA_INVT", "StorLocCode").Eq.EscTableColumnName("TORDENIA_OSSL", "Code").Append(" )").As.EscColumnName("FREE_SPACE_FOR_LOG_UNITS").Comma
-               .Append("CASE WHEN EXISTS ( ").Select.EscTableColumnName("TORDENIA_INVT", "InternalKey").From.EscTableName("TORDENIA_INVT").Where.EscTableColumnName("TORDENIA_INVT", "StorLocCode").Eq.EscTableColumnName("TORDENIA_OSSL", "Code")
-                 .Append(" ) THEN 0 ELSE 1 END").As.EscColumnName("IS_EMPTY")
+               .EscTableColumnName("TORDENIA_OSSL", "MaxNumberOfLogUnits").Append(" - COUNT(DISTINCT ").EscTableColumnName("TORDENIA_INVT", "LogUnitIdentKey").Append(")").As.EscColumnName("FREE_SPACE_FOR_LOG_UNITS").Comma
+               .Append("CASE COUNT(").EscTableColumnName("TORDENIA_INVT", "InternalKey").Append(") WHEN 0 THEN 1 ELSE 0 END").As.EscColumnName("IS_EMPTY")
                .CRLF.From.EscTableName("TORDENIA_OSSL")
                .Append(" INNER JOIN ").EscTableName("TORDENIA_OSEL").On.EscTableColumnName("TORDENIA_OSEL", "Code").Eq.EscTableColumnName("TORDENIA_OSSL", "Code")
                .Append(" INNER JOIN ").EscTableName("TORDENIA_OSWH").On.EscTableColumnName("TORDENIA_OSWH", "Code").Eq.EscTableColumnName("TORDENIA_OSEL", "TordeniaWhsCode")
-               .LeftJoin.EscTableName("TORDENIA_OSZO").On.EscTableColumnName("TORDENIA_OSZO", "Code").Eq.EscTableColumnName("TORDENIA_OSEL", "ParentCode")
+               // The zone is named PAZ and the stock joined as TORDENIA_INVT, so that the default
+               // order of the location controller applies as it stands.
+               .LeftJoin.EscTableName("TORDENIA_OSZO").Append(" ").EscTableName("PAZ").On.EscTableColumnName("PAZ", "Code").Eq.EscTableColumnName("TORDENIA_OSEL", "ParentCode")
+               .LeftJoin.EscTableName("TORDENIA_INVT").On.EscTableColumnName("TORDENIA_INVT", "StorLocCode").Eq.EscTableColumnName("TORDENIA_OSSL", "Code")
                .CRLF.Where.EscTableColumnName("TORDENIA_OSEL", "TordeniaWhsCode").Eq.AppendConstantValues(tordeniaWhsCode)
                .And.EscTableColumnName("TORDENIA_OSSL", "IsActive").Eq.AppendConstantValues("Y");
             if (!allowToSuggestPickLocations)
@@ -529,7 +530,7 @@ namespace Fensanix.Sbo.Logex.Data
             qry.CRLF.And.Append("( ( 1 = 1");
             if (zoneTypeCodes != null && zoneTypeCodes.Count > 0)
             {
-                qry.And.EscTableColumnName("TORDENIA_OSZO", "ZoneTypeCode").In.Append(" ( ").AppendConstantValues(zoneTypeCodes).Append(" ) ");
+                qry.And.EscTableColumnName("PAZ", "ZoneTypeCode").In.Append(" ( ").AppendConstantValues(zoneTypeCodes).Append(" ) ");
             }
             if (storageLocationTypes != null && storageLocationTypes.Count > 0)
             {
@@ -545,8 +546,13 @@ namespace Fensanix.Sbo.Logex.Data
             {
                 qry.Or.EscTableColumnName("TORDENIA_OSSL", "Code").In.Append(" ( ").AppendConstantValues(preferredLocationCodes).Append(" ) ");
             }
+            qry.Append(" ) ").CRLF.Append(" GROUP BY ").EscTableColumnName("TORDENIA_OSSL", "Code").Comma.EscTableColumnName("TORDENIA_OSSL", "Name").Comma
+               .EscTableColumnName("TORDENIA_OSWH", "Code").Comma.EscTableColumnName("TORDENIA_OSWH", "Name").Comma.EscTableColumnName("TORDENIA_OSWH", "SboWhsCode").Comma
+               .EscTableColumnName("TORDENIA_OSSL", "BlockMoveWhenNotEmpty").Comma.EscTableColumnName("TORDENIA_OSSL", "MaxNumberOfLogUnits").Comma.EscTableColumnName("TORDENIA_OSSL", "Sequence").Comma
+               .EscTableColumnName("PAZ", "Sequence").Comma.EscTableColumnName("PAZ", "SortPickSequenceDescending");
             // A location without a maximum has room for any number of units.
-            qry.Append(" ) ) ").EscTableName("L").Where.EscColumnName("FREE_SPACE_FOR_LOG_UNITS").IsNull.Append().Or.EscColumnName("FREE_SPACE_FOR_LOG_UNITS").Append(" >= ").AppendConstantValues(numberOfLogisticUnits);
+            qry.Append(" HAVING ").EscTableColumnName("TORDENIA_OSSL", "MaxNumberOfLogUnits").IsNull.Append().Or.EscTableColumnName("TORDENIA_OSSL", "MaxNumberOfLogUnits").Append(" - COUNT(DISTINCT ")
+               .EscTableColumnName("TORDENIA_INVT", "LogUnitIdentKey").Append(") >= ").AppendConstantValues(numberOfLogisticUnits);
             if (!string.IsNullOrEmpty(orderByClause))
             {
                 qry.CRLF.Append(" ORDER BY ").Append(orderByClause);

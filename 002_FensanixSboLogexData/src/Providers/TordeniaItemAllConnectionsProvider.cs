@@ -21,6 +21,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
     {
         private const string ItemInfoSelect = "SELECT \"ItemCode\", \"ItemName\", \"InvntryUom\", \"InvntItem\", \"ManBtchNum\", \"ManSerNum\", \"U_TORDENIA_UOM2\", \"U_TORDENIA_ISLC\","
             + " \"U_TORDENIA_BAT2\", \"U_TORDENIA_BBD\", \"U_TORDENIA_SENU\", \"U_TORDENIA_CWIT\", \"U_TORDENIA_CWTP\", \"U_TORDENIA_CWAW\","
+            + " \"U_TORDENIA_SLTY\", \"U_TORDENIA_RQSR\", \"U_TORDENIA_QQSR\", \"U_TORDENIA_DLOC\","
+            + " (SELECT MAX(\"TordeniaWhsCode\") FROM \"TORDENIA_OSEL\" WHERE \"Code\" = \"OITM\".\"U_TORDENIA_DLOC\") AS \"DefaultLocationWhsCode\","
             + " (SELECT MAX(\"QtyDec\") FROM \"OADM\") AS \"QtyDec\" FROM \"OITM\" WHERE \"ItemCode\" IN ";
 
         /// <summary>
@@ -120,8 +122,17 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                         AverageWeightUom2 = reader["U_TORDENIA_CWAW"] is DBNull ? 0 : Convert.ToDouble(reader["U_TORDENIA_CWAW"]),
                         UomDecimals = reader["QtyDec"] is DBNull ? 6 : Convert.ToInt32(reader["QtyDec"]),
                         Uom2Decimals = reader["QtyDec"] is DBNull ? 6 : Convert.ToInt32(reader["QtyDec"]),
+                        ItemStorageLocationType = reader["U_TORDENIA_SLTY"] as string,
+                        ReleasedQualityStatusCodeReception = reader["U_TORDENIA_RQSR"] as string,
+                        QuarantinedQualityStatusCodeReception = reader["U_TORDENIA_QQSR"] as string,
+                        DefaultWarehouseLocationOrZone = new TordeniaDictionary<string, string>(),
                         ListOfPackagingTypes = new Collection<TordeniaItemPackagingTypeInfo>()
                     };
+                    // The default location or zone counts for the warehouse it lies in.
+                    if (!(reader["DefaultLocationWhsCode"] is DBNull))
+                    {
+                        itemInfo.DefaultWarehouseLocationOrZone.Add(Convert.ToString(reader["DefaultLocationWhsCode"]), Convert.ToString(reader["U_TORDENIA_DLOC"]));
+                    }
                     result[itemInfo.ItemCode] = itemInfo;
                 }
             }
