@@ -102,7 +102,7 @@ namespace Fensanix.Sbo.Logex.Tests
                 Assert.IsAssignableFrom(expected, new Fensanix.Sbo.Logex.Data.Providers.TordeniaExtensionProvider(conn).CreateExtensionOfProperty<object>(property, property));
         }
 
-        /// <summary>Put-away of unit 401 (IT1 5, IT2 3) in W1, no fixed locations: the empty location A2 comes before A1, which holds stock.</summary>
+        /// <summary>Put-away of unit 401 (PA1 5, PA2 3) in W1, no fixed locations: the empty location A2 comes before A1, which holds stock.</summary>
         [Fact]
         public void LocationControllerSuggestsPutAwayLocationsInTheDefaultOrder()
         {
@@ -110,19 +110,19 @@ namespace Fensanix.Sbo.Logex.Tests
             using (var conn = TestDb.Open())
             {
                 TestDb.EnterWarehouse(conn);
-                TestDb.EnterItem(conn, "IT1");
-                TestDb.EnterItem(conn, "IT2");
+                TestDb.EnterItem(conn, "PA1");
+                TestDb.EnterItem(conn, "PA2");
                 TestDb.Exec(conn, "UPDATE \"TORDENIA_OSWH\" SET \"UseLocationSuggestions\" = 'Y'");
                 TestDb.Exec(conn, "INSERT INTO \"TORDENIA_PAVA\" (\"PropertyCode\", \"ParameterCode\", \"Code\", \"Value\") VALUES ('LCONTR', 'LC-USL', 'DEFAULT', 'Y')");
                 TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSZO\" (\"Code\", \"Sequence\") VALUES ('Z1', 1)");
                 TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"ParentCode\", \"TordeniaWhsCode\") VALUES ('W1', NULL, 'W1'), ('Z1', 'W1', 'W1'), ('A1', 'Z1', 'W1'), ('A2', 'Z1', 'W1')");
                 TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"TordeniaWhsCode\", \"IsActive\", \"Sequence\") VALUES ('A1', 'W1', 'Y', 1), ('A2', 'W1', 'Y', 2)");
-                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"Quantity\", \"StorLocCode\") VALUES ('IT1', 1, 'A1')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INVT\" (\"ItemCode\", \"Quantity\", \"StorLocCode\") VALUES ('PA1', 1, 'A1')");
                 var controller = new Fensanix.Sbo.Logex.Data.Providers.TordeniaExtensionProvider(conn).CreateExtensionOfProperty<Fensanix.Sbo.Logex.Data.Generators.LocationController.ILocationController>("LCONTR", "LCONTR");
                 var request = new Fensanix.Sbo.Logex.Data.DataObjects.LocationSuggestionRequest { ListOfItemsToMove = new System.Collections.ObjectModel.Collection<Fensanix.Sbo.Logex.Data.DataObjects.MoveItemInfo>
                 {
-                    new Fensanix.Sbo.Logex.Data.DataObjects.MoveItemInfo { ItemCode = "IT1", Quantity = 5, SourceLocationCode = "DOCK", DestinationLogisticUnitIdentKey = 401 },
-                    new Fensanix.Sbo.Logex.Data.DataObjects.MoveItemInfo { ItemCode = "IT2", Quantity = 3, SourceLocationCode = "DOCK", DestinationLogisticUnitIdentKey = 401 }
+                    new Fensanix.Sbo.Logex.Data.DataObjects.MoveItemInfo { ItemCode = "PA1", Quantity = 5, SourceLocationCode = "DOCK", DestinationLogisticUnitIdentKey = 401 },
+                    new Fensanix.Sbo.Logex.Data.DataObjects.MoveItemInfo { ItemCode = "PA2", Quantity = 3, SourceLocationCode = "DOCK", DestinationLogisticUnitIdentKey = 401 }
                 } };
                 var suggestions = controller.GetSuggestedLocations(new TordeniaParameterValueProvider(conn).GetParameterValuesAsDictionary("LCONTR", true), Fensanix.Sbo.Logex.Data.DataObjects.LocationRequestType.PutAway, request, "W1", out bool usingSuggestions, out _);
                 Assert.True(usingSuggestions);
