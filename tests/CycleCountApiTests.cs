@@ -54,6 +54,21 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        /// <summary>A cycle-count type stored for the cycle-count controller is read under both of its names.</summary>
+        [Fact]
+        public void StoredCycleCountTypeIsRead()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.EnterWarehouse(conn);
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_PAVA\" (\"PropertyCode\", \"ParameterCode\", \"Code\", \"Value\") VALUES ('CCCTRL', 'CC-TCC', 'DEFAULT', 'CycleCount')");
+                var provider = new Fensanix.Sbo.Logex.Data.Providers.TordeniaCycleCountProviderBase(conn);
+                Assert.Equal("CycleCount", provider.GetParametersCycleCountController()["CC-TCC"].ParameterValue);
+                Assert.False(provider.IsLostAndFoundMode());
+            }
+        }
+
         /// <summary>IT2 is serial numbered; IT1 has a second stock record on LOC1, of another quality status.</summary>
         [Theory]
         [InlineData("IT9", "Invalid item code.")]

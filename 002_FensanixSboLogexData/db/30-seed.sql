@@ -34,7 +34,8 @@ INSERT INTO "TORDENIA_EXTE" ("Code", "Name", "Type") VALUES
 ('IODOCTRL', 'Open documents screen controller', 'Fensanix.Sbo.Logex.Data.Generators.OpenDocumentsScreenController.OpenDocumentsScreenController'),
 ('IPMXMV', 'Move interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultMoveInterface'),
 ('IPSTKQSC', 'Stock quality status change interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultStockQSChangeInterface'),
-('IPMXSN', 'Serial number interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultSerialNumberInterface');
+('IPMXSN', 'Serial number interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultSerialNumberInterface'),
+('DECCC', 'Cycle count controller', 'Fensanix.Sbo.Logex.Data.Generators.CycleCountController.CycleCountControllerCommon');
 
 -- The properties, by extension type code, each naming the extension that implements it.
 INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
@@ -59,7 +60,8 @@ INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
 ('MVCONTR', 'Move controller', 'IMVCONTR'),
 ('BCCTRL', 'Barcode controller', 'IBC'),
 ('PLPGEN', 'Pick list proposal generator', 'PLP_GEN'),
-('PPMCTRL', 'Pick list proposal manager controller', 'IPPMCTRL');
+('PPMCTRL', 'Pick list proposal manager controller', 'IPPMCTRL'),
+('CCCTRL', 'Cycle count controller', 'DECCC');
 
 -- The default priority of the move orders that the jobs generate.
 INSERT INTO "TORDENIA_PRIO" ("Code", "Name", "Sequence", "IsDefault") VALUES ('5', 'Normal', 5, 'Y');
