@@ -108,6 +108,32 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        /// <summary>10 of ITEM1 on L1, all reserved by the production add-on for work order 7 line 1; 4 move to L2.</summary>
+        [Fact]
+        public void PartialMoveWithAProductionLockMovesItsReservation()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                MoveOrderApiTests.EnterWarehouseAndItem(conn);
+                int stock = EnterStock(conn, "L1", 10);
+                TestDb.Exec(conn, "INSERT INTO \"BEAS_RESERVATION_LINE\" (\"InternalKey\", \"BaseType\", \"BaseEntry\", \"BASE_LINENUM\", \"WhsCode\") VALUES (1, 'wo', 7, 1, '01')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_INLD\" (\"InternalKey\", \"ItemCode\", \"StorLocCode\", \"TordeniaWhsCode\", \"QualityStatusCode\", \"Quantity\", \"InvLockLevel\", \"CreatedBy\", \"ExternalKey\")"
+                    + " VALUES (50, 'ITEM1', 'L1', 'W1', 'RELEASED', 10, 'D', 'BEAS', 1)");
+                new MoveProvider().MovePartialStockLineWithBaseDoc(TestDb.ConnectionParams, new MovePartialStockLineWithBaseDocParams
+                {
+                    InventoryKey = stock, DestinationLocationCode = "L2", BeasLockInternalKey = 50, MoveItemInfoForPartialStockLine = new MoveItemInfoForPartialStockLine { Quantity = 4 }
+                });
+                Assert.Equal(new[] { "L1//RELEASED=6", "L2//RELEASED=4" }, Stock(conn));
+                Assert.Equal(0, TestDb.Scalar<int>(conn, "SELECT COUNT(*) FROM \"TORDENIA_INLD\" WHERE \"InternalKey\" = 50"));
+                var messages = new List<string>();
+                using (var reader = conn.CreateCommand("SELECT \"TEXTPARAMETER\" FROM \"BEAS_COMMON_INPUT\" ORDER BY \"COUNTID\"").ExecuteReader())
+                    while (reader.Read())
+                        messages.Add(reader.GetString(0));
+                Assert.Collection(messages, rest => Assert.Matches("Quantity=6\\s+WhsCode=01\\s+BinCode=L1", rest), moved => Assert.Matches("Quantity=4\\s+WhsCode=01\\s+BinCode=L2", moved));
+            }
+        }
+
         [Fact]
         public void MoveOrderIsCarriedOutLineByLineAndInFull()
         {

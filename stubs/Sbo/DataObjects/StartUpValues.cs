@@ -1,7 +1,12 @@
-// Stand-in for the maker's framework (Fensanix.Foundation): the values read once when the add-on starts.
+// Stand-in for the maker's framework (Fensanix.Foundation): the values read once when the add-on starts. Where the host
+// checks the installed production add-on's version, the stand-in counts it as supported when the add-on's tables
+// (stubs/db/03-production-addon.sql) are in the company database.
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Data.Common;
 using Fensanix.Foundation.Collections;
+using Fensanix.Foundation.Data.Sbo.Providers.Base;
 
 namespace Fensanix.Foundation.Data.Sbo.DataObjects
 {
@@ -16,7 +21,15 @@ namespace Fensanix.Foundation.Data.Sbo.DataObjects
         public static StartUpValues GetStartUpValues(TordeniaDbConnection conn)
         {
             SboConnectionString settings = conn.ConnectionStringObject;
-            return s_perCompany.GetOrAdd(settings.Server + "/" + settings.CompanyDB, k => new StartUpValues());
+            return s_perCompany.GetOrAdd(settings.Server + "/" + settings.CompanyDB, k => new StartUpValues { IsBeasVersionSupportedByWMS = HasProductionAddOnTables(conn) });
+        }
+
+        private static bool HasProductionAddOnTables(TordeniaDbConnection conn)
+        {
+            using (DbCommand command = SboBusinessObjectPersister.CreateCommand(conn, "SELECT COUNT(*) FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = @p0", new object[] { "BEAS_COMMON_INPUT" }))
+            {
+                return Convert.ToInt32(command.ExecuteScalar()) > 0;
+            }
         }
 
         /// <summary>Whether the installed production add-on's version works with the warehouse add-on.</summary>
