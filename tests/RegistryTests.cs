@@ -130,6 +130,25 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        /// <summary>The stock allocation screen's default views list the open order of C1, not the closed one of C0; the other views the code names answer.</summary>
+        [Fact]
+        public void DefaultViewsAnswer()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                TestDb.EnterWarehouse(conn);
+                TestDb.Exec(conn, "INSERT INTO \"ORDR\" (\"DocEntry\", \"DocNum\", \"DocStatus\", \"CardCode\", \"ObjType\") VALUES (1, 1, 'C', 'C0', '17'), (2, 2, 'O', 'C1', '17')");
+                var controller = new Fensanix.Sbo.Logex.Data.Providers.TordeniaExtensionProvider(conn).CreateExtensionOfProperty<Fensanix.Sbo.Logex.Data.Generators.StockAllocationScreenController.IStockAllocationScreenController>("ISASCTRL", "ISASCTRL");
+                var parameters = new TordeniaParameterValueProvider(conn).GetParameterValuesAsDictionary("ISASCTRL", true);
+                foreach (var grouping in new[] { Fensanix.Sbo.Logex.Data.Generators.StockAllocationScreenController.StockAllocationScreenGroupingOptions.SalesDocument, Fensanix.Sbo.Logex.Data.Generators.StockAllocationScreenController.StockAllocationScreenGroupingOptions.Customer })
+                    Assert.Equal("C1", TestDb.Scalar<string>(conn, $"SELECT \"CardCode\" FROM \"{controller.GetViewName(parameters, grouping)}\" ORDER BY {controller.GetOrderBy(parameters, grouping)}"));
+                Assert.NotNull(new Fensanix.Sbo.Logex.Data.Providers.BeasIntegrationProviderBase(conn).GetBeasReservation("L1", null, null, null, null));
+                using (Fensanix.Foundation.Data.Sbo.Utilities.SboRecordsetHelperCommon.RunQuery(null, Fensanix.Sbo.Logex.Data.SboCommands.GetQueryGetItemsToReplenish(), conn)) { }
+                using (Fensanix.Foundation.Data.Sbo.Utilities.SboRecordsetHelperCommon.RunQuery(null, Fensanix.Sbo.Logex.Data.SboCommands.GetQueryGetItemsToAddOnSalesDeliveryNote(new[] { 1 }, false, null, null, null, false, conn.DbTool), conn)) { }
+            }
+        }
+
         [Fact]
         public void SeededBarcodeControllerIsTheGS1One()
         {
