@@ -34,7 +34,8 @@ INSERT INTO "TORDENIA_EXTE" ("Code", "Name", "Type") VALUES
 ('IODOCTRL', 'Open documents screen controller', 'Fensanix.Sbo.Logex.Data.Generators.OpenDocumentsScreenController.OpenDocumentsScreenController'),
 ('IPMXMV', 'Move interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultMoveInterface'),
 ('IPSTKQSC', 'Stock quality status change interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultStockQSChangeInterface'),
-('IPMXSN', 'Serial number interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultSerialNumberInterface');
+('IPMXSN', 'Serial number interface', 'Fensanix.Sbo.Logex.Data.Generators.Interfacing.DefaultSerialNumberInterface'),
+('DECCC', 'Cycle count controller', 'Fensanix.Sbo.Logex.Data.Generators.CycleCountController.CycleCountControllerCommon');
 
 -- The properties, by extension type code, each naming the extension that implements it.
 INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
@@ -59,7 +60,8 @@ INSERT INTO "TORDENIA_PROP" ("Code", "Name", "ExtensionCode") VALUES
 ('MVCONTR', 'Move controller', 'IMVCONTR'),
 ('BCCTRL', 'Barcode controller', 'IBC'),
 ('PLPGEN', 'Pick list proposal generator', 'PLP_GEN'),
-('PPMCTRL', 'Pick list proposal manager controller', 'IPPMCTRL');
+('PPMCTRL', 'Pick list proposal manager controller', 'IPPMCTRL'),
+('CCCTRL', 'Cycle count controller', 'DECCC');
 
 -- The pick list controller's stock order (PLC-CSOB): the biggest pallet first, converted when it is bigger than the line.
 INSERT INTO "TORDENIA_PAVA" ("PropertyCode", "ParameterCode", "Code", "Value") VALUES ('PLCONTR', 'PLC-CSOB', 'DEFAULT', '*BIGGEST PALLET FIRST*');
