@@ -41,20 +41,17 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             {
                 salesOrder.CardCode = salesOrderData.CardCode;
                 salesOrder.DocDueDate = salesOrderData.DocDueDate;
-                if (salesOrderData.Lines != null)
+                foreach (SalesOrderLine orderLine in salesOrderData.Lines)
                 {
-                    foreach (SalesOrderLine orderLine in salesOrderData.Lines)
+                    if (!TordeniaInternalBusinessObjectHelper.DoesBOExists(s_log, Connection, "OITM", "ItemCode", orderLine.ItemCode))
                     {
-                        if (!TordeniaInternalBusinessObjectHelper.DoesBOExists(s_log, Connection, "OITM", "ItemCode", orderLine.ItemCode))
-                        {
-                            throw new FensanixException(FensanixErrors.ItemNotFoundWithCode(s_log, orderLine.ItemCode));
-                        }
-                        TordeniaSalesOrderLine line = GetNewAddedLine(salesOrder);
-                        line.ItemCode = orderLine.ItemCode;
-                        line.Quantity = orderLine.Quantity;
-                        line.OpenQuantity = orderLine.Quantity;
-                        line.WarehouseCode = orderLine.WhsCode;
+                        throw new FensanixException(FensanixErrors.ItemNotFoundWithCode(s_log, orderLine.ItemCode));
                     }
+                    TordeniaSalesOrderLine line = GetNewAddedLine(salesOrder);
+                    line.ItemCode = orderLine.ItemCode;
+                    line.Quantity = orderLine.Quantity;
+                    line.OpenQuantity = orderLine.Quantity;
+                    line.WarehouseCode = orderLine.WhsCode;
                 }
 
                 return Convert.ToInt32(AddBO(salesOrder));
