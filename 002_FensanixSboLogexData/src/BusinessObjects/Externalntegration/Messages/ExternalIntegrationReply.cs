@@ -3,8 +3,9 @@ namespace Fensanix.Sbo.Logex.Data.BusinessObjects.Externalntegration.Messages
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// This class carries no [DataContract] attribute of its own.
+    /// This class carries a [DataContract] attribute of its own.
     /// </summary>
+    [DataContract]
     public class ExternalIntegrationReply : ExternalMessageBase
     {
         /// <summary>
