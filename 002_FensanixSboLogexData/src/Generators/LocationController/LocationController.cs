@@ -235,10 +235,10 @@ namespace Fensanix.Sbo.Logex.Data.Generators.LocationController
 						{
 							if (!rst.EoF)
 							{
-								// The null test is on the first request line, but the compared key
-								// is from the single non-carrier line; if the query row exists and
+								// The null test and the compared key are both from the single
+								// non-carrier line; if the query row exists and
 								// the keys differ, the flag stays false.
-								if (request.ListOfItemsToMove[0].ItemTransactionalInfoKey != null)
+								if (singleItemOfExactLogUnit.ItemTransactionalInfoKey != null)
 								{
 									if (rst.GetTypedValue<Int32>("InternalKey") == singleItemOfExactLogUnit.ItemTransactionalInfoKey.Value)
 									{
