@@ -99,15 +99,17 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
-        /// <summary>Only the stock order "*BIGGEST PALLET FIRST*" (PLC-CSOB, seeded) takes from a pallet bigger than the line; no order does not.</summary>
+        /// <summary>No stock order (PLC-CSOB empty) takes from a pallet bigger than the line, as "*BIGGEST PALLET FIRST*" does.</summary>
         [Fact]
-        public void NoStockOrderTakesNoBiggerPallet()
+        public void NoStockOrderTakesFromABiggerPallet()
         {
             using (TestDb.Scope())
             using (var conn = TestDb.Open())
             {
                 TestDb.Exec(conn, "DELETE FROM \"TORDENIA_PAVA\" WHERE \"ParameterCode\" = 'PLC-CSOB'");
-                Assert.Contains("cannot be made ready", Assert.Throws<System.Exception>(() => ReadyPickList(conn)).Message);
+                PickListLineObject line = Line(ReadyPickList(conn));
+                Assert.Equal(PickListStatus.Ready, line.PickListLineStatus);
+                Assert.Equal(4.0, line.OpenQty);
             }
         }
 

@@ -51,8 +51,8 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListController
         /// <summary>
         /// The free stock of the line's item (and of its batch, quality status and logistic unit when the line
         /// names them) per location and logistic unit in the warehouse; stock locked for the line's base does
-        /// not count as taken. "*BIGGEST PALLET FIRST*" gives the biggest quantity first; other orders
-        /// (and no order) give the pick locations first, in their pick sequence.
+        /// not count as taken. "*BIGGEST PALLET FIRST*" (and no order) gives the biggest quantity first;
+        /// other orders give the pick locations first, in their pick sequence.
         /// </summary>
         private TordeniaGetFreeStockDetailView GetFreeStockOnPickLocations(string warehouse, TordeniaPickList pickList, TordeniaPickListLine pickListLine, PickListControllerParameters parameters)
         {
@@ -70,7 +70,7 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListController
                 + " AND (@itriKey IS NULL OR I.\"ItemTransactionalInfoKey\" = @itriKey) AND (@qualityStatus IS NULL OR I.\"QualityStatusCode\" = @qualityStatus)"
                 + " AND (@luid IS NULL OR I.\"LogUnitIdentKey\" = @luid)"
                 + " GROUP BY I.\"ItemCode\", I.\"StorLocCode\", I.\"LogUnitIdentKey\", S.\"Sequence\") F WHERE F.\"Quantity\" > 0 ORDER BY "
-                + (parameters.CustomStockOrderBy == "*BIGGEST PALLET FIRST*"
+                + (parameters.CustomStockOrderBy == "*BIGGEST PALLET FIRST*" || string.IsNullOrEmpty(parameters.CustomStockOrderBy)
                     ? "F.\"Quantity\" DESC, F.\"Sequence\""
                     : "F.\"IsPickLocation\" DESC, F.\"Sequence\", F.\"StorageLocation\"");
             var values = new Dictionary<string, object>

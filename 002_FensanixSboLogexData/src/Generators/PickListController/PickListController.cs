@@ -417,7 +417,7 @@ namespace Fensanix.Sbo.Logex.Data.Generators.PickListController
                                     }
 
                                     //Teljes rendeles soros atsorolasa rendelkezesre allo BIGGEST PALLET rendelesre
-                                    if ((!SboQuantity.IsZeroOrLess(pickListLineQuantityBase, itemInfo.UomDecimals) || !SboQuantity.IsZeroOrLess(pickListLineQuantityPerUom, 6)) && parameters.CustomStockOrderBy == "*BIGGEST PALLET FIRST*")
+                                    if ((!SboQuantity.IsZeroOrLess(pickListLineQuantityBase, itemInfo.UomDecimals) || !SboQuantity.IsZeroOrLess(pickListLineQuantityPerUom, 6)) && (parameters.CustomStockOrderBy == "*BIGGEST PALLET FIRST*" || String.IsNullOrEmpty(parameters.CustomStockOrderBy)))
                                     {
                                         // Smallest pallet first, then by logistic unit key, so
                                         // that each extra line breaks as little stock as possible.
