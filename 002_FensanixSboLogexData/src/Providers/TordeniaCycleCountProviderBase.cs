@@ -278,8 +278,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                 // gives >= 2024/05/03 AND < 2024/05/04.
                 sbFilter.Append(string.Format(" {0} ({1} >= #{2}# AND {1} < #{3}#) ",
                     " AND ", "BestBeforeDate",
-                    currInvItemInfo.BestBeforeDate.Value.ToString("yyyy/MM/dd"),
-                    currInvItemInfo.BestBeforeDate.Value.AddDays(1).ToString("yyyy/MM/dd")));
+                    currInvItemInfo.BestBeforeDate.Value.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture),
+                    currInvItemInfo.BestBeforeDate.Value.AddDays(1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture)));
             }
             else
             {
