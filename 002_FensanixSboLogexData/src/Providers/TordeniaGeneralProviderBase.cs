@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -230,10 +231,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                 generatedDatesWor1.SaveBatchNumber2OnProductionOrder = saveBatchNumber2OnProOrder;
                 generatedDatesWor1.SaveBestBeforeDateOnProductionOrder = saveBBDOnProOrder;
 
-                // This stores the produced item's shared info object and not generatedDatesWor1.
-                // Every entry therefore refers to the same object, and it receives the values that
-                // are filled in later in this method.
-                datesPerBatch.Add(itemCodeWor1, generatedDates);
+                // Each component keeps its own info object with the values generated for it.
+                datesPerBatch.Add(itemCodeWor1, generatedDatesWor1);
               }
             }
           }
@@ -1375,7 +1374,14 @@ namespace Fensanix.Sbo.Logex.Data.Providers
       {
         // Every other name is handed to LoadFrom as the full display name, which LoadFrom treats
         // as a file path.
-        versionAssembly = Assembly.LoadFrom(args.Name);
+        try
+        {
+          versionAssembly = Assembly.LoadFrom(args.Name);
+        }
+        catch (IOException)
+        {
+          versionAssembly = null;
+        }
       }
 
       return versionAssembly;
