@@ -54,6 +54,28 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        /// <summary>A unit that goods were picked onto moves whole through the packed-unit path.</summary>
+        [Fact]
+        public void PickedLogisticUnitMovesWhole()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                int docEntry = ReadyPickList(conn);
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_LUID\" (\"SSCC\", \"FullPallet\") VALUES (NULL, 'N')");
+                int luid = TestDb.Scalar<int>(conn, "SELECT LAST_INSERT_ID()");
+                s_provider.PickByPickListLine(TestDb.ConnectionParams, new PickByPickListLineParams
+                {
+                    DocEntryAndLineNum = LineRef(docEntry, Line(docEntry)),
+                    PickingData = new PickingData { QtyPicked = 4, TargetLUID = luid }
+                });
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSSL\" (\"Code\", \"Name\", \"TordeniaWhsCode\", \"IsActive\", \"IsPickLocation\") VALUES ('PACKED', 'Packed', 'W1', 'Y', 'N')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSEL\" (\"Code\", \"Name\", \"TordeniaWhsCode\") VALUES ('PACKED', 'Packed', 'W1')");
+                Assert.NotNull(new MoveProvider().MoveFullLuid(TestDb.ConnectionParams, new MoveFullLuidParams { LUID = luid, DestinationLocationCode = "PACKED" }).Document);
+                Assert.Equal(4.0, TestDb.Scalar<double>(conn, "SELECT SUM(\"Quantity\") FROM \"TORDENIA_INVT\" WHERE \"StorLocCode\" = 'PACKED' AND \"LogUnitIdentKey\" = @p0", luid));
+            }
+        }
+
         /// <summary>A ready line locks its stock from a second pick list; a pick takes the locking to the dock, a close releases it.</summary>
         [Fact]
         public void ReadyLineLocksItsStockUntilClosed()

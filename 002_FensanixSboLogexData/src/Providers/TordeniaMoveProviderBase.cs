@@ -1004,9 +1004,9 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 													moveLine2.DestinationLogisticUnitIdentKey = moveLine.DestinationLogisticUnitIdentKey;
 													moveLine2.ItemCode = moveLine.ItemCode;
 													moveLine2.ItemDescription = moveLine.ItemDescription;
-													// Value is read without a null check, so this split
-													// path needs the order line to have a source unit.
-													moveLine2.SourceLogisticUnitIdentKey = moveLine.SourceLogisticUnitIdentKey.Value;
+													// The source unit is copied as is, so this split path
+													// also works for an order line without a source unit.
+													moveLine2.SourceLogisticUnitIdentKey = moveLine.SourceLogisticUnitIdentKey;
 
 													moveLine2.Uom2 = moveLine.Uom2;
 													moveLine2.SourceStorageLocationCode = moveLine.SourceStorageLocationCode;
@@ -1164,7 +1164,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 										moveLine2.ItemTransactionalInfoKey = moveLine.ItemTransactionalInfoKey;
 										moveLine2.ItemCode = moveLine.ItemCode;
 										moveLine2.ItemDescription = moveLine.ItemDescription;
-										moveLine2.SourceLogisticUnitIdentKey = moveLine.SourceLogisticUnitIdentKey.Value;
+										moveLine2.SourceLogisticUnitIdentKey = moveLine.SourceLogisticUnitIdentKey;
 
 										moveLine2.Uom2 = moveLine.Uom2;
 										moveLine2.SourceLocationCode = moveLine.SourceLocationCode;
@@ -1286,10 +1286,9 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 								moveLine.DestinationStorageLocationCode = defaultStorageLocationCode;
 								moveLine.ItemCode = recset["ItemCode"];
 								moveLine.ItemDescription = recset["ItemName"];
-								// The move line takes the full stock quantity from the record, not
-								// the quantity left after subtracting locks. The subtraction only
-								// decides whether the line is added.
-								moveLine.Quantity = recset["Quantity"];
+								// The move line takes the quantity left after subtracting locks,
+								// so locked stock stays where it is.
+								moveLine.Quantity = Quantity;
 								moveLine.SourceLogisticUnitIdentKey = recset.GetTypedValue<int?>("LogUnitIdentKey");
 								moveLine.SourceQualityStatusCode = recset["QualityStatusCode"];
 								moveLine.SourceStorageLocationCode = recset["StorLocCode"];
@@ -1379,7 +1378,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 			var createDocuments = new Collection<DocumentRef>();
 			using (TransactionScope tranScope = TordeniaDbConnection.GetNewTransactionScope())
 			{
-				IList<MoveItemInfo> moveItemInfoList = null;
+				IList<MoveItemInfo> moveItemInfoList = new List<MoveItemInfo>();
 
 				foreach (var luid in luids)
 				{
