@@ -60,6 +60,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         {
             var itemProvider = new TordeniaItemAllConnectionsProvider(Connection);
 
+            using (var scope = TordeniaDbConnection.GetNewTransactionScope())
+            {
             // Distinct keeps each pick list from being loaded and saved more than once when
             // several items share it.
             foreach (var pickListDocEntry in listOfItemsToMove.Select(_ => _.PickListDocEntry).Distinct().ToList())
@@ -158,7 +160,10 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             // The physical move comes last, after pick list lines, locking and serial links have
             // been updated.
             var moveProvider = new TordeniaMoveProviderBase(Connection);
-            return moveProvider.MakeAdHocMove(listOfItemsToMove, null, destinationLocation, false);
+            var documents = moveProvider.MakeAdHocMove(listOfItemsToMove, null, destinationLocation, false);
+            scope.Complete();
+            return documents;
+            }
         }
 
         /// <summary>
