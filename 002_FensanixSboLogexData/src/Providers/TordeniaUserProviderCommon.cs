@@ -10,23 +10,24 @@ using Fensanix.Sbo.Logex.Shared;
 namespace Fensanix.Sbo.Logex.Data.Providers
 {
   /// <summary>
-  /// Caches the warehouses visible to a user, loaded once per process.
+  /// Caches the warehouses visible to the user that last asked for them.
   /// </summary>
   public static class TordeniaUserProviderCommon
   {
     private static readonly ILog s_log = LogProviderCommon.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
     private static SortedList<string, string> m_visibleSboWarehouses;
+    private static string m_visibleSboWarehousesUserName;
+    private static int? m_visibleSboWarehousesUserSign;
 
     public static SortedList<string, string> GetVisibleSboWarehouses(string userName, int? userSign, TordeniaDbConnection dbConn)
     {
-      // Double-checked lock: only the first caller queries the database. Every later call gets
-      // that first result, whatever user it passes.
-      if (m_visibleSboWarehouses == null)
+      // The database is queried again whenever the requested user differs from the cached one.
+      SortedList<string, string> result;
       {
         lock (s_log)
         {
-          if (m_visibleSboWarehouses == null)
+          if (m_visibleSboWarehouses == null || m_visibleSboWarehousesUserName != userName || m_visibleSboWarehousesUserSign != userSign)
           {
             SortedList<string, string> visibleWarehouses = new SortedList<string, string>();
             using (DbDataReader rs = dbConn.CreateCommand(SboCommands.GetUserWarehouses(userName, userSign)).ExecuteReader())
@@ -39,11 +40,15 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             }
 
             m_visibleSboWarehouses = visibleWarehouses;
+            m_visibleSboWarehousesUserName = userName;
+            m_visibleSboWarehousesUserSign = userSign;
           }
+
+          result = m_visibleSboWarehouses;
         }
       }
 
-      return m_visibleSboWarehouses;
+      return result;
     }
   }
 }
