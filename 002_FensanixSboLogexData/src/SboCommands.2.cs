@@ -342,11 +342,12 @@ namespace Fensanix.Sbo.Logex.Data
                         var column = filterColumn;
                         // Only the alias is kept, because the outer ORDER BY runs on GROUPED_TABLE
                         // and needs the result column name. Example: "OITM.ItemName AS Name" finds
-                        // "AS" at index 14 and keeps " Name", which is the text from index 16 to
+                        // " AS " at index 13 and keeps "Name", which is the text from index 17 to
                         // the end.
-                        if (column.ToUpper().Contains("AS"))
+                        var aliasIndex = column.ToUpper().LastIndexOf(" AS ", StringComparison.Ordinal);
+                        if (aliasIndex >= 0)
                         {
-                            column = column.Substring(column.ToUpper().IndexOf("AS", StringComparison.Ordinal) + 2, column.Length - column.ToUpper().IndexOf("AS", StringComparison.Ordinal) - 2);
+                            column = column.Substring(aliasIndex + 4);
                         }
                         dbQueryBuilder.Append(column);
                         dbQueryBuilder.Append(" , ");
@@ -378,9 +379,10 @@ namespace Fensanix.Sbo.Logex.Data
                     if (!string.IsNullOrEmpty(filterColumn))
                     {
                         var column = filterColumn;
-                        if (column.ToUpper().Contains("AS"))
+                        var aliasIndex = column.ToUpper().LastIndexOf(" AS ", StringComparison.Ordinal);
+                        if (aliasIndex >= 0)
                         {
-                            column = column.Substring(column.ToUpper().IndexOf("AS", StringComparison.Ordinal) + 2, column.Length - column.ToUpper().IndexOf("AS", StringComparison.Ordinal) - 2);
+                            column = column.Substring(aliasIndex + 4);
                         }
 
                         dbQueryBuilder.Append(" , ");
