@@ -210,6 +210,12 @@ namespace Fensanix.Sbo.Logex.Data
             queryBuilder.AppendFormat( " AND {0} = {1}",
                 SqlCommandHelper.EscapeTableColumnName( "TORDENIA_DLPL", "PickListLineLineNum" ),
                 SqlCommandHelper.EscapeTableColumnName( "TORDENIA_PLLI", "LineNum" ) );
+            queryBuilder.AppendFormat( " AND {0} = {1}",
+                SqlCommandHelper.EscapeTableColumnName( "TORDENIA_DLPL", "MoveLineDocEntry" ),
+                SqlCommandHelper.EscapeTableColumnName( "TORDENIA_MVLI", "DocEntry" ) );
+            queryBuilder.AppendFormat( " AND {0} = {1}",
+                SqlCommandHelper.EscapeTableColumnName( "TORDENIA_DLPL", "MoveLineLineNum" ),
+                SqlCommandHelper.EscapeTableColumnName( "TORDENIA_MVLI", "LineNum" ) );
             // The route key is formatted with the invariant culture, not the tool culture.
             queryBuilder.AppendFormat( "\r\n WHERE {0} = {1}",
                 SqlCommandHelper.EscapeTableColumnName( "TORDENIA_RTLI", "DocEntry" ),
@@ -379,7 +385,7 @@ namespace Fensanix.Sbo.Logex.Data
 
             // Same status rule as the route variant: no header, or a header not closed with an
             // open line.
-            queryBuilder.Append( " AND ( " );
+            queryBuilder.Append( internalWhereAnd + "( " );
             queryBuilder.AddTableColumnName( "TORDENIA_PLHE", "DocEntry" );
             queryBuilder.Append( " IS NULL OR (" );
             queryBuilder.AppendFormat( "{0} <> {1}", SqlCommandHelper.EscapeTableColumnName( "TORDENIA_PLHE", "DocStatus" ), SqlCommandHelper.FormatAndEscapeColumnValue( 'C', dbTool.CultureInfo ) );
