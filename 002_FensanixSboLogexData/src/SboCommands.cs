@@ -29,15 +29,15 @@ namespace Fensanix.Sbo.Logex.Data
 
             // With archive reading on, live and archived rows are stacked into a derived table
             // that takes the name TORDENIA_INVD from the next statement. The rest of the query then
-            // reads the same either way, but only the four projected columns exist on that table.
+            // reads the same either way, but only the five projected columns exist on that table.
             if (archivingInfo.Use.Has(ArchiveUse.ReadArchive))
             {
                 // There can be duplicates (because e.g. I can have lack of data stored in my archived data or on the contrary in the live data),
                 // but still I don't need to apply group by or distinct for performance reasons: PDX-29618.
                 // Only need the columns to compose from the full view
                 qb.Append(
-                    ("("), ("\r\n    SELECT "), qb.AsIdentifier("TORDENIA_INVD", "ItemCode"), (", "), qb.AsIdentifier("TORDENIA_INVD", "StorLocCode"), (", "), qb.AsIdentifier("TORDENIA_INVD", "ItemTransactionalInfoKey"), (", "), qb.AsIdentifier("TORDENIA_INVD", "CreateDate"), (
-                    "\r\n    FROM "), qb.AsIdentifier("TORDENIA_INVD"), ("\r\n    UNION ALL"), ("\r\n    SELECT "), qb.AsIdentifier("TORDENIA_AR_INVD", "ItemCode"), (", "), qb.AsIdentifier("TORDENIA_AR_INVD", "StorLocCode"), (", "), qb.AsIdentifier("TORDENIA_AR_INVD", "ItemTransactionalInfoKey"), (", "), qb.AsIdentifier("TORDENIA_AR_INVD", "CreateDate"), (
+                    ("("), ("\r\n    SELECT "), qb.AsIdentifier("TORDENIA_INVD", "ItemCode"), (", "), qb.AsIdentifier("TORDENIA_INVD", "StorLocCode"), (", "), qb.AsIdentifier("TORDENIA_INVD", "ItemTransactionalInfoKey"), (", "), qb.AsIdentifier("TORDENIA_INVD", "CreateDate"), (", "), qb.AsIdentifier("TORDENIA_INVD", "LogUnitIdentKey"), (
+                    "\r\n    FROM "), qb.AsIdentifier("TORDENIA_INVD"), ("\r\n    UNION ALL"), ("\r\n    SELECT "), qb.AsIdentifier("TORDENIA_AR_INVD", "ItemCode"), (", "), qb.AsIdentifier("TORDENIA_AR_INVD", "StorLocCode"), (", "), qb.AsIdentifier("TORDENIA_AR_INVD", "ItemTransactionalInfoKey"), (", "), qb.AsIdentifier("TORDENIA_AR_INVD", "CreateDate"), (", "), qb.AsIdentifier("TORDENIA_AR_INVD", "LogUnitIdentKey"), (
                     "\r\n    FROM "), archivingInfo.TablePrefix, qb.AsIdentifier("TORDENIA_AR_INVD"), ("\r\n ) "));
             }
 
