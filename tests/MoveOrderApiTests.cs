@@ -109,6 +109,34 @@ namespace Fensanix.Sbo.Logex.Tests
             }
         }
 
+        /// <summary>A line without and a line with a source unit each count only their own serial numbers, which are linked to the order.</summary>
+        [Fact]
+        public void SerialNumbersOfLinesWithAndWithoutASourceUnitAreLinked()
+        {
+            using (TestDb.Scope())
+            using (var conn = TestDb.Open())
+            {
+                EnterWarehouseAndItem(conn);
+                TestDb.Exec(conn, "INSERT INTO \"OWHS\" (\"WhsCode\") VALUES ('02')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W2', 'W2', '02', 'N')");
+                TestDb.Exec(conn, "INSERT INTO \"@TORDENIA_WSMV\" (\"Code\", \"U_TORDENIA_FWHS\", \"U_TORDENIA_TWHS\", \"U_TORDENIA_ASER\") VALUES ('1', 'W1', 'W2', 'Y')");
+                TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES ('SER1', 'Serial item', 'Y', 'PCS', 'N', 'Y')");
+                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_LUID\" (\"SSCC\", \"FullPallet\") VALUES (NULL, 'Y')");
+                int luid = Convert.ToInt32(conn.CreateCommand("SELECT LAST_INSERT_ID()").ExecuteScalar());
+
+                int docEntry = new MoveOrderProvider().CreateMoveOrder(TestDb.ConnectionParams, new CreateMoveOrderParams
+                {
+                    FromTordeniaWhsCode = "W1", ToTordeniaWhsCode = "W2",
+                    Lines = new List<MoveOrderLine>
+                    {
+                        new MoveOrderLine { ItemCode = "SER1", QualityStatusCode = "RELEASED", SourceStorageLocationCode = "L1", ListOfSerialNumbers = new List<string> { "S1" }, Quantity = 1 },
+                        new MoveOrderLine { ItemCode = "SER1", QualityStatusCode = "RELEASED", SourceStorageLocationCode = "L1", SourceLogisticUnitIdentKey = luid, ListOfSerialNumbers = new List<string> { "S2", "S3" }, Quantity = 2 }
+                    }
+                }).DocEntry;
+                Assert.Equal("S1,S2,S3", TestDb.Scalar<string>(conn, "SELECT GROUP_CONCAT(s.\"SerialNumber\" ORDER BY s.\"SerialNumber\") FROM \"TORDENIA_SNLD\" l JOIN \"TORDENIA_SENU\" s ON s.\"InternalKey\" = l.\"SerialKey\" WHERE l.\"BaseType\" = 'TORDENIA_MOHE' AND l.\"BaseEntry\" = @p0", docEntry));
+            }
+        }
+
         [Theory]
         [InlineData("NOITEM", null)]
         [InlineData("ITEM1", "NOBATCH")]

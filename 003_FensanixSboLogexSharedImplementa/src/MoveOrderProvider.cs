@@ -427,13 +427,12 @@ namespace Fensanix.Sbo.Logex.Shared.Implementation.Providers
                 double qty = 0;
                 foreach (TordeniaMoveOrderLine moveOrderLine in tempMoveOrder.Lines)
                 {
-                    // A line counts toward this key when its itri and source unit match the key,
-                    // or when the line has null for that field. A line with null values can
-                    // therefore be counted for more than one key. For example, a line for A1 with
-                    // no itri and quantity 2 adds 2 to both "A1|42|" and "A1|43|".
+                    // A line counts toward this key only when its itri and source unit match the
+                    // key exactly, where null matches only null. For example, a line for A1 with
+                    // no itri and quantity 2 adds 2 to "A1||" and to neither "A1|42|" nor "A1|43|".
                     if (moveOrderLine.ItemCode == itemCode &&
-                        (moveOrderLine.ItemTransactionalInfoKey == itri || moveOrderLine.ItemTransactionalInfoKey == null) &&
-                        (moveOrderLine.SourceLogisticUnitIdentKey == sourceLogisticUnitIdentKey || moveOrderLine.SourceLogisticUnitIdentKey == null))
+                        moveOrderLine.ItemTransactionalInfoKey == itri &&
+                        moveOrderLine.SourceLogisticUnitIdentKey == sourceLogisticUnitIdentKey)
                     {
                         qty += moveOrderLine.Quantity;
                     }
