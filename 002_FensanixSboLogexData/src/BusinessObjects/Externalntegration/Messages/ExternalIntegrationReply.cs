@@ -3,7 +3,7 @@ namespace Fensanix.Sbo.Logex.Data.BusinessObjects.Externalntegration.Messages
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// This class carries a [DataContract] attribute of its own.
+    /// The reply sent back to an external integration.
     /// </summary>
     [DataContract]
     public class ExternalIntegrationReply : ExternalMessageBase
