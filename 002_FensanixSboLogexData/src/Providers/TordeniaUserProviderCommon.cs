@@ -23,32 +23,27 @@ namespace Fensanix.Sbo.Logex.Data.Providers
     public static SortedList<string, string> GetVisibleSboWarehouses(string userName, int? userSign, TordeniaDbConnection dbConn)
     {
       // The database is queried again whenever the requested user differs from the cached one.
-      SortedList<string, string> result;
+      lock (s_log)
       {
-        lock (s_log)
+        if (m_visibleSboWarehouses == null || m_visibleSboWarehousesUserName != userName || m_visibleSboWarehousesUserSign != userSign)
         {
-          if (m_visibleSboWarehouses == null || m_visibleSboWarehousesUserName != userName || m_visibleSboWarehousesUserSign != userSign)
+          SortedList<string, string> visibleWarehouses = new SortedList<string, string>();
+          using (DbDataReader rs = dbConn.CreateCommand(SboCommands.GetUserWarehouses(userName, userSign)).ExecuteReader())
           {
-            SortedList<string, string> visibleWarehouses = new SortedList<string, string>();
-            using (DbDataReader rs = dbConn.CreateCommand(SboCommands.GetUserWarehouses(userName, userSign)).ExecuteReader())
+            while (rs.Read())
             {
-              while (rs.Read())
-              {
-                // Add throws on a duplicate WhsCode, so the query must return each code once.
-                visibleWarehouses.Add(Convert.ToString(rs["WhsCode"]), Convert.ToString(rs["WhsName"]));
-              }
+              // Add throws on a duplicate WhsCode, so the query must return each code once.
+              visibleWarehouses.Add(Convert.ToString(rs["WhsCode"]), Convert.ToString(rs["WhsName"]));
             }
-
-            m_visibleSboWarehouses = visibleWarehouses;
-            m_visibleSboWarehousesUserName = userName;
-            m_visibleSboWarehousesUserSign = userSign;
           }
 
-          result = m_visibleSboWarehouses;
+          m_visibleSboWarehouses = visibleWarehouses;
+          m_visibleSboWarehousesUserName = userName;
+          m_visibleSboWarehousesUserSign = userSign;
         }
-      }
 
-      return result;
+        return m_visibleSboWarehouses;
+      }
     }
   }
 }
