@@ -62,107 +62,107 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 
             using (var scope = TordeniaDbConnection.GetNewTransactionScope())
             {
-            // Distinct keeps each pick list from being loaded and saved more than once when
-            // several items share it.
-            foreach (var pickListDocEntry in listOfItemsToMove.Select(_ => _.PickListDocEntry).Distinct().ToList())
-            {
-                using (var pickList = GetBO(pickListDocEntry))
+                // Distinct keeps each pick list from being loaded and saved more than once when
+                // several items share it.
+                foreach (var pickListDocEntry in listOfItemsToMove.Select(_ => _.PickListDocEntry).Distinct().ToList())
                 {
-                    if (pickList != null)
+                    using (var pickList = GetBO(pickListDocEntry))
                     {
-                        foreach (var moveInfo in listOfItemsToMove.Where(_ => _.PickListDocEntry == pickListDocEntry))
+                        if (pickList != null)
                         {
-                            // A move entry matches a line only when item, logistic unit, sequence
-                            // and OnlyForLogisticUnitIdentKey all agree. Entries with no matching
-                            // line are skipped silently.
-                            var pickListLine = pickList.Lines.FirstOrDefault(_ => _.ItemCode == moveInfo.ItemCode && _.LogisticUnitIdentKey == moveInfo.LogisticUnitIdentKey
-                                                                                  && _.Sequence == moveInfo.PickListSequence && _.OnlyForLogisticUnitIdentKey == moveInfo.OnlyForLogisticUnitIdentKey);
-                            if (pickListLine != null)
+                            foreach (var moveInfo in listOfItemsToMove.Where(_ => _.PickListDocEntry == pickListDocEntry))
                             {
-                                // Only packed or partially packed lines can be undone. Any other
-                                // status aborts the whole call before this pick list is saved.
-                                if (pickListLine.PickListLineStatus != TordeniaPickListStatus.PartiallyPacked && pickListLine.PickListLineStatus != TordeniaPickListStatus.Packed)
-                                    throw new FensanixException(FensanixErrors.UndoPickingIncorrectPickListLineStatus(s_log, pickListDocEntry, pickListLine.LineNum ?? -1));
-
-                                var itemInfo = itemProvider.GetCachedItemInfo(pickListLine.ItemCode);
-
-                                // Piece and UoM2 quantities are reduced together on total, open
-                                // and picked. Example: Quantity 10, picked 10, moving 4 leaves 6
-                                // on each.
-                                pickListLine.Quantity -= moveInfo.Quantity;
-                                pickListLine.OpenQuantity -= moveInfo.Quantity;
-                                pickListLine.QuantityPicked -= moveInfo.Quantity;
-                                pickListLine.QuantityUom2 = pickListLine.QuantityUom2 - moveInfo.QuantityUom2;
-                                pickListLine.QuantityPickedUom2 = pickListLine.QuantityPickedUom2 - moveInfo.QuantityUom2;
-                                pickListLine.OpenQuantityUom2 = pickListLine.OpenQuantityUom2 - moveInfo.QuantityUom2;
-                                // Packed quantities are reduced only for fully packed lines.
-                                // Partially packed lines keep their packed figures.
-                                if (pickListLine.PickListLineStatus == TordeniaPickListStatus.Packed)
+                                // A move entry matches a line only when item, logistic unit, sequence
+                                // and OnlyForLogisticUnitIdentKey all agree. Entries with no matching
+                                // line are skipped silently.
+                                var pickListLine = pickList.Lines.FirstOrDefault(_ => _.ItemCode == moveInfo.ItemCode && _.LogisticUnitIdentKey == moveInfo.LogisticUnitIdentKey
+                                                                                      && _.Sequence == moveInfo.PickListSequence && _.OnlyForLogisticUnitIdentKey == moveInfo.OnlyForLogisticUnitIdentKey);
+                                if (pickListLine != null)
                                 {
-                                    pickListLine.QuantityPacked -= moveInfo.Quantity;
-                                    pickListLine.QuantityPackedUom2 = pickListLine.QuantityPackedUom2 - moveInfo.QuantityUom2;
-                                }
+                                    // Only packed or partially packed lines can be undone. Any other
+                                    // status aborts the whole call before this pick list is saved.
+                                    if (pickListLine.PickListLineStatus != TordeniaPickListStatus.PartiallyPacked && pickListLine.PickListLineStatus != TordeniaPickListStatus.Packed)
+                                        throw new FensanixException(FensanixErrors.UndoPickingIncorrectPickListLineStatus(s_log, pickListDocEntry, pickListLine.LineNum ?? -1));
 
-                                // If the whole line was moved back, the line itself is closed, and
-                                // the reason is stored on it.
-                                if (pickListLine.Quantity == 0)
-                                {
-                                    pickListLine.ReasonCodeNotFullPicking = moveInfo.Reason?.ReasonCode;
-                                    pickListLine.ReasonFreeTextNotFullPicking = moveInfo.Reason?.ReasonFreeText;
+                                    var itemInfo = itemProvider.GetCachedItemInfo(pickListLine.ItemCode);
 
-                                    CloseLine(pickListLine);
-                                    ReduceQuantityOnProposal(pickListLine);
-                                }
-                                else
-                                {
-                                    // For a partial undo, the reduced amount becomes the line's
-                                    // new original quantity. The moved amount is split off into a
-                                    // new line that is closed straight away. In the example above,
-                                    // the line keeps 6 and a closed line of 4 carries the reason.
-                                    pickListLine.OriginalQuantity = pickListLine.Quantity;
-                                    // Locking details and move links are adjusted before the split
-                                    // line is added, while pickListLine already holds the reduced
-                                    // quantity.
-                                    UpdateLinkedTablesAfterUndoPicking(pickListLine, moveInfo.Quantity, moveInfo.QuantityUom2, itemInfo, moveInfo.SourceLogisticUnitIdentKey);
-                                    var newPickListLine = AddPickListLineBasedOnExisting(pickList, pickListLine, pickListLine.LogisticUnitIdentKey, null, moveInfo.Quantity, pickListLine.Sequence, TordeniaPickListStatus.NotReady, pickListLine.Uom, pickListLine.QuantityPerUom, itemProvider.GetCachedItemInfo(moveInfo.ItemCode), moveInfo.QuantityUom2);
-                                    newPickListLine.ReasonCodeNotFullPicking = moveInfo.Reason?.ReasonCode;
-                                    newPickListLine.ReasonFreeTextNotFullPicking = moveInfo.Reason?.ReasonFreeText;
-                                    pickList.Lines.Add(newPickListLine);
-                                    CloseLine(newPickListLine);
-                                    ReduceQuantityOnProposal(newPickListLine);
+                                    // Piece and UoM2 quantities are reduced together on total, open
+                                    // and picked. Example: Quantity 10, picked 10, moving 4 leaves 6
+                                    // on each.
+                                    pickListLine.Quantity -= moveInfo.Quantity;
+                                    pickListLine.OpenQuantity -= moveInfo.Quantity;
+                                    pickListLine.QuantityPicked -= moveInfo.Quantity;
+                                    pickListLine.QuantityUom2 = pickListLine.QuantityUom2 - moveInfo.QuantityUom2;
+                                    pickListLine.QuantityPickedUom2 = pickListLine.QuantityPickedUom2 - moveInfo.QuantityUom2;
+                                    pickListLine.OpenQuantityUom2 = pickListLine.OpenQuantityUom2 - moveInfo.QuantityUom2;
+                                    // Packed quantities are reduced only for fully packed lines.
+                                    // Partially packed lines keep their packed figures.
+                                    if (pickListLine.PickListLineStatus == TordeniaPickListStatus.Packed)
+                                    {
+                                        pickListLine.QuantityPacked -= moveInfo.Quantity;
+                                        pickListLine.QuantityPackedUom2 = pickListLine.QuantityPackedUom2 - moveInfo.QuantityUom2;
+                                    }
+
+                                    // If the whole line was moved back, the line itself is closed, and
+                                    // the reason is stored on it.
+                                    if (pickListLine.Quantity == 0)
+                                    {
+                                        pickListLine.ReasonCodeNotFullPicking = moveInfo.Reason?.ReasonCode;
+                                        pickListLine.ReasonFreeTextNotFullPicking = moveInfo.Reason?.ReasonFreeText;
+
+                                        CloseLine(pickListLine);
+                                        ReduceQuantityOnProposal(pickListLine);
+                                    }
+                                    else
+                                    {
+                                        // For a partial undo, the reduced amount becomes the line's
+                                        // new original quantity. The moved amount is split off into a
+                                        // new line that is closed straight away. In the example above,
+                                        // the line keeps 6 and a closed line of 4 carries the reason.
+                                        pickListLine.OriginalQuantity = pickListLine.Quantity;
+                                        // Locking details and move links are adjusted before the split
+                                        // line is added, while pickListLine already holds the reduced
+                                        // quantity.
+                                        UpdateLinkedTablesAfterUndoPicking(pickListLine, moveInfo.Quantity, moveInfo.QuantityUom2, itemInfo, moveInfo.SourceLogisticUnitIdentKey);
+                                        var newPickListLine = AddPickListLineBasedOnExisting(pickList, pickListLine, pickListLine.LogisticUnitIdentKey, null, moveInfo.Quantity, pickListLine.Sequence, TordeniaPickListStatus.NotReady, pickListLine.Uom, pickListLine.QuantityPerUom, itemProvider.GetCachedItemInfo(moveInfo.ItemCode), moveInfo.QuantityUom2);
+                                        newPickListLine.ReasonCodeNotFullPicking = moveInfo.Reason?.ReasonCode;
+                                        newPickListLine.ReasonFreeTextNotFullPicking = moveInfo.Reason?.ReasonFreeText;
+                                        pickList.Lines.Add(newPickListLine);
+                                        CloseLine(newPickListLine);
+                                        ReduceQuantityOnProposal(newPickListLine);
+                                    }
                                 }
                             }
+                            UpdateBO(pickList);
                         }
-                        UpdateBO(pickList);
                     }
                 }
-            }
-            // Serials from all entries are gathered so they are removed from their logistic units
-            // in a single call.
-            var serialsFromMoveInfoList = new Collection<string>();
-            foreach (MoveItemInfoExtended moveInfo in listOfItemsToMove)
-            {
-                if (moveInfo.ListOfSerialNumbers != null)
+                // Serials from all entries are gathered so they are removed from their logistic units
+                // in a single call.
+                var serialsFromMoveInfoList = new Collection<string>();
+                foreach (MoveItemInfoExtended moveInfo in listOfItemsToMove)
                 {
-                    foreach (var serialNumber in moveInfo.ListOfSerialNumbers)
+                    if (moveInfo.ListOfSerialNumbers != null)
                     {
-                        serialsFromMoveInfoList.Add(serialNumber);
+                        foreach (var serialNumber in moveInfo.ListOfSerialNumbers)
+                        {
+                            serialsFromMoveInfoList.Add(serialNumber);
+                        }
                     }
                 }
-            }
 
-            if (serialsFromMoveInfoList.Count > 0)
-            {
-                var serialNumberLinkProvider = new TordeniaSerialNumberLinkToDocumentProvider(Connection);
-                serialNumberLinkProvider.RemoveSerialsFromLuid(serialsFromMoveInfoList);
-            }
+                if (serialsFromMoveInfoList.Count > 0)
+                {
+                    var serialNumberLinkProvider = new TordeniaSerialNumberLinkToDocumentProvider(Connection);
+                    serialNumberLinkProvider.RemoveSerialsFromLuid(serialsFromMoveInfoList);
+                }
 
-            // The physical move comes last, after pick list lines, locking and serial links have
-            // been updated.
-            var moveProvider = new TordeniaMoveProviderBase(Connection);
-            var documents = moveProvider.MakeAdHocMove(listOfItemsToMove, null, destinationLocation, false);
-            scope.Complete();
-            return documents;
+                // The physical move comes last, after pick list lines, locking and serial links have
+                // been updated.
+                var moveProvider = new TordeniaMoveProviderBase(Connection);
+                var documents = moveProvider.MakeAdHocMove(listOfItemsToMove, null, destinationLocation, false);
+                scope.Complete();
+                return documents;
             }
         }
 
