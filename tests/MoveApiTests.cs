@@ -28,7 +28,7 @@ namespace Fensanix.Sbo.Logex.Tests
             return stock;
         }
 
-        private static int EnterLuid(TordeniaDbConnection conn)
+        internal static int EnterLuid(TordeniaDbConnection conn)
         {
             TestDb.Exec(conn, "INSERT INTO \"TORDENIA_LUID\" (\"SSCC\", \"FullPallet\") VALUES (NULL, 'Y')");
             return Convert.ToInt32(conn.CreateCommand("SELECT LAST_INSERT_ID()").ExecuteScalar());

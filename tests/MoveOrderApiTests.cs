@@ -121,8 +121,7 @@ namespace Fensanix.Sbo.Logex.Tests
                 TestDb.Exec(conn, "INSERT INTO \"TORDENIA_OSWH\" (\"Code\", \"Name\", \"SboWhsCode\", \"Canceled\") VALUES ('W2', 'W2', '02', 'N')");
                 TestDb.Exec(conn, "INSERT INTO \"@TORDENIA_WSMV\" (\"Code\", \"U_TORDENIA_FWHS\", \"U_TORDENIA_TWHS\", \"U_TORDENIA_ASER\") VALUES ('1', 'W1', 'W2', 'Y')");
                 TestDb.Exec(conn, "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"InvntItem\", \"InvntryUom\", \"ManBtchNum\", \"ManSerNum\") VALUES ('SER1', 'Serial item', 'Y', 'PCS', 'N', 'Y')");
-                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_LUID\" (\"SSCC\", \"FullPallet\") VALUES (NULL, 'Y')");
-                int luid = Convert.ToInt32(conn.CreateCommand("SELECT LAST_INSERT_ID()").ExecuteScalar());
+                int luid = MoveApiTests.EnterLuid(conn);
 
                 int docEntry = new MoveOrderProvider().CreateMoveOrder(TestDb.ConnectionParams, new CreateMoveOrderParams
                 {

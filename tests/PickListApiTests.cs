@@ -62,8 +62,7 @@ namespace Fensanix.Sbo.Logex.Tests
             using (var conn = TestDb.Open())
             {
                 int docEntry = ReadyPickList(conn);
-                TestDb.Exec(conn, "INSERT INTO \"TORDENIA_LUID\" (\"SSCC\", \"FullPallet\") VALUES (NULL, 'N')");
-                int luid = TestDb.Scalar<int>(conn, "SELECT LAST_INSERT_ID()");
+                int luid = MoveApiTests.EnterLuid(conn);
                 s_provider.PickByPickListLine(TestDb.ConnectionParams, new PickByPickListLineParams
                 {
                     DocEntryAndLineNum = LineRef(docEntry, Line(docEntry)),
