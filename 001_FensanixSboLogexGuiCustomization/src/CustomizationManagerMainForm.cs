@@ -553,7 +553,7 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
             if (m_cmbUserGroup.SelectedIndex > 0)
             {
                 if (!citem.UserGroupId.HasValue ||
-                    m_cmbUserGroup.SelectedItem.ToString() != StartUpValues.UserGroups[citem.UserGroupId.Value])
+                    m_cmbUserGroup.SelectedItem.ToString() != GroupName(citem.UserGroupId))
                 {
                     return false;
                 }
@@ -561,7 +561,7 @@ namespace Fensanix.Sbo.Logex.Gui.CustomizationManager
             if (m_cmbUser.SelectedIndex >= 0)
             {
                 if (!citem.UserId.HasValue ||
-                m_cmbUser.SelectedItem.ToString() != StartUpValues.Users[citem.UserId.Value].UserCode)
+                m_cmbUser.SelectedItem.ToString() != UserName(citem.UserId))
                 {
                     return false;
                 }
